@@ -21,7 +21,6 @@ using Microsoft.Xna.Framework.Media;
 using Soldier.Enemies;
 using Soldier.Holdables;
 using Soldier.Traps;
-using Kapow.AIClasses;
 
 namespace Soldier
 {

@@ -1,6 +1,5 @@
 using Kapow;
 using Kapow.Kapow2D;
-using Kapow.Kapow2D.UI;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;

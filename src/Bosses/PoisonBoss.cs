@@ -9,7 +9,6 @@ using Kapow;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
 namespace Soldier.Bosses
 {
@@ -354,9 +353,9 @@ namespace Soldier.Bosses
                 _meleeBody.Position = new Vector2(_personBody.Position.X + 40, _personBody.Position.Y - 15);
             }
 
-            // The boss moves only in IDLE and only while no attack, stun or vanish timer is
+            // The boss moves only in CHASE and only while no attack, stun or vanish timer is
             // running. In every other case it is stopped each frame.
-            if (_myState == State.IDLE && _canMove() && CanAttack)
+            if (_myState == State.CHASE && _canMove() && CanAttack)
             {
                 if (_nextLocation == -1)
                 {

@@ -6,10 +6,7 @@ using Kapow.Kapow2D;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Dynamics.Joints;
 using FarseerGames.FarseerPhysics.Dynamics;
-using Soldier.Particles;
-using Kapow.Transitions;
 
 namespace Soldier.Enemies
 {

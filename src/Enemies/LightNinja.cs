@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Dynamics.Springs;
 using FarseerGames.FarseerPhysics.Collisions;
 
 namespace Soldier.Enemies

@@ -12,7 +12,6 @@ using Kapow;
 using Kapow.Kapow2D;
 using Kapow.Editor;
 
-using Soldier.Objects;
 
 namespace Soldier.Enemies
 {

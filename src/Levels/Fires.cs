@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using DataFiles;
 using Kapow;
 using Kapow.GameDebugTools;
 using Kapow.Editor;
 using Kapow.Kapow2D;
-using Kapow.AI;
 using Soldier.Level_Objects;
 
 namespace Soldier.Levels

@@ -516,6 +516,7 @@ namespace Soldier.Levels
             {
                 // The music handle is disposed on both exit paths; the level does nothing more
                 // with it once GetMeOut is set.
+                _levelMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                 _levelMusic.Dispose();
                 GetMeOut = true;
             }
@@ -523,6 +524,7 @@ namespace Soldier.Levels
             // sits outside the pause block.
             if (Kapow.InputManager.Instance.CheckButtonState("Jump", Game.PINDEX) == eKeyState.Pressed)
             {
+                _levelMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                 _levelMusic.Dispose();
                 GetMeOut = true;
             }

@@ -6,7 +6,6 @@ using Kapow;
 using Kapow.Kapow2D;
 using Kapow.Editor;
 
-using Soldier.Events;
 using Soldier.Bosses;
 using Soldier.Enemies;
 
@@ -102,8 +101,8 @@ namespace Soldier.Levels
         private void _doBossShadow()
         {
             float _closestY = float.PositiveInfinity;
-            boss.DropShadow.Tint = new Color(boss.DropShadow.Tint.R,
-                boss.DropShadow.Tint.G, boss.DropShadow.Tint.B, 0);
+            boss.DropShadow.Tint = new Color((int)boss.DropShadow.Tint.R,
+                (int)boss.DropShadow.Tint.G, (int)boss.DropShadow.Tint.B, 0);
             foreach (Rectangle r in _surfaces)
             {
                 // The X test shifts the surface by half its width and trims 15 on each side. For
@@ -129,8 +128,8 @@ namespace Soldier.Levels
                     // more it reaches zero or goes negative.
                     boss.DropShadow.Scale = Vector2.One * (1 - _closestY / 1000);
 
-                    boss.DropShadow.Tint = new Color(boss.DropShadow.Tint.R,
-                        boss.DropShadow.Tint.G, boss.DropShadow.Tint.B, 255);
+                    boss.DropShadow.Tint = new Color((int)boss.DropShadow.Tint.R,
+                        (int)boss.DropShadow.Tint.G, (int)boss.DropShadow.Tint.B, 255);
 
 
 

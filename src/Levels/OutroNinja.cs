@@ -148,7 +148,7 @@ namespace Soldier.Levels
             gameCam.Layers[gameCam.Layers.Count - 2].Add(_princess);
 
             // Moved to (10000, 10000) so it stays out of the scene.
-            c.Position = Vector2.One * 10000;
+            _kissHeart.Position = Vector2.One * 10000;
 
             _ninja = new IntroChar.NinjaEnd(_physicsManager);
             _ninja.Init("ninja_player");
@@ -241,6 +241,7 @@ namespace Soldier.Levels
 
                 if (_endIntro.Expired)
                 {
+                    _levelMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                     _levelMusic.Dispose();
                     GetMeOut = true;
                 }

@@ -259,6 +259,7 @@ namespace Soldier.Levels
                 if (_endIntro.Expired)
                 {
                     // Music is disposed before GetMeOut is set.
+                    _levelMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                     _levelMusic.Dispose();
                     GetMeOut = true;
                 }

@@ -153,6 +153,7 @@ namespace Soldier.Levels
                 }
                 if (_endIntro.Expired)
                 {
+                    _levelMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
                     _levelMusic.Dispose();
                     GetMeOut = true;
                 }

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Kapow;
 using Kapow.Kapow2D;
-using Soldier.Pickups;
 using Soldier.Enemies;
 using Soldier.Bosses;
 

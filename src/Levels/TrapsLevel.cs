@@ -5,7 +5,6 @@ using Kapow;
 using Kapow.Kapow2D;
 using Kapow.Editor;
 
-using Soldier.Events;
 using Soldier.Enemies;
 using Soldier.Traps;
 

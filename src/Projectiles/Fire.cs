@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using FarseerGames.FarseerPhysics;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Factories;
 using Microsoft.Xna.Framework.Graphics;
