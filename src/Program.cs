@@ -10,6 +10,7 @@ namespace Soldier
         {
             using (Game game = new Game())
             {
+                game.Components.Add(new Stubs.Pad.KeyboardPad(game));
                 game.Run();
             }
         }
