@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Stubs.Pad;
+using Xunit;
+
+namespace Soldier.Tests
+{
+    /// <summary>
+    /// Plays the real Soldier.Game as Program starts it (with the pad stand-in) under a script of
+    /// steps, in a process of its own: MonoGame here cannot start a second game in one process.
+    /// A test calls Play; in the test process Play runs the same test again in a child process and
+    /// fails with the child's output when it fails. In the child Play runs the game and returns
+    /// true, so the checks after it run there, on the game's own state.
+    /// </summary>
+    public class GameRun : GameComponent
+    {
+        private const string ChildVariable = "SOLDIER_TEST_CHILD";
+
+        private readonly KeyboardPad _pad;
+        private readonly Queue<Func<bool>> _steps = new Queue<Func<bool>>();
+        private int _frames;
+        private int _stepFrames;
+        private int _maxFrames;
+        private string _failure;
+
+        private GameRun(Game game, KeyboardPad pad)
+            : base(game)
+        {
+            _pad = pad;
+        }
+
+        /// <summary>Frames played so far.</summary>
+        public int Frames { get { return _frames; } }
+
+        /// <summary>
+        /// Entry point of the child process: runs one test method, named by its type and method.
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            try
+            {
+                Type type = typeof(GameRun).Assembly.GetType(args[0], true);
+                type.GetMethod(args[1]).Invoke(Activator.CreateInstance(type), null);
+                return 0;
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.WriteLine(e.InnerException);
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// In the test process: runs the calling test in a child process and returns false. In the
+        /// child: plays the game, with saves under a fresh folder, until the script's steps are done
+        /// (then it exits the game) or the game exits by itself, and returns true. A run past
+        /// maxFrames fails.
+        /// </summary>
+        public static bool Play(object test, Action<GameRun> script, int maxFrames = 60 * 120, [CallerMemberName] string method = "")
+        {
+            if (Environment.GetEnvironmentVariable(ChildVariable) == null)
+            {
+                RunChild(test.GetType().FullName, method);
+                return false;
+            }
+            using (Game game = new Game())
+            {
+                KeyboardPad pad = new KeyboardPad(game);
+                game.Components.Add(pad);
+                GameRun run = new GameRun(game, pad);
+                run._maxFrames = maxFrames;
+                script(run);
+                game.Components.Add(run);
+                game.Run();
+                Assert.True(run._failure == null, run._failure);
+            }
+            return true;
+        }
+
+        private static void RunChild(string type, string method)
+        {
+            string saves = Path.Combine(Path.GetTempPath(), "soldier-test-" + Guid.NewGuid().ToString("N"));
+            ProcessStartInfo start = new ProcessStartInfo("dotnet");
+            start.ArgumentList.Add(typeof(GameRun).Assembly.Location);
+            start.ArgumentList.Add(type);
+            start.ArgumentList.Add(method);
+            start.WorkingDirectory = AppContext.BaseDirectory;
+            start.Environment[ChildVariable] = "1";
+            start.Environment["XDG_DATA_HOME"] = saves;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardError = true;
+            using (Process child = Process.Start(start))
+            {
+                var error = child.StandardError.ReadToEndAsync();
+                string output = child.StandardOutput.ReadToEnd();
+                child.WaitForExit();
+                Assert.True(child.ExitCode == 0, output + error.Result);
+            }
+        }
+
+        /// <summary>The file the game saves to, in the child's save folder.</summary>
+        public static string SaveFile
+        {
+            get
+            {
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    "Katana Land Save", "saves.sav");
+            }
+        }
+
+        /// <summary>Waits until the condition holds; the run fails after maxFrames frames.</summary>
+        public GameRun Until(Func<bool> condition, int maxFrames = 60 * 30, string what = "a condition")
+        {
+            _steps.Enqueue(() =>
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                if (_stepFrames > maxFrames)
+                {
+                    _failure = "Gave up after " + maxFrames + " frames waiting for " + what;
+                    Game.Exit();
+                }
+                return false;
+            });
+            return this;
+        }
+
+        public GameRun Wait(int frames)
+        {
+            _steps.Enqueue(() => _stepFrames >= frames);
+            return this;
+        }
+
+        public GameRun Do(Action action)
+        {
+            _steps.Enqueue(() => { action(); return true; });
+            return this;
+        }
+
+        /// <summary>Holds buttons down for some frames, then lets them go for as many.</summary>
+        public GameRun Tap(Buttons buttons, int frames = 4)
+        {
+            return Hold(buttons, frames).Wait(frames);
+        }
+
+        public GameRun Hold(Buttons buttons, int frames)
+        {
+            Do(() => _pad.Press(buttons));
+            Wait(frames);
+            return Do(() => _pad.Release(buttons));
+        }
+
+        /// <summary>Pushes the left stick for some frames, then lets it go for as many.</summary>
+        public GameRun Stick(Vector2 direction, int frames)
+        {
+            Do(() => _pad.SetLeftStick(direction));
+            Wait(frames);
+            Do(() => _pad.SetLeftStick(Vector2.Zero));
+            return Wait(4);
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            _frames++;
+            _stepFrames++;
+            while (_steps.Count > 0 && _steps.Peek()())
+            {
+                _steps.Dequeue();
+                _stepFrames = 0;
+            }
+            if (_frames > _maxFrames)
+            {
+                _failure = "The script did not end within " + _maxFrames + " frames";
+            }
+            if (_steps.Count == 0 || _failure != null)
+            {
+                Game.Exit();
+            }
+        }
+    }
+}
