@@ -88,7 +88,8 @@ namespace EasyStorage
 
         private static string ContainerPath(string containerName)
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), containerName);
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+                Environment.SpecialFolderOption.DoNotVerify), containerName);
         }
 
         private static string FilePath(string containerName, string fileName)
