@@ -128,5 +128,22 @@ namespace Soldier.Tests
                 Assert.Equal("True", File.ReadAllLines(GameRun.SaveFile)[14]);
             }
         }
+
+        [Fact]
+        public void FiveCagesSmashedWinTheLevelAndItsMedal()
+        {
+            if (GameRun.Play(this, run =>
+            {
+                Press(ToLevel(run, 5), Buttons.DPadRight);
+                foreach (int cage in new[] { 550, 850, 1150, 1450, 1750 })
+                {
+                    run.Until(() => X > cage - 70).Tap(Buttons.X);
+                }
+                Exit(Press(run, Buttons.DPadRight, false), 5, true);
+            }))
+            {
+                Assert.True(Game.MEDAL_GOT[4]);
+            }
+        }
     }
 }
