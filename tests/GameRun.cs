@@ -134,6 +134,35 @@ namespace Soldier.Tests
             return this;
         }
 
+        /// <summary>
+        /// Each frame holds down the buttons the script picks (it may read the game's state) and
+        /// lets go of the others, until the condition holds; then lets them all go. The run fails
+        /// after maxFrames frames.
+        /// </summary>
+        public GameRun Steer(Func<Buttons> buttons, Func<bool> condition, int maxFrames = 60 * 30, string what = "a condition")
+        {
+            Buttons held = 0;
+            _steps.Enqueue(() =>
+            {
+                _pad.Release(held);
+                held = 0;
+                if (condition())
+                {
+                    return true;
+                }
+                if (_stepFrames > maxFrames)
+                {
+                    _failure = "Gave up after " + maxFrames + " frames steering to " + what;
+                    Game.Exit();
+                    return false;
+                }
+                held = buttons();
+                _pad.Press(held);
+                return false;
+            });
+            return this;
+        }
+
         public GameRun Wait(int frames)
         {
             _steps.Enqueue(() => _stepFrames >= frames);
