@@ -51,14 +51,18 @@ namespace Soldier.Tests
         /// </summary>
         private static GameRun Start(GameRun run, string file, params Buttons[] moves)
         {
+            return Load(run, file, moves).Wait(30).Tap(Buttons.A).Wait(10);
+        }
+
+        /// <summary>As Start, without skipping the card.</summary>
+        private static GameRun Load(GameRun run, string file, params Buttons[] moves)
+        {
             run.Wait(330).Tap(Buttons.Start).Wait(40).Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
             foreach (Buttons move in moves)
             {
                 run.Tap(move);
             }
-            return run.Tap(Buttons.A)
-                .Until(() => Game.LEVELS.ContainsKey(file), 60 * 20, file + " to load")
-                .Wait(30).Tap(Buttons.A).Wait(10);
+            return run.Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey(file), 60 * 20, file + " to load");
         }
 
         /// <summary>
@@ -107,6 +111,22 @@ namespace Soldier.Tests
         }
 
         [Fact]
+        public void TutorialWonFromLevelSelectCompletesLevelZeroWithoutAMedal()
+        {
+            int frame = 0;
+            if (GameRun.Play(this, run => Start(run.Do(() => Guide.SimulateTrialMode = false), "tutorial")
+                // A sign freezes the level until Y closes it.
+                .Steer(() => Peek<bool>(Level("tutorial"), "_showing") ? (frame++ % 8 < 3 ? Buttons.Y : 0) : Fight("tutorial", frame++),
+                    () => EnemiesOf("tutorial").EnemyCount == 0, 60 * 60, "every enemy beaten")
+                .Wait(100).Tap(Buttons.A).Until(() => Game.CURRENT_LEVEL == 1, 60 * 10, "level select on the next level")))
+            {
+                Assert.True(Game.LEVEL_COMPLETE[0]);
+                Assert.DoesNotContain(true, Game.MEDAL_GOT);
+                Assert.Equal("True", File.ReadAllLines(GameRun.SaveFile)[0]);
+            }
+        }
+
+        [Fact]
         public void KillAllWonWithinAMinuteEarnsItsMedalAndSaves()
         {
             if (GameRun.Play(this, run => BeatEveryone(Start(run.Do(() =>
@@ -122,6 +142,83 @@ namespace Soldier.Tests
                 string[] lines = File.ReadAllLines(GameRun.SaveFile);
                 Assert.Equal("True", lines[1]);
                 Assert.Equal("True", lines[16]);
+            }
+        }
+        [Fact]
+        public void CastleOneWonAfterTakingAHitMissesItsMedal()
+        {
+            Buttons[] toCastleOne = { Buttons.DPadRight, Buttons.DPadRight, Buttons.DPadRight, Buttons.DPadRight,
+                Buttons.DPadRight, Buttons.DPadRight, Buttons.DPadRight, Buttons.DPadLeft, Buttons.DPadLeft, Buttons.DPadLeft, Buttons.DPadLeft };
+            int frame = 0;
+            if (GameRun.Play(this, run => BeatEveryone(Start(run.Do(() =>
+                {
+                    Guide.SimulateTrialMode = false;
+                    Array.Fill(Game.LEVEL_COMPLETE, true, 0, 11);
+                }), "castle1", toCastleOne)
+                // Walk up to the first guard and let him land a blow.
+                .Steer(() => Fight("castle1", frame++) & ~Buttons.X, () => PlayerOf("castle1").Health <= 2, 60 * 20, "a hit taken"), "castle1", 60 * 40)
+                .Wait(100).Tap(Buttons.A).Until(() => Game.CURRENT_LEVEL == 12, 60 * 10, "level select on the next level")))
+            {
+                Assert.True(Game.LEVEL_COMPLETE[11]);
+                Assert.False(Game.MEDAL_GOT[10]);
+                string[] lines = File.ReadAllLines(GameRun.SaveFile);
+                Assert.Equal("True", lines[11]);
+                Assert.Equal("False", lines[26]);
+            }
+        }
+        [Fact]
+        public void IntroPlaysBeforeTheFirstKillAllAndJumpSkipsItWithItsMusic()
+        {
+            if (GameRun.Play(this, run => Load(run.Do(() => Game.LEVEL_COMPLETE[0] = true), "intro", Buttons.DPadRight)
+                .Wait(60).Do(() => Assert.True(Peek<Microsoft.Xna.Framework.Audio.Cue>(Level("intro"), "_levelMusic").IsPlaying))
+                .Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey("kill_all"), 60 * 10, "kill_all to load")))
+            {
+                Assert.True(Game.SEENINTRO);
+                Assert.True(Peek<Microsoft.Xna.Framework.Audio.Cue>(Level("intro"), "_levelMusic").IsStopped);
+            }
+        }
+
+        [Fact]
+        public void GameOverThenJumpRestartsTheLevel()
+        {
+            if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
+                // Off the left end of the floor and out of the level.
+                .Steer(() => Buttons.DPadLeft, () => Peek<bool>(Level("kill_all"), "_gameOver"), 60 * 5, "game over")
+                .Wait(80).Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10)))
+            {
+                Assert.False(Peek<bool>(Level("kill_all"), "_gameOver"));
+                Assert.Equal(3, PlayerOf("kill_all").Health);
+                Assert.Equal(400, PlayerOf("kill_all").Position.X, 10);
+            }
+        }
+
+        [Fact]
+        public void PauseResumesOnBAndQuitsOnYToTheMainMenuWithoutProgress()
+        {
+            if (GameRun.Play(this, run => Start(run.Do(() => Guide.SimulateTrialMode = false), "tutorial")
+                .Tap(Buttons.Start).Do(() => Assert.True(Peek<bool>(Level("tutorial"), "_paused")))
+                .Tap(Buttons.B).Do(() => Assert.False(Peek<bool>(Level("tutorial"), "_paused")))
+                .Tap(Buttons.Start).Tap(Buttons.Y).Wait(60)
+                // The main menu: Up wraps to its last entry, which exits.
+                .Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(30)))
+            {
+                Assert.True(Game.EXIT);
+                Assert.False(Game.LEVEL_COMPLETE[0]);
+                Assert.False(File.Exists(GameRun.SaveFile));
+            }
+        }
+
+        [Fact]
+        public void UnpaidCopyShowsTheBuyScreenAfterKillAll()
+        {
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
+                .Tap(Buttons.Start).Tap(Buttons.Y).Wait(30)
+                .Tap(Buttons.X).Do(() => Assert.Contains("Unable to purchase", output.ToString()))
+                .Tap(Buttons.B).Wait(60).Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(30)))
+            {
+                Assert.True(Game.EXIT);
             }
         }
     }
