@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Stubs.Pad;
@@ -15,18 +16,23 @@ namespace Soldier.Tests
     /// </summary>
     public class LevelsPart2Tests
     {
-        /// <summary>A field of the level being played (the game keeps them protected).</summary>
-        private static object Field(string name)
+        /// <summary>A field of an object of the game, which keeps them protected or private.</summary>
+        private static object Get(object owner, string name)
         {
-            object level = Game.LEVELS[Game.LEVELFILE];
-            for (Type type = level.GetType(); ; type = type.BaseType)
+            for (Type type = owner.GetType(); ; type = type.BaseType)
             {
                 FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
                 if (field != null)
                 {
-                    return field.GetValue(level);
+                    return field.GetValue(owner);
                 }
             }
+        }
+
+        /// <summary>A field of the level being played.</summary>
+        private static object Field(string name)
+        {
+            return Get(Game.LEVELS[Game.LEVELFILE], name);
         }
 
         private static Player P { get { return (Player)Field("PlayerOne"); } }
@@ -143,6 +149,88 @@ namespace Soldier.Tests
             }))
             {
                 Assert.True(Game.MEDAL_GOT[4]);
+            }
+        }
+
+        /// <summary>
+        /// From the start: Use picks up the first bag and Use while running throws it into the drop
+        /// zone; once it falls again Use picks up the second (a bag still rising when another is
+        /// picked up keeps its collision off and drops through the floor), which is carried there
+        /// and dropped with Use.
+        /// </summary>
+        private static GameRun DeliverTheGold(GameRun run)
+        {
+            Press(run, Buttons.DPadRight).Until(() => X > -750).Tap(Buttons.Y).Until(() => X > -560).Tap(Buttons.Y)
+                .Until(() => ((System.Collections.Generic.List<Holdables.Holdable>)Field("_holdables"))[0]._body.LinearVelocity.Y > 0)
+                .Tap(Buttons.Y).Until(() => X > -300);
+            return Press(run, Buttons.DPadRight, false).Until(() => P.MoveSpeed.X < 20).Tap(Buttons.Y);
+        }
+
+        [Fact]
+        public void GoldThrownAndDroppedInTheDropZoneWinsTheLevelAndItsMedal()
+        {
+            if (GameRun.Play(this, run => Exit(DeliverTheGold(ToLevel(run, 7)), 7, true)))
+            {
+                Assert.True(Game.MEDAL_GOT[6]);
+                Assert.False(Game.HELBEARD);
+            }
+        }
+
+        /// <summary>
+        /// Down the stair to hidden Helbeard, Use unlocks him and Jump closes his picture; back up
+        /// (a running jump left from near each step's right end), the gold delivered, the win
+        /// saves him, and character select then offers him for the next level.
+        /// </summary>
+        [Fact]
+        public void HelbeardUnlockedInStealGoldIsSavedAndPlays()
+        {
+            if (GameRun.Play(this, run =>
+            {
+                Press(ToLevel(run, 7), Buttons.DPadRight)
+                    .Until(() => P.Position.Y > 1600 && X > 2870, 60 * 15, "Helbeard's floor").Tap(Buttons.Y);
+                Press(run, Buttons.DPadRight, false)
+                    .Until(() => Game.HELBEARD && (bool)Field("_showUnlock"), 10, "the unlock picture")
+                    .Tap(Buttons.A).Do(() => Assert.False((bool)Field("_showUnlock")));
+                Press(run, Buttons.DPadLeft);
+                for (int rightEnd = 2500; rightEnd > -800; rightEnd -= 230)
+                {
+                    int jumpAt = rightEnd - 80;
+                    run.Until(() => P.OnGround && X < jumpAt, 60 * 5, "the step left of " + jumpAt).Tap(Buttons.A);
+                }
+                Press(run.Until(() => P.OnGround && P.Position.Y < 200, 60 * 3, "the top floor"), Buttons.DPadLeft, false);
+                Exit(DeliverTheGold(run), 7, true).Wait(60)
+                    .Tap(Buttons.B).Wait(60).Tap(Buttons.A).Wait(30)
+                    .Tap(Buttons.DPadRight).Tap(Buttons.DPadRight).Tap(Buttons.A).Wait(10).Tap(Buttons.A)
+                    .Until(() => Game.LEVELS.ContainsKey("spooky2"), 60 * 20, "the next level").Wait(5).Tap(Buttons.A);
+                Press(run, Buttons.DPadRight).Until(() => X > 6800, 60 * 3, "Helbeard to walk");
+            }))
+            {
+                Assert.Equal("Helbeard", Game.CHAR);
+                Assert.Equal("VikingPlayer", P.GetType().Name);
+                Assert.True(Game.MEDAL_GOT[6]);
+                Assert.Equal("True", File.ReadAllLines(GameRun.SaveFile)[15]);
+            }
+        }
+
+        /// <summary>
+        /// The ten skeletons rise and come at the player together: one Melee swing breaks them
+        /// all, and their ghosts are out a second later. Then Down + Jump drops through the crypt
+        /// floor to hang from it, Down + Jump again lets go, and the fall ends in the exit box.
+        /// </summary>
+        [Fact]
+        public void TenGhostsFreedThenTheDropToTheExitWinTheLevelAndItsMedal()
+        {
+            if (GameRun.Play(this, run =>
+            {
+                ToLevel(run, 8).Until(() => ((EnemyManager)Field("_enemyManager")).Enemies
+                    .Any(enemy => enemy.Name == "Skeleton" && enemy.Position.X - X < 90), 60 * 5, "the skeletons")
+                    .Tap(Buttons.X).Wait(10);
+                Press(run, Buttons.DPadDown).Wait(5).Tap(Buttons.A).Until(() => P.Hanging, 30, "the hang")
+                    .Until(() => Game.ghostCount >= 10, 90, "ten ghosts").Tap(Buttons.A);
+                Exit(Press(run, Buttons.DPadDown, false), 8, true);
+            }))
+            {
+                Assert.True(Game.MEDAL_GOT[7]);
             }
         }
     }
