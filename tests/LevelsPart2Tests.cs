@@ -233,5 +233,30 @@ namespace Soldier.Tests
                 Assert.True(Game.MEDAL_GOT[7]);
             }
         }
+
+        /// <summary>
+        /// Use at the first switch turns its spikes off before the player crosses them, a jump
+        /// clears the bear trap, the axe is passed right behind its backswing (the script waits
+        /// for its frame), and Use at the second switch turns off the last spikes.
+        /// </summary>
+        [Fact]
+        public void BothSpikesSwitchedOffPastTheTrapsWinTheLevelAndItsMedal()
+        {
+            if (GameRun.Play(this, run =>
+            {
+                Press(ToLevel(run, 10), Buttons.DPadRight).Until(() => X > 675).Tap(Buttons.Y)
+                    .Until(() => X > 1140).Tap(Buttons.A).Until(() => X > 1400);
+                Press(run, Buttons.DPadRight, false).Wait(30).Until(() =>
+                {
+                    float frame = ((System.Collections.Generic.List<Traps.SwingAxe>)Field("SwingAxes"))[0].TheAnim.CurrentFrame;
+                    return frame >= 10.5f && frame < 10.7f;
+                }, 120, "the axe's backswing");
+                Press(run, Buttons.DPadRight).Until(() => X > 1975).Tap(Buttons.Y);
+                Exit(Press(run, Buttons.DPadRight, false), 10, true);
+            }))
+            {
+                Assert.True(Game.MEDAL_GOT[9]);
+            }
+        }
     }
 }
