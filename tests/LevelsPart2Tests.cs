@@ -96,6 +96,32 @@ namespace Soldier.Tests
             return Press(run, Buttons.DPadLeft, false);
         }
 
+        /// <summary>
+        /// Use at each well as the player passes it: the first on the start floor, the third up
+        /// three running jumps, the second after the drop to the bottom floor and back, the
+        /// fourth up four more jumps.
+        /// </summary>
+        [Fact]
+        public void FourWellsCleansedWithUseWinTheLevelAndItsMedal()
+        {
+            if (GameRun.Play(this, run =>
+            {
+                Press(ToLevel(run, 2), Buttons.DPadRight).Until(() => X > 595).Tap(Buttons.Y)
+                    .Until(() => X > 3450).Tap(Buttons.A).Until(() => P.OnGround && X > 3750).Tap(Buttons.A)
+                    .Until(() => P.OnGround && X > 4050).Tap(Buttons.A).Until(() => P.OnGround && X > 4460).Tap(Buttons.Y)
+                    .Until(() => P.OnGround && P.Position.Y > 400, 60 * 5, "the bottom floor");
+                Press(Press(run, Buttons.DPadRight, false), Buttons.DPadLeft).Until(() => X < 4045).Tap(Buttons.Y);
+                Press(Press(run, Buttons.DPadLeft, false), Buttons.DPadRight)
+                    .Until(() => X > 5250).Tap(Buttons.A).Until(() => P.OnGround && X > 5550).Tap(Buttons.A)
+                    .Until(() => P.OnGround && X > 5850).Tap(Buttons.A).Until(() => P.OnGround && X > 6150).Tap(Buttons.A)
+                    .Until(() => P.OnGround && X > 6685).Tap(Buttons.Y);
+                Exit(Press(run, Buttons.DPadRight, false), 2, true);
+            }))
+            {
+                Assert.True(Game.MEDAL_GOT[1]);
+            }
+        }
+
         [Fact]
         public void FiresLitWithUseWinTheLevelAndItsMedal()
         {
