@@ -118,7 +118,36 @@ namespace Soldier.Tests
         /// <summary>Waits until the condition holds; the run fails after maxFrames frames.</summary>
         public GameRun Until(Func<bool> condition, int maxFrames = 60 * 30, string what = "a condition")
         {
+            _steps.Enqueue(Check(condition, maxFrames, what));
+            return this;
+        }
+
+        /// <summary>
+        /// Each frame holds exactly the buttons the steering function gives (it may read the game's
+        /// state to choose them) until the condition holds, then lets them go; the run fails after
+        /// maxFrames frames.
+        /// </summary>
+        public GameRun Steer(Func<Buttons> buttons, Func<bool> condition, int maxFrames, string what)
+        {
+            Func<bool> check = Check(condition, maxFrames, what);
+            Buttons held = 0;
             _steps.Enqueue(() =>
+            {
+                _pad.Release(held);
+                if (check())
+                {
+                    return true;
+                }
+                held = buttons();
+                _pad.Press(held);
+                return false;
+            });
+            return this;
+        }
+
+        private Func<bool> Check(Func<bool> condition, int maxFrames, string what)
+        {
+            return () =>
             {
                 if (condition())
                 {
@@ -130,8 +159,7 @@ namespace Soldier.Tests
                     Game.Exit();
                 }
                 return false;
-            });
-            return this;
+            };
         }
 
         public GameRun Wait(int frames)
