@@ -1,0 +1,213 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Kapow;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Soldier.Tests
+{
+    /// <summary>
+    /// The four boss levels won by playing them with the pad stand-in, and the three endings.
+    /// </summary>
+    public class LevelsPart3Tests
+    {
+        /// <summary>A private or protected field of the game's objects, by name; null if it has none.</summary>
+        private static object Field(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null)
+                {
+                    return field.GetValue(owner);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Whether the named timer of a boss is running (false if it has none).</summary>
+        private static bool Running(object owner, string timer)
+        {
+            Timer found = Field(owner, timer) as Timer;
+            return found != null && found.Running;
+        }
+
+        /// <summary>The screen the game shows: a menu state's name, or the gameplay state's type.</summary>
+        private static string Screen()
+        {
+            object stage = KapowGame.GameStates;
+            object state = ((IList)Field(stage, "_states"))[(int)Field(stage, "_current")];
+            return state is States.MainMenuState ? Field(Field(state, "gameMenu"), "_menuState").ToString() : state.GetType().Name;
+        }
+
+        /// <summary>
+        /// From the splash to level <paramref name="level"/> with the earlier ones complete and the
+        /// trial off: character select (moving right <paramref name="character"/> times), the map
+        /// (whose path turns at level 7), the description card skipped.
+        /// </summary>
+        private static GameRun ToLevel(GameRun run, int level, int character = 0)
+        {
+            run.Wait(330).Tap(Buttons.Start).Wait(40).Do(() =>
+            {
+                Guide.SimulateTrialMode = false;
+                Game.SOLDIER = Game.HELBEARD = true;
+                for (int i = 0; i < level; i++)
+                {
+                    Game.LEVEL_COMPLETE[i] = true;
+                }
+            }).Tap(Buttons.A).Wait(30);
+            for (int i = 0; i < character; i++)
+            {
+                run.Tap(Buttons.DPadRight);
+            }
+            run.Tap(Buttons.A).Wait(10);
+            for (int i = 0; i < level; i++)
+            {
+                run.Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);
+            }
+            return run.Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
+                .Wait(30).Tap(Buttons.A);
+        }
+
+        /// <summary>
+        /// Fights the level's boss until its health is gone, then claims the medal and leaves.
+        /// </summary>
+        private static GameRun Beat(GameRun run, int level, string bossField, int maxFrames, params Vector2[] ladders)
+        {
+            Fighter fighter = new Fighter(bossField, ladders);
+            return ToLevel(run, level).Steer(fighter.Next, () => fighter.Boss.Health <= 0, maxFrames, "the boss to be beaten")
+                .Wait(100).Tap(Buttons.A).Until(() => Game.MEDAL_GOT[level - 1], 60, "the medal")
+                .Wait(10).Tap(Buttons.A).Until(() => Game.LEVEL_COMPLETE[level], 60, "the level's exit");
+        }
+
+        /// <summary>
+        /// Plays like a careful player from what the screen shows: keeps 110-240 from the boss and
+        /// throws stars at it; blocks its slash; jumps over a ball and runs from a strike or wave;
+        /// climbs the ladder (x, floor top) up to the boss's floor; to go down, steps away from
+        /// the boss and drops through where nothing lies below but the boss's floor.
+        /// </summary>
+        private class Fighter
+        {
+            private readonly string _bossField;
+            private readonly Vector2[] _ladders;
+            private int _frames, _stateFrames;
+            private string _state = "";
+            private Vector2 _last, _lastBoss;
+
+            public Fighter(string bossField, Vector2[] ladders)
+            {
+                _bossField = bossField;
+                _ladders = ladders;
+            }
+
+            private static GameLevel Level { get { return Game.LEVELS[Game.LEVELFILE]; } }
+            public Person Boss { get { return (Person)Field(Level, _bossField); } }
+
+            public Buttons Next()
+            {
+                string state;
+                Buttons buttons = Choose(out state);
+                _stateFrames = state == _state ? _stateFrames + 1 : 0;
+                _state = state;
+                return buttons;
+            }
+
+            private Buttons Choose(out string state)
+            {
+                Player player = (Player)Field(Level, "PlayerOne");
+                Person boss = Boss;
+                Vector2 me = player.Position, him = boss.Position;
+                float dx = him.X - me.X, dy = him.Y - me.Y, distance = Math.Abs(dx);
+                bool still = Math.Abs(me.X - _last.X) < 0.5f, bossStill = Math.Abs(him.X - _lastBoss.X) < 0.5f;
+                _last = me;
+                _lastBoss = him;
+                Buttons toward = dx > 0 ? Buttons.DPadRight : Buttons.DPadLeft;
+                Buttons away = dx > 0 ? Buttons.DPadLeft : Buttons.DPadRight;
+                Buttons pulse = ++_frames % 6 < 3 ? Buttons.A : 0;
+                // Down must be held before Jump to drop rather than jump.
+                Buttons drop = Buttons.DPadDown | (_stateFrames % 12 > 5 && _stateFrames % 12 < 9 ? Buttons.A : 0);
+
+                state = "hang";
+                if (player.Hanging)
+                {
+                    return dy < -40 ? pulse : drop;
+                }
+                state = "air";
+                if (!(bool)Field(player, "_onGround"))
+                {
+                    return 0;
+                }
+                state = "dodge";
+                Timer ball = Field(boss, "_ballAttackTimer") as Timer;
+                if (ball != null && ball.Running && ball.ElapsedTime < 150)
+                {
+                    return Buttons.A;
+                }
+                state = "flee";
+                if (Running(boss, "_lightningAttackTimer") && distance < 400)
+                {
+                    return away;
+                }
+                state = "wait";
+                if (!(bool)Field(boss, "_onGround") && !((FarseerGames.FarseerPhysics.Dynamics.Body)Field(boss, "_personBody")).IgnoreGravity)
+                {
+                    return 0;
+                }
+                state = "climb";
+                if (dy < -40)
+                {
+                    Vector2 ladder = _ladders.Where(l => Math.Abs(l.Y - him.Y - 53) < 20).OrderBy(l => Math.Abs(l.X - him.X)).FirstOrDefault();
+                    if (ladder == Vector2.Zero)
+                    {
+                        return 0;
+                    }
+                    if (Math.Abs(ladder.X - me.X) > 45)
+                    {
+                        return ladder.X > me.X ? Buttons.DPadRight : Buttons.DPadLeft;
+                    }
+                    return still ? pulse : 0;
+                }
+                state = "descend";
+                if (dy > 40)
+                {
+                    bool clear = !((List<Rectangle>)Field(Level, "_surfaces")).Any(r => Math.Abs(r.X - me.X) < r.Width / 2 + 30 && r.Y > me.Y + 60 && r.Y < him.Y);
+                    return distance < 160 || !clear ? away : bossStill ? drop : 0;
+                }
+                bool facing = (dx > 0) != player.FacingRight;
+                state = "block";
+                if (Running(boss, "_meleeTimer") && distance < 130)
+                {
+                    return facing ? Buttons.B : toward;
+                }
+                state = "back";
+                if (distance < 110)
+                {
+                    return away;
+                }
+                state = "close";
+                if (distance > 240 || !facing)
+                {
+                    return toward;
+                }
+                state = "throw";
+                return pulse == 0 ? 0 : Buttons.RightShoulder;
+            }
+        }
+
+        [Fact]
+        public void LightningBossIsBeatenAndGivesItsMedal()
+        {
+            if (GameRun.Play(this, run => Beat(run, 3, "boss", 60 * 100,
+                new Vector2(-1000, 105), new Vector2(2400, 105), new Vector2(1700, -45)), 60 * 120))
+            {
+                Assert.True(Game.LEVEL_COMPLETE[3]);
+                Assert.True(Game.MEDAL_GOT[2]);
+            }
+        }
+    }
+}
