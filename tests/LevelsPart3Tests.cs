@@ -209,5 +209,16 @@ namespace Soldier.Tests
                 Assert.True(Game.MEDAL_GOT[2]);
             }
         }
+
+        [Fact]
+        public void FireBossIsBeatenAndGivesItsMedal()
+        {
+            if (GameRun.Play(this, run => Beat(run, 6, "boss", 60 * 100,
+                new Vector2(-1000, 105), new Vector2(2400, 105), new Vector2(1700, -45)), 60 * 120))
+            {
+                Assert.True(Game.LEVEL_COMPLETE[6]);
+                Assert.True(Game.MEDAL_GOT[5]);
+            }
+        }
     }
 }
