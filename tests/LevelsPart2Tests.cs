@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -187,7 +188,7 @@ namespace Soldier.Tests
         private static GameRun DeliverTheGold(GameRun run)
         {
             Press(run, Buttons.DPadRight).Until(() => X > -750).Tap(Buttons.Y).Until(() => X > -560).Tap(Buttons.Y)
-                .Until(() => ((System.Collections.Generic.List<Holdables.Holdable>)Field("_holdables"))[0]._body.LinearVelocity.Y > 0)
+                .Until(() => ((List<Holdables.Holdable>)Field("_holdables"))[0]._body.LinearVelocity.Y > 0)
                 .Tap(Buttons.Y).Until(() => X > -300);
             return Press(run, Buttons.DPadRight, false).Until(() => P.MoveSpeed.X < 20).Tap(Buttons.Y);
         }
@@ -203,9 +204,9 @@ namespace Soldier.Tests
         }
 
         /// <summary>
-        /// Down the stair to hidden Helbeard, Use unlocks him and Jump closes his picture; back up
-        /// (a running jump left from near each step's right end), the gold delivered, the win
-        /// saves him, and character select then offers him for the next level.
+        /// Down the stair to hidden Helbeard, Use unlocks him and Jump closes his picture; a fall
+        /// off the world ends the run, Jump restarts the level, the gold is delivered and the win
+        /// saves him; character select then offers him for the next level.
         /// </summary>
         [Fact]
         public void HelbeardUnlockedInStealGoldIsSavedAndPlays()
@@ -217,13 +218,9 @@ namespace Soldier.Tests
                 Press(run, Buttons.DPadRight, false)
                     .Until(() => Game.HELBEARD && (bool)Field("_showUnlock"), 10, "the unlock picture")
                     .Tap(Buttons.A).Do(() => Assert.False((bool)Field("_showUnlock")));
-                Press(run, Buttons.DPadLeft);
-                for (int rightEnd = 2500; rightEnd > -800; rightEnd -= 230)
-                {
-                    int jumpAt = rightEnd - 80;
-                    run.Until(() => P.OnGround && X < jumpAt, 60 * 5, "the step left of " + jumpAt).Tap(Buttons.A);
-                }
-                Press(run.Until(() => P.OnGround && P.Position.Y < 200, 60 * 3, "the top floor"), Buttons.DPadLeft, false);
+                Press(run, Buttons.DPadRight).Until(() => (bool)Field("_gameOver"), 60 * 5, "the fall out");
+                Press(run, Buttons.DPadRight, false).Wait(70).Tap(Buttons.A)
+                    .Until(() => !(bool)Field("_gameOver"), 60 * 5, "the restart").Wait(5).Tap(Buttons.A);
                 Exit(DeliverTheGold(run), 7, true).Wait(60)
                     .Tap(Buttons.B).Wait(60).Tap(Buttons.A).Wait(30)
                     .Tap(Buttons.DPadRight).Tap(Buttons.DPadRight).Tap(Buttons.A).Wait(10).Tap(Buttons.A)
@@ -262,8 +259,9 @@ namespace Soldier.Tests
 
         /// <summary>
         /// Use at the first switch turns its spikes off before the player crosses them, a jump
-        /// clears the bear trap, the axe is passed right behind its backswing (the script waits
-        /// for its frame), and Use at the second switch turns off the last spikes.
+        /// clears the bear trap, the axe is passed as its blade swings back past its left end (the
+        /// script waits for its frame) and outrun on its next swing, and Use at the second switch
+        /// turns off the last spikes.
         /// </summary>
         [Fact]
         public void BothSpikesSwitchedOffPastTheTrapsWinTheLevelAndItsMedal()
@@ -274,7 +272,7 @@ namespace Soldier.Tests
                     .Until(() => X > 1140).Tap(Buttons.A).Until(() => X > 1400);
                 Press(run, Buttons.DPadRight, false).Wait(30).Until(() =>
                 {
-                    float frame = ((System.Collections.Generic.List<Traps.SwingAxe>)Field("SwingAxes"))[0].TheAnim.CurrentFrame;
+                    float frame = ((List<Traps.SwingAxe>)Field("SwingAxes"))[0].TheAnim.CurrentFrame;
                     return frame >= 10.5f && frame < 10.7f;
                 }, 120, "the axe's backswing");
                 Press(run, Buttons.DPadRight).Until(() => X > 1975).Tap(Buttons.Y);
