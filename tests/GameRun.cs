@@ -127,7 +127,7 @@ namespace Soldier.Tests
         /// state to choose them) until the condition holds, then lets them go; the run fails after
         /// maxFrames frames.
         /// </summary>
-        public GameRun Steer(Func<Buttons> buttons, Func<bool> condition, int maxFrames, string what)
+        public GameRun Steer(Func<Buttons> buttons, Func<bool> condition, int maxFrames = 60 * 30, string what = "a condition")
         {
             Func<bool> check = Check(condition, maxFrames, what);
             Buttons held = 0;
@@ -160,35 +160,6 @@ namespace Soldier.Tests
                 }
                 return false;
             };
-        }
-
-        /// <summary>
-        /// Each frame holds down the buttons the script picks (it may read the game's state) and
-        /// lets go of the others, until the condition holds; then lets them all go. The run fails
-        /// after maxFrames frames.
-        /// </summary>
-        public GameRun Steer(Func<Buttons> buttons, Func<bool> condition, int maxFrames = 60 * 30, string what = "a condition")
-        {
-            Buttons held = 0;
-            _steps.Enqueue(() =>
-            {
-                _pad.Release(held);
-                held = 0;
-                if (condition())
-                {
-                    return true;
-                }
-                if (_stepFrames > maxFrames)
-                {
-                    _failure = "Gave up after " + maxFrames + " frames steering to " + what;
-                    Game.Exit();
-                    return false;
-                }
-                held = buttons();
-                _pad.Press(held);
-                return false;
-            });
-            return this;
         }
 
         public GameRun Wait(int frames)
