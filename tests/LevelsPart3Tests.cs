@@ -95,7 +95,7 @@ namespace Soldier.Tests
         {
             private readonly string _bossField;
             private readonly Vector2[] _ladders;
-            private int _frames, _stateFrames;
+            private int _frames, _stateFrames, _bossStill, _sinceVanish = 100;
             private string _state = "";
             private Vector2 _last, _lastBoss;
 
@@ -123,7 +123,11 @@ namespace Soldier.Tests
                 Person boss = Boss;
                 Vector2 me = player.Position, him = boss.Position;
                 float dx = him.X - me.X, dy = him.Y - me.Y, distance = Math.Abs(dx);
-                bool still = Math.Abs(me.X - _last.X) < 0.5f, bossStill = Math.Abs(him.X - _lastBoss.X) < 0.5f;
+                _bossStill = Math.Abs(him.X - _lastBoss.X) < 0.5f ? _bossStill + 1 : 0;
+                // What the boss leaves where it vanished burns out in 1.5 s.
+                _sinceVanish = Vector2.Distance(him, _lastBoss) > 200 ? 0 : _sinceVanish + 1;
+                // Still for longer than an attack lasts: at the end of its walk.
+                bool still = Math.Abs(me.X - _last.X) < 0.5f, bossStill = _bossStill > 75;
                 _last = me;
                 _lastBoss = him;
                 Buttons toward = dx > 0 ? Buttons.DPadRight : Buttons.DPadLeft;
@@ -135,7 +139,7 @@ namespace Soldier.Tests
                 state = "hang";
                 if (player.Hanging)
                 {
-                    return dy < -40 ? pulse : drop;
+                    return dy > -40 ? drop : dy < -170 || bossStill ? pulse : 0;
                 }
                 state = "air";
                 if (!(bool)Field(player, "_onGround"))
@@ -144,7 +148,7 @@ namespace Soldier.Tests
                 }
                 state = "dodge";
                 Timer ball = Field(boss, "_ballAttackTimer") as Timer;
-                if (ball != null && ball.Running && ball.ElapsedTime < 150)
+                if (ball != null && ball.Running && distance - ball.ElapsedTime < 390 && distance - ball.ElapsedTime > -60)
                 {
                     return Buttons.A;
                 }
@@ -154,7 +158,7 @@ namespace Soldier.Tests
                     return away;
                 }
                 state = "wait";
-                if (!(bool)Field(boss, "_onGround") && !((FarseerGames.FarseerPhysics.Dynamics.Body)Field(boss, "_personBody")).IgnoreGravity)
+                if (_sinceVanish < 95 || (!(bool)Field(boss, "_onGround") && !((FarseerGames.FarseerPhysics.Dynamics.Body)Field(boss, "_personBody")).IgnoreGravity))
                 {
                     return 0;
                 }
@@ -170,7 +174,8 @@ namespace Soldier.Tests
                     {
                         return ladder.X > me.X ? Buttons.DPadRight : Buttons.DPadLeft;
                     }
-                    return still ? pulse : 0;
+                    // The last jump waits for the boss to stop at the end of its walk.
+                    return still && (dy < -170 || bossStill) ? pulse : 0;
                 }
                 state = "descend";
                 if (dy > 40)
@@ -190,9 +195,14 @@ namespace Soldier.Tests
                     return away;
                 }
                 state = "close";
-                if (distance > 240 || !facing)
+                if (!facing || (distance > 240 && bossStill))
                 {
                     return toward;
+                }
+                state = "watch";
+                if (distance > 240)
+                {
+                    return 0;
                 }
                 state = "throw";
                 return pulse == 0 ? 0 : Buttons.RightShoulder;
@@ -218,6 +228,17 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[6]);
                 Assert.True(Game.MEDAL_GOT[5]);
+            }
+        }
+
+        [Fact]
+        public void PoisonBossIsBeatenAndGivesItsMedal()
+        {
+            if (GameRun.Play(this, run => Beat(run, 9, "boss", 60 * 120, new Vector2(-640, 275),
+                new Vector2(-640, 15), new Vector2(-170, -125), new Vector2(-760, -445)), 60 * 140))
+            {
+                Assert.True(Game.LEVEL_COMPLETE[9]);
+                Assert.True(Game.MEDAL_GOT[8]);
             }
         }
     }
