@@ -47,8 +47,8 @@ namespace Soldier.Tests
 
         /// <summary>
         /// From the splash to level <paramref name="level"/> with the earlier ones complete and the
-        /// trial off: character select (moving right <paramref name="character"/> times), the map
-        /// (whose path turns at level 7), the description card skipped.
+        /// trial off (and every character on offer): character select (moving right
+        /// <paramref name="character"/> times), then the map, whose path turns at level 7.
         /// </summary>
         private static GameRun ToLevel(GameRun run, int level, int character = 0)
         {
@@ -70,8 +70,7 @@ namespace Soldier.Tests
             {
                 run.Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);
             }
-            return run.Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
-                .Wait(30).Tap(Buttons.A);
+            return run.Tap(Buttons.A);
         }
 
         /// <summary>
@@ -80,7 +79,8 @@ namespace Soldier.Tests
         private static GameRun Beat(GameRun run, int level, string bossField, int maxFrames, params Vector2[] ladders)
         {
             Fighter fighter = new Fighter(bossField, ladders);
-            return ToLevel(run, level).Steer(fighter.Next, () => fighter.Boss.Health <= 0, maxFrames, "the boss to be beaten")
+            return ToLevel(run, level).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
+                .Wait(30).Tap(Buttons.A).Steer(fighter.Next, () => fighter.Boss.Health <= 0, maxFrames, "the boss to be beaten")
                 .Wait(100).Tap(Buttons.A).Until(() => Game.MEDAL_GOT[level - 1], 60, "the medal")
                 .Wait(10).Tap(Buttons.A).Until(() => Game.LEVEL_COMPLETE[level], 60, "the level's exit");
         }
@@ -122,7 +122,9 @@ namespace Soldier.Tests
                 Player player = (Player)Field(Level, "PlayerOne");
                 Person boss = Boss;
                 Vector2 me = player.Position, him = boss.Position;
-                float dx = him.X - me.X, dy = him.Y - me.Y, distance = Math.Abs(dx);
+                bool floats = ((FarseerGames.FarseerPhysics.Dynamics.Body)Field(boss, "_personBody")).IgnoreGravity;
+                // A floating boss follows the player's height.
+                float dx = him.X - me.X, dy = floats ? 0 : him.Y - me.Y, distance = Math.Abs(dx);
                 _bossStill = Math.Abs(him.X - _lastBoss.X) < 0.5f ? _bossStill + 1 : 0;
                 // What the boss leaves where it vanished burns out in 1.5 s.
                 _sinceVanish = Vector2.Distance(him, _lastBoss) > 200 ? 0 : _sinceVanish + 1;
@@ -152,13 +154,18 @@ namespace Soldier.Tests
                 {
                     return Buttons.A;
                 }
+                Timer charge = Field(boss, "_chargeTimer") as Timer;
+                if (charge != null && charge.Running && charge.ElapsedTime > 150 && charge.ElapsedTime < 300)
+                {
+                    return Buttons.A;
+                }
                 state = "flee";
                 if (Running(boss, "_lightningAttackTimer") && distance < 400)
                 {
                     return away;
                 }
                 state = "wait";
-                if (_sinceVanish < 95 || (!(bool)Field(boss, "_onGround") && !((FarseerGames.FarseerPhysics.Dynamics.Body)Field(boss, "_personBody")).IgnoreGravity))
+                if (_sinceVanish < 95 || (!(bool)Field(boss, "_onGround") && !floats))
                 {
                     return 0;
                 }
@@ -239,6 +246,58 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[9]);
                 Assert.True(Game.MEDAL_GOT[8]);
+            }
+        }
+
+        /// <summary>
+        /// Waits for the ending to load and then for the menu to come back, no sooner than the
+        /// scene's own length.
+        /// </summary>
+        private static GameRun Ending(GameRun run, string key, string menu, int seconds)
+        {
+            int start = 0;
+            return run.Until(() => Game.LEVELS.ContainsKey(key), 60 * 10, "the ending").Do(() => start = run.Frames)
+                .Until(() => Screen() == menu, 60 * 40, "the menu")
+                .Do(() => Assert.True(run.Frames - start >= seconds * 60, "the ending was cut short"));
+        }
+
+        /// <summary>The ending ran out its own timer, stopped its music and cleared SHOWEND.</summary>
+        private static void AssertEnded(string key, string outro)
+        {
+            GameLevel ending = Game.LEVELS[key];
+            Assert.Equal(outro, ending.GetType().Name);
+            Assert.True(((Timer)Field(ending, "_endIntro")).Expired);
+            Microsoft.Xna.Framework.Audio.Cue music = (Microsoft.Xna.Framework.Audio.Cue)Field(ending, "_levelMusic");
+            Assert.True(music.IsStopped);
+            Assert.False(Game.SHOWEND);
+        }
+
+        [Fact]
+        public void SpectreBossIsBeatenThenTheNinjaEndingPlaysAndLevelSelectReturns()
+        {
+            if (GameRun.Play(this, run => Ending(Beat(run, 12, "_boss", 60 * 100), "outro_ninja", "SELECTLEVEL", 18), 60 * 180))
+            {
+                Assert.True(Game.LEVEL_COMPLETE[12]);
+                Assert.True(Game.MEDAL_GOT[11]);
+                AssertEnded("outro_ninja", "OutroNinja");
+            }
+        }
+
+        [Fact]
+        public void SoldierEndingPlaysToItsEndThenTheMenuReturns()
+        {
+            if (GameRun.Play(this, run => Ending(ToLevel(run.Do(() => Game.SHOWEND = true), 0, 1), "outro_soldier", "MAIN", 16), 60 * 40))
+            {
+                AssertEnded("outro_soldier", "OutroSoldier");
+            }
+        }
+
+        [Fact]
+        public void VikingEndingPlaysToItsEndThenTheMenuReturns()
+        {
+            if (GameRun.Play(this, run => Ending(ToLevel(run.Do(() => Game.SHOWEND = true), 0, 2), "outro_viking", "MAIN", 16), 60 * 40))
+            {
+                AssertEnded("outro_viking", "OutroViking");
             }
         }
     }
