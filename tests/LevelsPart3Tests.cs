@@ -86,10 +86,35 @@ namespace Soldier.Tests
         }
 
         /// <summary>
+        /// Waits for the ending to load and then for the menu to come back, no sooner than the
+        /// scene's own length.
+        /// </summary>
+        private static GameRun Ending(GameRun run, string key, string menu, int seconds)
+        {
+            int start = 0;
+            return run.Until(() => Game.LEVELS.ContainsKey(key), 60 * 10, "the ending").Do(() => start = run.Frames)
+                .Until(() => Screen() == menu, 60 * 40, "the menu")
+                .Do(() => Assert.True(run.Frames - start >= seconds * 60, "the ending was cut short"));
+        }
+
+        /// <summary>The ending ran out its own timer, stopped its music and cleared SHOWEND.</summary>
+        private static void AssertEnded(string key, string outro)
+        {
+            GameLevel ending = Game.LEVELS[key];
+            Assert.Equal(outro, ending.GetType().Name);
+            Assert.True(((Timer)Field(ending, "_endIntro")).Expired);
+            Microsoft.Xna.Framework.Audio.Cue music = (Microsoft.Xna.Framework.Audio.Cue)Field(ending, "_levelMusic");
+            Assert.True(music.IsStopped);
+            Assert.False(Game.SHOWEND);
+        }
+
+        /// <summary>
         /// Plays like a careful player from what the screen shows: keeps 110-240 from the boss and
-        /// throws stars at it; blocks its slash; jumps over a ball and runs from a strike or wave;
-        /// climbs the ladder (x, floor top) up to the boss's floor; to go down, steps away from
-        /// the boss and drops through where nothing lies below but the boss's floor.
+        /// throws stars at it, best from just outside the end of its walk; blocks its slash; jumps
+        /// over a ball or a charge and runs from a strike or wave; keeps clear of the spot it
+        /// vanished from until what it left there burns out; climbs the ladder (x, floor top) up
+        /// to the boss's floor, taking the last rung once the boss has stopped; to go down, steps
+        /// away from the boss and drops through where nothing lies below but the boss's floor.
         /// </summary>
         private class Fighter
         {
@@ -224,6 +249,7 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[3]);
                 Assert.True(Game.MEDAL_GOT[2]);
+                Assert.Equal(3, (int)Field(Field(Game.LEVELS["lightning_boss"], "boss"), "_nextLocation"));
             }
         }
 
@@ -235,6 +261,7 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[6]);
                 Assert.True(Game.MEDAL_GOT[5]);
+                Assert.Equal(3, (int)Field(Field(Game.LEVELS["fire_boss"], "boss"), "_nextLocation"));
             }
         }
 
@@ -246,30 +273,8 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[9]);
                 Assert.True(Game.MEDAL_GOT[8]);
+                Assert.Equal(3, (int)Field(Field(Game.LEVELS["poison_boss"], "boss"), "_nextLocation"));
             }
-        }
-
-        /// <summary>
-        /// Waits for the ending to load and then for the menu to come back, no sooner than the
-        /// scene's own length.
-        /// </summary>
-        private static GameRun Ending(GameRun run, string key, string menu, int seconds)
-        {
-            int start = 0;
-            return run.Until(() => Game.LEVELS.ContainsKey(key), 60 * 10, "the ending").Do(() => start = run.Frames)
-                .Until(() => Screen() == menu, 60 * 40, "the menu")
-                .Do(() => Assert.True(run.Frames - start >= seconds * 60, "the ending was cut short"));
-        }
-
-        /// <summary>The ending ran out its own timer, stopped its music and cleared SHOWEND.</summary>
-        private static void AssertEnded(string key, string outro)
-        {
-            GameLevel ending = Game.LEVELS[key];
-            Assert.Equal(outro, ending.GetType().Name);
-            Assert.True(((Timer)Field(ending, "_endIntro")).Expired);
-            Microsoft.Xna.Framework.Audio.Cue music = (Microsoft.Xna.Framework.Audio.Cue)Field(ending, "_levelMusic");
-            Assert.True(music.IsStopped);
-            Assert.False(Game.SHOWEND);
         }
 
         [Fact]
@@ -283,6 +288,8 @@ namespace Soldier.Tests
             }
         }
 
+        // The soldier and viking endings are reached the way the game's own TESTENDING hook does
+        // (Game.cs:274-279): SHOWEND set, the character picked, any level started.
         [Fact]
         public void SoldierEndingPlaysToItsEndThenTheMenuReturns()
         {
