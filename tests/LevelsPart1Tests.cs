@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Soldier.Enemies;
@@ -16,6 +18,9 @@ namespace Soldier.Tests
     /// </summary>
     public class LevelsPart1Tests
     {
+        /// <summary>Frames Down has been held for a drop: A must follow it, not come with it.</summary>
+        private int _downFrames;
+
         /// <summary>Reads a field of the game's objects that the game keeps to itself.</summary>
         private static T Peek<T>(object owner, string field)
         {
@@ -69,7 +74,7 @@ namespace Soldier.Tests
         /// The buttons a player would press this frame to go after the nearest enemy still
         /// standing: run at it, jump up to it or drop down to it, turn to face it and slash.
         /// </summary>
-        private static Buttons Fight(string file, int frame)
+        private Buttons Fight(string file, int frame)
         {
             Player player = PlayerOf(file);
             Enemy enemy = EnemiesOf(file).Enemies.Where(e => e.Health > 0)
@@ -80,22 +85,50 @@ namespace Soldier.Tests
             // FacingRight is true while the player faces left.
             bool facing = (dx < 0) == player.FacingRight;
             int beat = frame % 20;
-            if (dy > 50 && (player.OnGround || player.Hanging))
+            if ((dy > 50 && player.OnGround) || (dy > -50 && player.Hanging))
             {
-                // Down held first, then A: drop through the floor or let go of the ledge.
-                return Buttons.DPadDown | (beat >= 4 && beat < 12 ? Buttons.A : 0);
+                // Down held first, then A: drop through the floor or let go of the ledge (a
+                // drop through catches the same ledge on the way down).
+                _downFrames++;
+                return Buttons.DPadDown | (_downFrames > 3 && _downFrames % 20 < 10 ? Buttons.A : 0);
             }
-            if (player.Hanging || (dy < -50 && player.OnGround && Math.Abs(dx) < 250))
+            _downFrames = 0;
+            Buttons away = dx > 0 ? Buttons.DPadLeft : Buttons.DPadRight;
+            if (player.Hanging)
             {
-                // Climb up from a hang, or jump up to the enemy's floor.
+                // Climb up from a hang.
+                return beat < 10 ? Buttons.A : 0;
+            }
+            if (dy < -50 && player.OnGround)
+            {
+                // Jump up to the enemy's floor from under it, a little way off his blade.
+                Rectangle floor = Peek<List<Rectangle>>(Level(file), "_surfaces").FirstOrDefault(r =>
+                    Math.Abs(enemy.Position.X - r.X) < r.Width / 2 && Math.Abs(enemy.Position.Y + 54 - r.Y) < 20);
+                bool roomLeft = enemy.Position.X - 120 > floor.X - floor.Width / 2 + 20;
+                bool roomRight = enemy.Position.X + 120 < floor.X + floor.Width / 2 - 20;
+                float spot = (dx > 0 ? roomLeft || !roomRight : roomLeft && !roomRight) ? -120 : 120;
+                float go = enemy.Position.X + spot - player.Position.X;
+                if (Math.Abs(go) > 25)
+                {
+                    return go > 0 ? Buttons.DPadRight : Buttons.DPadLeft;
+                }
                 return towards | (beat < 10 ? Buttons.A : 0);
             }
             if (Math.Abs(dx) < 25)
             {
                 // Too close to reach with the sword: step back.
-                return dx > 0 ? Buttons.DPadLeft : Buttons.DPadRight;
+                return away;
             }
-            Buttons buttons = Math.Abs(dx) > 70 || !facing ? towards : 0;
+            if (!facing)
+            {
+                return towards;
+            }
+            if (Math.Abs(dx) < 100 && Math.Abs(dy) < 50 && Peek<Kapow.Timer>(enemy, "_attackWarningTimer").Running)
+            {
+                // He winds up: block.
+                return Buttons.B;
+            }
+            Buttons buttons = Math.Abs(dx) > 70 ? towards : 0;
             if (Math.Abs(dx) < 90 && Math.Abs(dy) < 40 && frame % 6 < 2)
             {
                 buttons |= Buttons.X;
@@ -104,7 +137,7 @@ namespace Soldier.Tests
         }
 
         /// <summary>Fights until every enemy of the level is down.</summary>
-        private static GameRun BeatEveryone(GameRun run, string file, int maxFrames)
+        private GameRun BeatEveryone(GameRun run, string file, int maxFrames)
         {
             int frame = 0;
             return run.Steer(() => Fight(file, frame++), () => EnemiesOf(file).EnemyCount == 0, maxFrames, "every enemy beaten");
@@ -134,7 +167,11 @@ namespace Soldier.Tests
                     Guide.SimulateTrialMode = false;
                     Game.SEENINTRO = true;
                     Game.LEVEL_COMPLETE[0] = true;
-                }), "kill_all", Buttons.DPadRight), "kill_all", 60 * 40)
+                }), "kill_all", Buttons.DPadRight)
+                // The old man, 150 left of the start, shows the medal's scroll on Y; A closes it.
+                .Steer(() => Buttons.DPadLeft, () => PlayerOf("kill_all").Position.X < 320, 60, "the old man").Wait(30)
+                .Tap(Buttons.Y).Do(() => Assert.True(Peek<bool>(Level("kill_all"), "_showingMedal")))
+                .Tap(Buttons.A).Do(() => Assert.False(Peek<bool>(Level("kill_all"), "_showingMedal"))), "kill_all", 60 * 40)
                 .Wait(100).Tap(Buttons.A).Do(() => Assert.True(Game.MEDAL_GOT[0]))
                 .Tap(Buttons.A).Until(() => Game.CURRENT_LEVEL == 2, 60 * 10, "level select on the next level")))
             {
@@ -156,7 +193,7 @@ namespace Soldier.Tests
                     Array.Fill(Game.LEVEL_COMPLETE, true, 0, 11);
                 }), "castle1", toCastleOne)
                 // Walk up to the first guard and let him land a blow.
-                .Steer(() => Fight("castle1", frame++) & ~Buttons.X, () => PlayerOf("castle1").Health <= 2, 60 * 20, "a hit taken"), "castle1", 60 * 40)
+                .Steer(() => Fight("castle1", frame++) & ~(Buttons.X | Buttons.B), () => PlayerOf("castle1").Health <= 2, 60 * 20, "a hit taken"), "castle1", 60 * 40)
                 .Wait(100).Tap(Buttons.A).Until(() => Game.CURRENT_LEVEL == 12, 60 * 10, "level select on the next level")))
             {
                 Assert.True(Game.LEVEL_COMPLETE[11]);
