@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Kapow;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Soldier.Enemies;
@@ -48,6 +50,12 @@ namespace Soldier.Tests
         private static EnemyManager EnemiesOf(string file)
         {
             return Peek<EnemyManager>(Level(file), "_enemyManager");
+        }
+
+        /// <summary>The state the game is running now (the menu or the play session).</summary>
+        private static State CurrentState()
+        {
+            return Peek<List<State>>(KapowGame.GameStates, "_states")[Peek<int>(KapowGame.GameStates, "_current")];
         }
 
         /// <summary>
@@ -123,7 +131,7 @@ namespace Soldier.Tests
             {
                 return towards;
             }
-            if (Math.Abs(dx) < 100 && Math.Abs(dy) < 50 && Peek<Kapow.Timer>(enemy, "_attackWarningTimer").Running)
+            if (Math.Abs(dx) < 100 && Math.Abs(dy) < 50 && Peek<Timer>(enemy, "_attackWarningTimer").Running)
             {
                 // He winds up: block.
                 return Buttons.B;
@@ -181,6 +189,7 @@ namespace Soldier.Tests
                 Assert.Equal("True", lines[16]);
             }
         }
+
         [Fact]
         public void CastleOneWonAfterTakingAHitMissesItsMedal()
         {
@@ -203,15 +212,16 @@ namespace Soldier.Tests
                 Assert.Equal("False", lines[26]);
             }
         }
+
         [Fact]
         public void IntroPlaysBeforeTheFirstKillAllAndJumpSkipsItWithItsMusic()
         {
             if (GameRun.Play(this, run => Load(run.Do(() => Game.LEVEL_COMPLETE[0] = true), "intro", Buttons.DPadRight)
-                .Wait(60).Do(() => Assert.True(Peek<Microsoft.Xna.Framework.Audio.Cue>(Level("intro"), "_levelMusic").IsPlaying))
+                .Wait(60).Do(() => Assert.True(Peek<Cue>(Level("intro"), "_levelMusic").IsPlaying))
                 .Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey("kill_all"), 60 * 10, "kill_all to load")))
             {
                 Assert.True(Game.SEENINTRO);
-                Assert.True(Peek<Microsoft.Xna.Framework.Audio.Cue>(Level("intro"), "_levelMusic").IsStopped);
+                Assert.True(Peek<Cue>(Level("intro"), "_levelMusic").IsStopped);
             }
         }
 
@@ -252,6 +262,8 @@ namespace Soldier.Tests
             Console.SetOut(output);
             if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
                 .Tap(Buttons.Start).Tap(Buttons.Y).Wait(30)
+                // Quitting kill_all leaves the play session waiting on the buy screen.
+                .Do(() => Assert.False(Peek<bool>(CurrentState(), "_moveOn")))
                 .Tap(Buttons.X).Do(() => Assert.Contains("Unable to purchase", output.ToString()))
                 .Tap(Buttons.B).Wait(60).Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(30)))
             {
