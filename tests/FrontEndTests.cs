@@ -12,16 +12,10 @@ namespace Soldier.Tests
     /// </summary>
     public class FrontEndTests
     {
-        /// <summary>The 5 s splash, then Start picks the pad and opens the main menu.</summary>
-        private static GameRun ToMainMenu(GameRun run)
-        {
-            return run.Wait(330).Tap(Buttons.Start).Wait(40);
-        }
-
         [Fact]
         public void SplashThenPressStartThenExitQuits()
         {
-            if (GameRun.Play(this, run => ToMainMenu(run).Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(60)))
+            if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(60)))
             {
                 Assert.True(Game.EXIT);
                 Assert.Equal(PlayerIndex.One, Game.PINDEX);
@@ -31,7 +25,7 @@ namespace Soldier.Tests
         [Fact]
         public void CharacterSelectSkipsLockedThenLevelSelectStartsTheTutorial()
         {
-            if (GameRun.Play(this, run => ToMainMenu(run.Do(() => Game.CHAR = "Helbeard"))
+            if (GameRun.Play(this, run => run.Do(() => Game.CHAR = "Helbeard").ToMainMenu()
                 .Tap(Buttons.A).Wait(30)
                 .Tap(Buttons.DPadRight).Tap(Buttons.A).Wait(10)
                 .Tap(Buttons.DPadLeft).Tap(Buttons.A).Wait(10)
@@ -47,7 +41,7 @@ namespace Soldier.Tests
         [Fact]
         public void TrialLevelSelectGoesNoFurtherThanLevelOne()
         {
-            if (GameRun.Play(this, run => ToMainMenu(run)
+            if (GameRun.Play(this, run => run.ToMainMenu()
                 .Do(() => Array.Fill(Game.LEVEL_COMPLETE, true))
                 .Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10)
                 .Tap(Buttons.DPadRight).Tap(Buttons.DPadRight).Tap(Buttons.DPadRight).Tap(Buttons.A)
@@ -60,7 +54,7 @@ namespace Soldier.Tests
         [Fact]
         public void MedalsScreenGoesBackToTheMainMenu()
         {
-            if (GameRun.Play(this, run => ToMainMenu(run)
+            if (GameRun.Play(this, run => run.ToMainMenu()
                 .Tap(Buttons.DPadDown).Tap(Buttons.A).Wait(10).Tap(Buttons.B).Wait(30)
                 .Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(60)))
             {
@@ -71,7 +65,7 @@ namespace Soldier.Tests
         [Fact]
         public void ControlsViewTakesTheInputUntilBackThenMusicToggles()
         {
-            if (GameRun.Play(this, run => ToMainMenu(run)
+            if (GameRun.Play(this, run => run.ToMainMenu()
                 .Tap(Buttons.DPadDown).Tap(Buttons.DPadDown).Tap(Buttons.A).Wait(10)
                 .Tap(Buttons.A).Tap(Buttons.DPadDown).Tap(Buttons.B)
                 .Tap(Buttons.DPadDown).Tap(Buttons.DPadRight)))
@@ -83,7 +77,7 @@ namespace Soldier.Tests
         [Fact]
         public void DeleteSaveRemovesTheFileAndProgress()
         {
-            if (GameRun.Play(this, run => ToMainMenu(run.Do(() => Guide.SimulateTrialMode = false))
+            if (GameRun.Play(this, run => run.Do(() => Guide.SimulateTrialMode = false).ToMainMenu()
                 .Do(() => { Game.LEVEL_COMPLETE[0] = true; Game.Save(); })
                 .Do(() => Assert.True(File.Exists(GameRun.SaveFile)))
                 .Tap(Buttons.DPadDown).Tap(Buttons.DPadDown).Tap(Buttons.A).Wait(10)
@@ -103,12 +97,12 @@ namespace Soldier.Tests
             lines[13] = "False"; // MUSIC
             lines[14] = "True";  // SOLDIER
             lines[16] = "True";  // MEDAL_GOT[0]
-            if (GameRun.Play(this, run => ToMainMenu(run.Do(() =>
+            if (GameRun.Play(this, run => run.Do(() =>
                 {
                     Guide.SimulateTrialMode = false;
                     Directory.CreateDirectory(Path.GetDirectoryName(GameRun.SaveFile));
                     File.WriteAllLines(GameRun.SaveFile, lines);
-                }))))
+                }).ToMainMenu()))
             {
                 Assert.True(Game.LOADED);
                 Assert.True(Game.LEVEL_COMPLETE[1]);
@@ -156,7 +150,7 @@ namespace Soldier.Tests
         {
             StringWriter output = new StringWriter();
             Console.SetOut(output);
-            if (GameRun.Play(this, run => ToMainMenu(run).Tap(Buttons.X)))
+            if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.X)))
             {
                 Assert.Contains("Unable to purchase", output.ToString());
             }

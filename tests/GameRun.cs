@@ -115,6 +115,29 @@ namespace Soldier.Tests
             }
         }
 
+        /// <summary>
+        /// A field of one of the game's objects, which keeps most of its state private or
+        /// protected; null if the object has no such field.
+        /// </summary>
+        public static object Field(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null)
+                {
+                    return field.GetValue(owner);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The 5 s splash, then Start picks the pad and opens the main menu.</summary>
+        public GameRun ToMainMenu()
+        {
+            return Wait(330).Tap(Buttons.Start).Wait(40);
+        }
+
         /// <summary>Waits until the condition holds; the run fails after maxFrames frames.</summary>
         public GameRun Until(Func<bool> condition, int maxFrames = 60 * 30, string what = "a condition")
         {

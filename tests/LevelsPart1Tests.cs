@@ -26,15 +26,7 @@ namespace Soldier.Tests
         /// <summary>Reads a field of the game's objects that the game keeps to itself.</summary>
         private static T Peek<T>(object owner, string field)
         {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (info != null)
-                {
-                    return (T)info.GetValue(owner);
-                }
-            }
-            throw new MissingFieldException(owner.GetType().Name, field);
+            return (T)GameRun.Field(owner, field);
         }
 
         private static GameLevel Level(string file)
@@ -70,7 +62,7 @@ namespace Soldier.Tests
         /// <summary>As Start, without skipping the card.</summary>
         private static GameRun Load(GameRun run, string file, params Buttons[] moves)
         {
-            run.Wait(330).Tap(Buttons.Start).Wait(40).Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
+            run.ToMainMenu().Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
             foreach (Buttons move in moves)
             {
                 run.Tap(move);

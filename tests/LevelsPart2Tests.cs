@@ -20,14 +20,7 @@ namespace Soldier.Tests
         /// <summary>A field of an object of the game, which keeps them protected or private.</summary>
         private static object Get(object owner, string name)
         {
-            for (Type type = owner.GetType(); ; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (field != null)
-                {
-                    return field.GetValue(owner);
-                }
-            }
+            return GameRun.Field(owner, name);
         }
 
         /// <summary>A field of the level being played.</summary>
@@ -50,7 +43,7 @@ namespace Soldier.Tests
             {
                 Guide.SimulateTrialMode = false;
                 Array.Fill(Game.LEVEL_COMPLETE, true, 0, level);
-            }).Wait(330).Tap(Buttons.Start).Wait(40).Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
+            }).ToMainMenu().Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
             for (int i = 0; i < level; i++)
             {
                 run.Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);

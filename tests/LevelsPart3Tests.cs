@@ -16,24 +16,10 @@ namespace Soldier.Tests
     /// </summary>
     public class LevelsPart3Tests
     {
-        /// <summary>A private or protected field of the game's objects, by name; null if it has none.</summary>
-        private static object Field(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                if (field != null)
-                {
-                    return field.GetValue(owner);
-                }
-            }
-            return null;
-        }
-
         /// <summary>Whether the named timer of a boss is running (false if it has none).</summary>
         private static bool Running(object owner, string timer)
         {
-            Timer found = Field(owner, timer) as Timer;
+            Timer found = GameRun.Field(owner, timer) as Timer;
             return found != null && found.Running;
         }
 
@@ -41,8 +27,8 @@ namespace Soldier.Tests
         private static string Screen()
         {
             object stage = KapowGame.GameStates;
-            object state = ((IList)Field(stage, "_states"))[(int)Field(stage, "_current")];
-            return state is States.MainMenuState ? Field(Field(state, "gameMenu"), "_menuState").ToString() : state.GetType().Name;
+            object state = ((IList)GameRun.Field(stage, "_states"))[(int)GameRun.Field(stage, "_current")];
+            return state is States.MainMenuState ? GameRun.Field(GameRun.Field(state, "gameMenu"), "_menuState").ToString() : state.GetType().Name;
         }
 
         /// <summary>
@@ -52,7 +38,7 @@ namespace Soldier.Tests
         /// </summary>
         private static GameRun ToLevel(GameRun run, int level, int character = 0)
         {
-            run.Wait(330).Tap(Buttons.Start).Wait(40).Do(() =>
+            run.ToMainMenu().Do(() =>
             {
                 Guide.SimulateTrialMode = false;
                 Game.SOLDIER = Game.HELBEARD = true;
@@ -102,8 +88,8 @@ namespace Soldier.Tests
         {
             GameLevel ending = Game.LEVELS[key];
             Assert.Equal(outro, ending.GetType().Name);
-            Assert.True(((Timer)Field(ending, "_endIntro")).Expired);
-            Microsoft.Xna.Framework.Audio.Cue music = (Microsoft.Xna.Framework.Audio.Cue)Field(ending, "_levelMusic");
+            Assert.True(((Timer)GameRun.Field(ending, "_endIntro")).Expired);
+            Microsoft.Xna.Framework.Audio.Cue music = (Microsoft.Xna.Framework.Audio.Cue)GameRun.Field(ending, "_levelMusic");
             Assert.True(music.IsStopped);
             Assert.False(Game.SHOWEND);
         }
@@ -131,7 +117,7 @@ namespace Soldier.Tests
             }
 
             private static GameLevel Level { get { return Game.LEVELS[Game.LEVELFILE]; } }
-            public Person Boss { get { return (Person)Field(Level, _bossField); } }
+            public Person Boss { get { return (Person)GameRun.Field(Level, _bossField); } }
 
             public Buttons Next()
             {
@@ -144,10 +130,10 @@ namespace Soldier.Tests
 
             private Buttons Choose(out string state)
             {
-                Player player = (Player)Field(Level, "PlayerOne");
+                Player player = (Player)GameRun.Field(Level, "PlayerOne");
                 Person boss = Boss;
                 Vector2 me = player.Position, him = boss.Position;
-                bool floats = ((FarseerGames.FarseerPhysics.Dynamics.Body)Field(boss, "_personBody")).IgnoreGravity;
+                bool floats = ((FarseerGames.FarseerPhysics.Dynamics.Body)GameRun.Field(boss, "_personBody")).IgnoreGravity;
                 // A floating boss follows the player's height.
                 float dx = him.X - me.X, dy = floats ? 0 : him.Y - me.Y, distance = Math.Abs(dx);
                 _bossStill = Math.Abs(him.X - _lastBoss.X) < 0.5f ? _bossStill + 1 : 0;
@@ -169,17 +155,17 @@ namespace Soldier.Tests
                     return dy > -40 ? drop : dy < -170 || bossStill ? pulse : 0;
                 }
                 state = "air";
-                if (!(bool)Field(player, "_onGround"))
+                if (!(bool)GameRun.Field(player, "_onGround"))
                 {
                     return 0;
                 }
                 state = "dodge";
-                Timer ball = Field(boss, "_ballAttackTimer") as Timer;
+                Timer ball = GameRun.Field(boss, "_ballAttackTimer") as Timer;
                 if (ball != null && ball.Running && distance - ball.ElapsedTime < 390 && distance - ball.ElapsedTime > -60)
                 {
                     return Buttons.A;
                 }
-                Timer charge = Field(boss, "_chargeTimer") as Timer;
+                Timer charge = GameRun.Field(boss, "_chargeTimer") as Timer;
                 if (charge != null && charge.Running && charge.ElapsedTime > 150 && charge.ElapsedTime < 300)
                 {
                     return Buttons.A;
@@ -190,7 +176,7 @@ namespace Soldier.Tests
                     return away;
                 }
                 state = "wait";
-                if (_sinceVanish < 95 || (!(bool)Field(boss, "_onGround") && !floats))
+                if (_sinceVanish < 95 || (!(bool)GameRun.Field(boss, "_onGround") && !floats))
                 {
                     return 0;
                 }
@@ -212,7 +198,7 @@ namespace Soldier.Tests
                 state = "descend";
                 if (dy > 40)
                 {
-                    bool clear = !((List<Rectangle>)Field(Level, "_surfaces")).Any(r => Math.Abs(r.X - me.X) < r.Width / 2 + 30 && r.Y > me.Y + 60 && r.Y < him.Y);
+                    bool clear = !((List<Rectangle>)GameRun.Field(Level, "_surfaces")).Any(r => Math.Abs(r.X - me.X) < r.Width / 2 + 30 && r.Y > me.Y + 60 && r.Y < him.Y);
                     return distance < 160 || !clear ? away : bossStill ? drop : 0;
                 }
                 bool facing = (dx > 0) != player.FacingRight;
@@ -249,7 +235,7 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[3]);
                 Assert.True(Game.MEDAL_GOT[2]);
-                Assert.Equal(3, (int)Field(Field(Game.LEVELS["lightning_boss"], "boss"), "_nextLocation"));
+                Assert.Equal(3, (int)GameRun.Field(GameRun.Field(Game.LEVELS["lightning_boss"], "boss"), "_nextLocation"));
             }
         }
 
@@ -261,7 +247,7 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[6]);
                 Assert.True(Game.MEDAL_GOT[5]);
-                Assert.Equal(3, (int)Field(Field(Game.LEVELS["fire_boss"], "boss"), "_nextLocation"));
+                Assert.Equal(3, (int)GameRun.Field(GameRun.Field(Game.LEVELS["fire_boss"], "boss"), "_nextLocation"));
             }
         }
 
@@ -273,7 +259,7 @@ namespace Soldier.Tests
             {
                 Assert.True(Game.LEVEL_COMPLETE[9]);
                 Assert.True(Game.MEDAL_GOT[8]);
-                Assert.Equal(3, (int)Field(Field(Game.LEVELS["poison_boss"], "boss"), "_nextLocation"));
+                Assert.Equal(3, (int)GameRun.Field(GameRun.Field(Game.LEVELS["poison_boss"], "boss"), "_nextLocation"));
             }
         }
 
