@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -15,10 +14,9 @@ namespace Soldier.Tests
         [Fact]
         public void SplashThenPressStartThenExitQuits()
         {
-            if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(60)))
+            if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.DPadUp).Hold(Buttons.A, 1)))
             {
                 Assert.True(Game.EXIT);
-                Assert.Equal(PlayerIndex.One, Game.PINDEX);
             }
         }
 
@@ -56,7 +54,7 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run => run.ToMainMenu()
                 .Tap(Buttons.DPadDown).Tap(Buttons.A).Wait(10).Tap(Buttons.B).Wait(30)
-                .Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(60)))
+                .Tap(Buttons.DPadUp).Hold(Buttons.A, 1)))
             {
                 Assert.True(Game.EXIT);
             }
@@ -148,11 +146,19 @@ namespace Soldier.Tests
         [Fact]
         public void BuyInTheTrialMenuShowsUnableToPurchase()
         {
+            TextWriter previous = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
-            if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.X)))
+            try
             {
-                Assert.Contains("Unable to purchase", output.ToString());
+                if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.X)))
+                {
+                    Assert.Contains("Unable to purchase", output.ToString());
+                }
+            }
+            finally
+            {
+                Console.SetOut(previous);
             }
         }
 

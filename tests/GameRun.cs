@@ -59,8 +59,8 @@ namespace Soldier.Tests
         /// <summary>
         /// In the test process: runs the calling test in a child process and returns false. In the
         /// child: plays the game, with saves under a fresh folder, until the script's steps are done
-        /// (then it exits the game) or the game exits by itself, and returns true. A run past
-        /// maxFrames fails.
+        /// (then it exits the game), and returns true. A run past maxFrames fails, and so does a game
+        /// that exits by itself while steps are left.
         /// </summary>
         public static bool Play(object test, Action<GameRun> script, int maxFrames = 60 * 120, [CallerMemberName] string method = "")
         {
@@ -79,6 +79,7 @@ namespace Soldier.Tests
                 game.Components.Add(run);
                 game.Run();
                 Assert.True(run._failure == null, run._failure);
+                Assert.True(run._steps.Count == 0, "The game exited with " + run._steps.Count + " script steps left");
             }
             return true;
         }

@@ -72,10 +72,16 @@ namespace Soldier.Tests
 
         /// <summary>
         /// The buttons a player would press this frame to go after the nearest enemy still
-        /// standing: run at it, jump up to it or drop down to it, turn to face it and slash.
+        /// standing: run at it, jump up to it or drop down to it, turn to face it and slash; once
+        /// killed, restart the level.
         /// </summary>
         private Buttons Fight(string file, int frame)
         {
+            if (Peek<bool>(Level(file), "_gameOver"))
+            {
+                // Jump restarts the level from the game over screen.
+                return frame % 20 < 10 ? Buttons.A : 0;
+            }
             Player player = PlayerOf(file);
             Enemy enemy = EnemiesOf(file).Enemies.Where(e => e.Health > 0)
                 .OrderBy(e => Math.Abs(e.Position.X - player.Position.X) + Math.Abs(e.Position.Y - player.Position.Y)).First();
@@ -239,7 +245,7 @@ namespace Soldier.Tests
                 .Tap(Buttons.B).Do(() => Assert.False(Peek<bool>(Level("tutorial"), "_paused")))
                 .Tap(Buttons.Start).Tap(Buttons.Y).Wait(60)
                 // The main menu: Up wraps to its last entry, which exits.
-                .Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(30)))
+                .Tap(Buttons.DPadUp).Hold(Buttons.A, 1)))
             {
                 Assert.True(Game.EXIT);
                 Assert.False(Game.LEVEL_COMPLETE[0]);
@@ -250,16 +256,24 @@ namespace Soldier.Tests
         [Fact]
         public void UnpaidCopyShowsTheBuyScreenAfterKillAll()
         {
+            TextWriter previous = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
-            if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
-                .Tap(Buttons.Start).Tap(Buttons.Y).Wait(30)
-                // Quitting kill_all leaves the play session waiting on the buy screen.
-                .Do(() => Assert.False(Peek<bool>(CurrentState(), "_moveOn")))
-                .Tap(Buttons.X).Do(() => Assert.Contains("Unable to purchase", output.ToString()))
-                .Tap(Buttons.B).Wait(60).Tap(Buttons.DPadUp).Tap(Buttons.A).Wait(30)))
+            try
             {
-                Assert.True(Game.EXIT);
+                if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
+                    .Tap(Buttons.Start).Tap(Buttons.Y).Wait(30)
+                    // Quitting kill_all leaves the play session waiting on the buy screen.
+                    .Do(() => Assert.False(Peek<bool>(CurrentState(), "_moveOn")))
+                    .Tap(Buttons.X).Do(() => Assert.Contains("Unable to purchase", output.ToString()))
+                    .Tap(Buttons.B).Wait(60).Tap(Buttons.DPadUp).Hold(Buttons.A, 1)))
+                {
+                    Assert.True(Game.EXIT);
+                }
+            }
+            finally
+            {
+                Console.SetOut(previous);
             }
         }
     }

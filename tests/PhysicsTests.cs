@@ -9,7 +9,7 @@ using Xunit;
 namespace Soldier.Tests
 {
     /// <summary>
-    /// The physics replacement's rules the game rests on (spec/outside.md §1.3-§1.6), in the game's
+    /// The physics replacement's rules the game rests on, in the game's
     /// units: pixels, gravity (0, 2000), 60 steps a second.
     /// </summary>
     public class PhysicsTests

@@ -1,51 +1,29 @@
-using System.Collections.Generic;
-using System.Diagnostics;
 using Microsoft.Xna.Framework;
 
 namespace Kapow.GameDebugTools
 {
     /// <summary>
-    /// Measures how long named blocks of code take, between BeginMark and EndMark.
+    /// Marks named blocks of code, between BeginMark and EndMark, for a profiler view. Nothing in
+    /// the game reads their times, so the marks keep nothing.
     /// </summary>
     public class TimeRuler
     {
-        private Stopwatch _clock = Stopwatch.StartNew();
-        private Dictionary<string, double> _starts = new Dictionary<string, double>();
-        private Dictionary<string, double> _lastTimes = new Dictionary<string, double>();
-
         internal TimeRuler()
         {
         }
 
         /// <summary>
-        /// Starts timing a block. The colour is the bar colour a profiler view would use.
+        /// Marks the start of a block. The colour is the bar colour a profiler view would use.
         /// </summary>
         public void BeginMark(string markerName, Color color)
         {
-            _starts[markerName] = _clock.Elapsed.TotalMilliseconds;
         }
 
         /// <summary>
-        /// Ends timing a block and keeps its length in milliseconds.
+        /// Marks the end of a block.
         /// </summary>
         public void EndMark(string markerName)
         {
-            double start;
-            if (_starts.TryGetValue(markerName, out start))
-            {
-                _lastTimes[markerName] = _clock.Elapsed.TotalMilliseconds - start;
-                _starts.Remove(markerName);
-            }
-        }
-
-        /// <summary>
-        /// Milliseconds the named block took the last time it was measured.
-        /// </summary>
-        internal double LastTime(string markerName)
-        {
-            double time;
-            _lastTimes.TryGetValue(markerName, out time);
-            return time;
         }
     }
 }
