@@ -146,20 +146,13 @@ namespace Soldier.Tests
         [Fact]
         public void BuyInTheTrialMenuShowsUnableToPurchase()
         {
-            TextWriter previous = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
+            GameRun.WithConsole(output =>
             {
                 if (GameRun.Play(this, run => run.ToMainMenu().Tap(Buttons.X)))
                 {
                     Assert.Contains("Unable to purchase", output.ToString());
                 }
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
+            });
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Kapow;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Stubs.Pad;
@@ -133,6 +134,28 @@ namespace Soldier.Tests
             return null;
         }
 
+        /// <summary>The state the game is running now (a menu or the play session).</summary>
+        public static State CurrentState()
+        {
+            return ((List<State>)Field(KapowGame.GameStates, "_states"))[(int)Field(KapowGame.GameStates, "_current")];
+        }
+
+        /// <summary>Runs a test with the console written to the writer it is given, then puts the console back.</summary>
+        public static void WithConsole(Action<StringWriter> test)
+        {
+            TextWriter previous = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                test(output);
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+        }
+
         /// <summary>The 5 s splash, then Start picks the pad and opens the main menu.</summary>
         public GameRun ToMainMenu()
         {
@@ -206,8 +229,17 @@ namespace Soldier.Tests
 
         public GameRun Hold(Buttons buttons, int frames)
         {
-            Do(() => _pad.Press(buttons));
-            Wait(frames);
+            return Press(buttons).Wait(frames).Release(buttons);
+        }
+
+        /// <summary>Holds buttons down, added to those already held, until Release.</summary>
+        public GameRun Press(Buttons buttons)
+        {
+            return Do(() => _pad.Press(buttons));
+        }
+
+        public GameRun Release(Buttons buttons)
+        {
             return Do(() => _pad.Release(buttons));
         }
 

@@ -44,12 +44,6 @@ namespace Soldier.Tests
             return Peek<EnemyManager>(Level(file), "_enemyManager");
         }
 
-        /// <summary>The state the game is running now (the menu or the play session).</summary>
-        private static State CurrentState()
-        {
-            return Peek<List<State>>(KapowGame.GameStates, "_states")[Peek<int>(KapowGame.GameStates, "_current")];
-        }
-
         /// <summary>
         /// Splash, press start, main menu, character select (the ninja), then level select; moves
         /// the cursor with the given taps and starts the level there, then skips its card with A.
@@ -256,25 +250,18 @@ namespace Soldier.Tests
         [Fact]
         public void UnpaidCopyShowsTheBuyScreenAfterKillAll()
         {
-            TextWriter previous = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
+            GameRun.WithConsole(output =>
             {
                 if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
                     .Tap(Buttons.Start).Tap(Buttons.Y).Wait(30)
                     // Quitting kill_all leaves the play session waiting on the buy screen.
-                    .Do(() => Assert.False(Peek<bool>(CurrentState(), "_moveOn")))
+                    .Do(() => Assert.False(Peek<bool>(GameRun.CurrentState(), "_moveOn")))
                     .Tap(Buttons.X).Do(() => Assert.Contains("Unable to purchase", output.ToString()))
                     .Tap(Buttons.B).Wait(60).Tap(Buttons.DPadUp).Hold(Buttons.A, 1)))
                 {
                     Assert.True(Game.EXIT);
                 }
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
+            });
         }
     }
 }

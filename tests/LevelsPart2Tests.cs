@@ -6,7 +6,6 @@ using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using Stubs.Pad;
 using Xunit;
 
 namespace Soldier.Tests
@@ -17,16 +16,10 @@ namespace Soldier.Tests
     /// </summary>
     public class LevelsPart2Tests
     {
-        /// <summary>A field of an object of the game, which keeps them protected or private.</summary>
-        private static object Get(object owner, string name)
-        {
-            return GameRun.Field(owner, name);
-        }
-
         /// <summary>A field of the level being played.</summary>
         private static object Field(string name)
         {
-            return Get(Game.LEVELS[Game.LEVELFILE], name);
+            return GameRun.Field(Game.LEVELS[Game.LEVELFILE], name);
         }
 
         private static Player P { get { return (Player)Field("PlayerOne"); } }
@@ -65,29 +58,12 @@ namespace Soldier.Tests
             return run.Tap(Buttons.A).Until(() => Game.LEVEL_COMPLETE[level], 60, "the level's exit");
         }
 
-        /// <summary>Holds buttons down (added to those already held) or lets them go.</summary>
-        private static GameRun Press(GameRun run, Buttons buttons, bool down = true)
-        {
-            KeyboardPad pad = run.Game.Components.OfType<KeyboardPad>().First();
-            return run.Do(() =>
-            {
-                if (down)
-                {
-                    pad.Press(buttons);
-                }
-                else
-                {
-                    pad.Release(buttons);
-                }
-            });
-        }
-
         /// <summary>Walking left, Use lights each fire as the player passes it.</summary>
         private static GameRun LightTheFires(GameRun run)
         {
-            Press(run, Buttons.DPadLeft).Until(() => X < 4640).Tap(Buttons.Y)
+            run.Press(Buttons.DPadLeft).Until(() => X < 4640).Tap(Buttons.Y)
                 .Until(() => X < 4440).Tap(Buttons.Y).Until(() => X < 4240).Tap(Buttons.Y);
-            return Press(run, Buttons.DPadLeft, false);
+            return run.Release(Buttons.DPadLeft);
         }
 
         /// <summary>
@@ -100,16 +76,16 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                Press(ToLevel(run, 2), Buttons.DPadRight).Until(() => X > 595).Tap(Buttons.Y)
+                ToLevel(run, 2).Press(Buttons.DPadRight).Until(() => X > 595).Tap(Buttons.Y)
                     .Until(() => X > 3450).Tap(Buttons.A).Until(() => P.OnGround && X > 3750).Tap(Buttons.A)
                     .Until(() => P.OnGround && X > 4050).Tap(Buttons.A).Until(() => P.OnGround && X > 4460).Tap(Buttons.Y)
                     .Until(() => P.OnGround && P.Position.Y > 400, 60 * 5, "the bottom floor");
-                Press(Press(run, Buttons.DPadRight, false), Buttons.DPadLeft).Until(() => X < 4045).Tap(Buttons.Y);
-                Press(Press(run, Buttons.DPadLeft, false), Buttons.DPadRight)
+                run.Release(Buttons.DPadRight).Press(Buttons.DPadLeft).Until(() => X < 4045).Tap(Buttons.Y);
+                run.Release(Buttons.DPadLeft).Press(Buttons.DPadRight)
                     .Until(() => X > 5250).Tap(Buttons.A).Until(() => P.OnGround && X > 5550).Tap(Buttons.A)
                     .Until(() => P.OnGround && X > 5850).Tap(Buttons.A).Until(() => P.OnGround && X > 6150).Tap(Buttons.A)
                     .Until(() => P.OnGround && X > 6685).Tap(Buttons.Y);
-                Exit(Press(run, Buttons.DPadRight, false), 2, true);
+                Exit(run.Release(Buttons.DPadRight), 2, true);
             }))
             {
                 Assert.True(Game.MEDAL_GOT[1]);
@@ -135,17 +111,17 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                Press(ToLevel(run, 4).Wait(90).Tap(Buttons.RightShoulder).Wait(30), Buttons.DPadRight)
+                ToLevel(run, 4).Wait(90).Tap(Buttons.RightShoulder).Wait(30).Press(Buttons.DPadRight)
                     .Until(() => X > 5000).Hold(Buttons.A, 25)
                     .Until(() => P.OnGround && P.Position.Y < -1300).Until(() => X > 5270).Tap(Buttons.Y);
-                Press(run, Buttons.DPadRight, false)
+                run.Release(Buttons.DPadRight)
                     .Until(() => Game.SOLDIER && (bool)Field("_showUnlock"), 10, "the unlock picture")
                     .Tap(Buttons.A).Do(() => Assert.False((bool)Field("_showUnlock")));
                 Exit(LightTheFires(run), 4, false).Wait(60)
                     .Tap(Buttons.B).Wait(60).Tap(Buttons.A).Wait(30).Tap(Buttons.DPadRight).Tap(Buttons.A).Wait(10)
                     .Tap(Buttons.DPadLeft).Tap(Buttons.A)
                     .Until(() => !Game.LEVELS["fires"].GetMeOut, 60 * 20, "fires again").Wait(5).Tap(Buttons.A);
-                Press(run, Buttons.DPadLeft).Until(() => X < 4700, 60 * 3, "the soldier to walk");
+                run.Press(Buttons.DPadLeft).Until(() => X < 4700, 60 * 3, "the soldier to walk");
             }))
             {
                 Assert.Equal("Soldier", Game.CHAR);
@@ -160,12 +136,12 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                Press(ToLevel(run, 5), Buttons.DPadRight);
+                ToLevel(run, 5).Press(Buttons.DPadRight);
                 foreach (int cage in new[] { 550, 850, 1150, 1450, 1750 })
                 {
                     run.Until(() => X > cage - 70).Tap(Buttons.X);
                 }
-                Exit(Press(run, Buttons.DPadRight, false), 5, true);
+                Exit(run.Release(Buttons.DPadRight), 5, true);
             }))
             {
                 Assert.True(Game.MEDAL_GOT[4]);
@@ -180,10 +156,10 @@ namespace Soldier.Tests
         /// </summary>
         private static GameRun DeliverTheGold(GameRun run)
         {
-            Press(run, Buttons.DPadRight).Until(() => X > -750).Tap(Buttons.Y).Until(() => X > -560).Tap(Buttons.Y)
+            run.Press(Buttons.DPadRight).Until(() => X > -750).Tap(Buttons.Y).Until(() => X > -560).Tap(Buttons.Y)
                 .Until(() => ((List<Holdables.Holdable>)Field("_holdables"))[0]._body.LinearVelocity.Y > 0)
                 .Tap(Buttons.Y).Until(() => X > -300);
-            return Press(run, Buttons.DPadRight, false).Until(() => P.MoveSpeed.X < 20).Tap(Buttons.Y);
+            return run.Release(Buttons.DPadRight).Until(() => P.MoveSpeed.X < 20).Tap(Buttons.Y);
         }
 
         [Fact]
@@ -206,19 +182,19 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                Press(ToLevel(run, 7), Buttons.DPadRight)
+                ToLevel(run, 7).Press(Buttons.DPadRight)
                     .Until(() => P.Position.Y > 1600 && X > 2870, 60 * 15, "Helbeard's floor").Tap(Buttons.Y);
-                Press(run, Buttons.DPadRight, false)
+                run.Release(Buttons.DPadRight)
                     .Until(() => Game.HELBEARD && (bool)Field("_showUnlock"), 10, "the unlock picture")
                     .Tap(Buttons.A).Do(() => Assert.False((bool)Field("_showUnlock")));
-                Press(run, Buttons.DPadRight).Until(() => (bool)Field("_gameOver"), 60 * 5, "the fall out");
-                Press(run, Buttons.DPadRight, false).Wait(70).Tap(Buttons.A)
+                run.Press(Buttons.DPadRight).Until(() => (bool)Field("_gameOver"), 60 * 5, "the fall out");
+                run.Release(Buttons.DPadRight).Wait(70).Tap(Buttons.A)
                     .Until(() => !(bool)Field("_gameOver"), 60 * 5, "the restart").Wait(5).Tap(Buttons.A);
                 Exit(DeliverTheGold(run), 7, true).Wait(60)
                     .Tap(Buttons.B).Wait(60).Tap(Buttons.A).Wait(30)
                     .Tap(Buttons.DPadRight).Tap(Buttons.DPadRight).Tap(Buttons.A).Wait(10).Tap(Buttons.A)
                     .Until(() => Game.LEVELS.ContainsKey("spooky2"), 60 * 20, "the next level").Wait(5).Tap(Buttons.A);
-                Press(run, Buttons.DPadRight).Until(() => X > 6800, 60 * 3, "Helbeard to walk");
+                run.Press(Buttons.DPadRight).Until(() => X > 6800, 60 * 3, "Helbeard to walk");
             }))
             {
                 Assert.Equal("Helbeard", Game.CHAR);
@@ -241,9 +217,9 @@ namespace Soldier.Tests
                 ToLevel(run, 8).Until(() => ((EnemyManager)Field("_enemyManager")).Enemies
                     .Any(enemy => enemy.Name == "Skeleton" && enemy.Position.X - X < 90), 60 * 5, "the skeletons")
                     .Tap(Buttons.X).Wait(10);
-                Press(run, Buttons.DPadDown).Wait(5).Tap(Buttons.A).Until(() => P.Hanging, 30, "the hang")
+                run.Press(Buttons.DPadDown).Wait(5).Tap(Buttons.A).Until(() => P.Hanging, 30, "the hang")
                     .Until(() => Game.ghostCount >= 10, 90, "ten ghosts").Tap(Buttons.A);
-                Exit(Press(run, Buttons.DPadDown, false), 8, true);
+                Exit(run.Release(Buttons.DPadDown), 8, true);
             }))
             {
                 Assert.True(Game.MEDAL_GOT[7]);
@@ -261,15 +237,15 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                Press(ToLevel(run, 10), Buttons.DPadRight).Until(() => X > 675).Tap(Buttons.Y)
+                ToLevel(run, 10).Press(Buttons.DPadRight).Until(() => X > 675).Tap(Buttons.Y)
                     .Until(() => X > 1140).Tap(Buttons.A).Until(() => X > 1400);
-                Press(run, Buttons.DPadRight, false).Wait(30).Until(() =>
+                run.Release(Buttons.DPadRight).Wait(30).Until(() =>
                 {
                     float frame = ((List<Traps.SwingAxe>)Field("SwingAxes"))[0].TheAnim.CurrentFrame;
                     return frame >= 10.5f && frame < 10.7f;
                 }, 120, "the axe's backswing");
-                Press(run, Buttons.DPadRight).Until(() => X > 1975).Tap(Buttons.Y);
-                Exit(Press(run, Buttons.DPadRight, false), 10, true);
+                run.Press(Buttons.DPadRight).Until(() => X > 1975).Tap(Buttons.Y);
+                Exit(run.Release(Buttons.DPadRight), 10, true);
             }))
             {
                 Assert.True(Game.MEDAL_GOT[9]);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -26,8 +25,7 @@ namespace Soldier.Tests
         /// <summary>The screen the game shows: a menu state's name, or the gameplay state's type.</summary>
         private static string Screen()
         {
-            object stage = KapowGame.GameStates;
-            object state = ((IList)GameRun.Field(stage, "_states"))[(int)GameRun.Field(stage, "_current")];
+            State state = GameRun.CurrentState();
             return state is States.MainMenuState ? GameRun.Field(GameRun.Field(state, "gameMenu"), "_menuState").ToString() : state.GetType().Name;
         }
 
