@@ -167,8 +167,8 @@ namespace Soldier
             if (!_onGround && _personBody.LinearVelocity.Y > 25f)
             {
                 AudioManager.Instance.PlaySound("PeopleSounds", "person_land", new Vector3(_personBody.Position.X, _personBody.Position.Y, 0.0f));
-                _onGround = true;
             }
+            _onGround = true;
 
             return true;
         }

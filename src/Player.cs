@@ -812,10 +812,9 @@ namespace Soldier
             }
             if (MyHoldable == null || !MyHoldable.InHand)
             {
-                // This test is always true, because every X velocity is either below 15 or above
-                // -15. So only _onGround and the holdable actually gate blocking here, and the
-                // same holds for the attacks in _attack.
-                if (_onGround && (_personBody.LinearVelocity.X < 15f || _personBody.LinearVelocity.X > -15f))
+                // Blocking needs the player on the ground and nearly standing still (X velocity
+                // between -15 and 15); the same holds for the attacks in _attack.
+                if (_onGround && (_personBody.LinearVelocity.X < 15f && _personBody.LinearVelocity.X > -15f))
                 {
                     if (!_meleeTimer.Running && InputManager.Instance.CheckButtonState("Block", Game.PINDEX) == eKeyState.Down && _specialEnergy > 25f)
                     {
@@ -886,7 +885,7 @@ namespace Soldier
             if ((MyHoldable == null || !MyHoldable.InHand)
                 && (InputManager.Instance.CheckButtonState("DDrop", Game.PINDEX) == eKeyState.Down
                 || InputManager.Instance.CheckLeftStick(Game.PINDEX).Y < -0.4f)
-                && InputManager.Instance.CheckButtonState("Jump", Game.PINDEX) == eKeyState.Held && _canJump())
+                && InputManager.Instance.CheckButtonState("Jump", Game.PINDEX) == eKeyState.Held && _canJump() && _canDrop)
             {
                 Hanging = false;
                 _hangDropTimer.Reset();
@@ -948,7 +947,7 @@ namespace Soldier
             _airAttack(_projectileManager);
             if (MyHoldable == null || !MyHoldable.InHand)
             {
-                if (_onGround && (_personBody.LinearVelocity.X < 15f || _personBody.LinearVelocity.X > -15f))
+                if (_onGround && (_personBody.LinearVelocity.X < 15f && _personBody.LinearVelocity.X > -15f))
                 {
                     if (!_blocking)
                     {
@@ -1007,7 +1006,7 @@ namespace Soldier
 
             if (MyHoldable == null || !MyHoldable.InHand)
             {
-                if (_onGround && (_personBody.LinearVelocity.X < 15f || _personBody.LinearVelocity.X > -15f))
+                if (_onGround && (_personBody.LinearVelocity.X < 15f && _personBody.LinearVelocity.X > -15f))
                 {
                     if (_projectileTimer.ElapsedTime > 180f || !_projectileTimer.Running)
                     {
@@ -1284,10 +1283,10 @@ namespace Soldier
             _smallKnockTimer.Update(gameTime);
             if (_specialEnergy < 100f)
             {
-                // Energy regenerates by 5 divided by the frame time, so a longer frame adds less.
-                // At 16 ms a frame that is about 0.31 per frame, or roughly 19.5 per second.
+                // Energy regenerates by 5/256 per millisecond of frame time: at 16 ms a frame that
+                // is about 0.31 per frame, or roughly 19.5 per second.
                 // Energy is not clamped, so one step can push it slightly past 100.
-                _specialEnergy += 5f / gameTime;
+                _specialEnergy += 5f * gameTime / 256f;
             }
             if (_doingSwordChargeAttack.Running && !_meleeBlocked)
             {

@@ -169,8 +169,7 @@ namespace Soldier
         // SOLDIER POWER SPAMMER === hold space to fire storms of arrows
         protected override void _throwChargedStar(ProjectilesManager _projectileManager)
         {
-            // Sets the held-volley cadence. _airAttack lowers it to 150 after this, because it
-            // changes RunTime before calling in here.
+            // Sets the held-volley cadence. _airAttack lowers it to 150 after calling in here.
             _fireArrow.RunTime = 360;
 
             _throwAnim.CurrentFrame = 0;
@@ -192,9 +191,6 @@ namespace Soldier
                  && _personBody.LinearVelocity.Y > -500 && _personBody.LinearVelocity.Y < 500 && InputManager.Instance.CheckButtonState("Melee", Game.PINDEX) == eKeyState.Pressed && _specialEnergy > 50 && !_thrown
                  && _blocking == false)
                 {
-                    // Faster cadence for the barrage. _throwChargedStar below resets it to 360, so
-                    // the value in effect is whatever runs last.
-                    _fireArrow.RunTime = 150;
                     _doneAriel = true;
                     _meleeBlocked = false;
 
@@ -207,6 +203,9 @@ namespace Soldier
                     // Energy over 50 is required but none is spent.
                     _specialEnergy -= 0; // lose none for this power, it's amazing
                     _throwChargedStar(_projectileManager);
+                    // Faster cadence for the barrage, set after _throwChargedStar, which sets the
+                    // held-volley 360.
+                    _fireArrow.RunTime = 150;
                     Game.checkSoldierAerial = true;
                 }
             }

@@ -46,8 +46,12 @@ namespace Soldier.Projectiles
         protected override bool OnCollision(Geom g1, Geom g2, ContactList contactList)
         {
             // Moved before any checks, so the arrow leaves the play area on every collision,
-            // including those handled by the base class.
-            _body.Position = new Vector2(float.NegativeInfinity, float.NegativeInfinity); //move the projectile far way, Physics will clean it up
+            // including those handled by the base class; an arrow that hits the door block stays
+            // where it hit.
+            if (g2.CollisionCategories != CollisionCategory.Cat13)
+            {
+                _body.Position = new Vector2(float.NegativeInfinity, float.NegativeInfinity); //move the projectile far way, Physics will clean it up
+            }
 
             //if the arrow hits the ground or the red block on top of the castle door
             if (g2.CollisionCategories == CollisionCategory.Cat1 || g2.CollisionCategories == CollisionCategory.Cat13)
@@ -98,9 +102,9 @@ namespace Soldier.Projectiles
             //turns the arrow down
             if (_flipped)
             {
-                // Flipped arrows turn by decreasing the angle, at 200 degrees per unit of
-                // gameTime, while they stay in this range.
-                if (_sprite.Rotation > 280.0f || _sprite.Rotation < 50.0f)
+                // Flipped arrows start at 50 and turn by decreasing the angle, at 200 degrees per
+                // unit of gameTime, while they stay in this range.
+                if (_sprite.Rotation > 280.0f || _sprite.Rotation <= 50.0f)
                 {
                     _sprite.Rotation -= 200 * gameTime;
                     return;

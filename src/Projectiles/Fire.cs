@@ -148,13 +148,15 @@ namespace Soldier.Projectiles
             _body.Enabled = true;
             FireEmitter.Enabled = true;
             FireEmitter.Reset();
+            _anim.FlipHorizontal = false;
+            _flipped = false;
         }
 
         public override void FlipDirection()
         {
             base.FlipDirection();
             _flipped = true;
-            _sprite.FlipHorizontal = true;
+            _anim.FlipHorizontal = true;
             _sprite.Rotation = 50;
         }
 

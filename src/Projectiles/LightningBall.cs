@@ -97,13 +97,15 @@ namespace Soldier.Projectiles
 				_anim.CurrentFrame = 0;
 				// Re-enable the body that expiry switched off.
 				_body.Enabled = true;
+				_anim.FlipHorizontal = false;
+				_flipped = false;
 			}
 		
 			public override void FlipDirection()
 			{
 				base.FlipDirection();
 				_flipped = true;
-				_sprite.FlipHorizontal = true;
+				_anim.FlipHorizontal = true;
 				_sprite.Rotation = 50;
 			}
 			#region Draw

@@ -99,6 +99,8 @@ namespace Soldier.Projectiles
             // Re-enables the body that expiry turned off; the IsStatic flag set on collision is
             // not cleared here.
             _body.Enabled = true;
+            _anim.FlipHorizontal = false;
+            _flipped = false;
         }
 
         public override void FlipDirection()

@@ -96,11 +96,12 @@ namespace Soldier.Projectiles
 
         /// <summary>
         /// While the force timer runs, the launch force is pushed in every frame and gravity stays
-        /// as set; once it stops, gravity is switched back on.
+        /// as set; once it stops, gravity is switched back on. Update takes seconds, while the
+        /// timer counts milliseconds.
         /// </summary>
         public virtual void Update(float gameTime)
         {
-            _forceTimer.Update(gameTime);
+            _forceTimer.Update(gameTime * 1000);
             if (_forceTimer.Running == true)
             {
                 _body.ApplyForce(_force);

@@ -51,6 +51,8 @@ namespace Soldier.Projectiles
         protected override bool OnCollision(Geom g1, Geom g2, ContactList contactList)
         {
             Kapow.GameDebugTools.DebugSystem.Instance.DebugCommandUI.Echo("Star veloc: " + _body.LinearVelocity.X);
+            // Where it hit, for the break sound below, which plays after the body is moved away.
+            Vector3 hit = new Vector3(Position.X, Position.Y, 0);
             // A speed of 700 or less in either direction counts as too slow: the shuriken is
             // parked and moved to float.MinValue so it cannot touch anything again.
             if (!(_body.LinearVelocity.X > 700 || _body.LinearVelocity.X < -700))
@@ -102,7 +104,7 @@ namespace Soldier.Projectiles
                 _body.IsStatic = true;
                 _geom.CollisionEnabled = false;
                 Active = false;
-                Kapow.AudioManager.Instance.PlaySound("WeaponSounds", "projectile_break", new Vector3(Position.X, Position.Y, 0));
+                Kapow.AudioManager.Instance.PlaySound("WeaponSounds", "projectile_break", hit);
                 return true;
             }
 
