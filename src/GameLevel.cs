@@ -670,16 +670,16 @@ namespace Soldier
                 private void _doShadows() //Goes directly off positions, a lot faster. Instead it does a foreach when a Sprite is confirmed as being a candidate for a shadow. Uses a different method to figure out if in bounds.
                 {
                     float _shadowDist = float.PositiveInfinity;
-                    // The shadow is hidden first and made visible again only if a surface below is
-                    // found.
-                    PlayerOne.DropShadow.Tint = new Color((int)PlayerOne.DropShadow.Tint.R, (int)PlayerOne.DropShadow.Tint.G, (int)PlayerOne.DropShadow.Tint.B) * 0;
+                    // The shadow is hidden first, by its scale so that its tint is kept, and made
+                    // visible again only if a surface below is found.
+                    PlayerOne.DropShadow.Scale = Vector2.Zero;
                     foreach (Rectangle _surface in _surfaces)
                     {
                         // Surfaces are stored with X at their centre, so Left - Width/2 and Right
                         // - Width/2 give the real edges, pulled in by 15 on each side. Only
                         // surfaces whose top is more than 15 below the entity count.
                         if (PlayerOne.Position.X > _surface.Left - (_surface.Width / 2) + 15 && PlayerOne.Position.X < _surface.Right - (_surface.Width / 2) - 15
-                            && PlayerOne.Position.Y < _surface.Top - 15 && (_surface.Top - 15) - PlayerOne.Position.Y < _shadowDist)
+                            && PlayerOne.Position.Y < _surface.Top - 15 && _surface.Top - PlayerOne.Position.Y < _shadowDist)
                         {
                             // The nearest surface below wins. The shadow is placed on that surface
                             // and shrinks with the gap: a drop of 500 gives scale 0.5. At a gap of
@@ -708,11 +708,11 @@ namespace Soldier
                                 // The nearest distance is reset for each enemy so one enemy's
                                 // surface does not limit the next.
                                 _shadowDist = float.PositiveInfinity;
-                                _enemy.DropShadow.Tint = new Color((int)_enemy.DropShadow.Tint.R, (int)_enemy.DropShadow.Tint.G, (int)_enemy.DropShadow.Tint.B) * 0;
+                                _enemy.DropShadow.Scale = Vector2.Zero;
                                 foreach (Rectangle _surface in _surfaces)
                                 {
                                     if (_enemy.DrawShadow && _enemy.Position.X > _surface.Left - (_surface.Width / 2) + 15 && _enemy.Position.X < _surface.Right - (_surface.Width / 2) - 15
-                                        && _enemy.Position.Y < _surface.Top - 15 && (_surface.Top - 15) - _enemy.Position.Y < _shadowDist)
+                                        && _enemy.Position.Y < _surface.Top - 15 && _surface.Top - _enemy.Position.Y < _shadowDist)
                                     {
                                         _shadowDist = _surface.Top - _enemy.Position.Y;
                                         if (_enemy.FacingRight)
@@ -911,6 +911,8 @@ namespace Soldier
                             _rectToAdd.Y = (int)_data.Position.Y + _thinStuffs[_data.SpriteSource].Y;
                             _rectToAdd.Width = _thinStuffs[_data.SpriteSource].Width;
                             _rectToAdd.Height = _thinStuffs[_data.SpriteSource].Height;
+                            // The slat list takes the left-edge form the ground tiles use.
+                            _slats.Add(new Rectangle(_rectToAdd.X - _rectToAdd.Width / 2, _rectToAdd.Y, _rectToAdd.Width, _rectToAdd.Height));
 
                             // Each thin ledge gets its own static body at load. It is in category
                             // 8 and collides only with category 7.
@@ -960,10 +962,9 @@ namespace Soldier
                                     {
                                         _found = true;
                                         _processedSurfaces[_surfacesCounter].Add(_surface);
-                                        // lowestCol tracks the largest Bottom among surfaces that
-                                        // joined an existing group. It later sets the player's
-                                        // DropLimit. A surface that starts a new group does not
-                                        // update it, and it starts at 0.
+                                        // lowestCol tracks the largest Bottom among all surfaces,
+                                        // here and where a surface starts a new group. It later
+                                        // sets the player's DropLimit, and it starts at 0.
                                         if (_processedSurfaces[_surfacesCounter][_processedSurfaces[_surfacesCounter].Count - 1].Bottom > lowestCol)
                                         {
                                             lowestCol = _processedSurfaces[_surfacesCounter][_processedSurfaces[_surfacesCounter].Count - 1].Bottom;
@@ -977,6 +978,10 @@ namespace Soldier
                             {
                                 _processedSurfaces.Add(new List<Rectangle>());
                                 _processedSurfaces[_processedSurfaces.Count - 1].Add(_surface);
+                                if (_surface.Bottom > lowestCol)
+                                {
+                                    lowestCol = _surface.Bottom;
+                                }
                             }
                         }
                     #endregion
@@ -1078,8 +1083,8 @@ namespace Soldier
                         _checkRects = new List<Rectangle>();
                         _found = false;
 
-                        // This pass groups _slats the same way as the ground pass. Nothing is
-                        // added to _slats while scanning sprites, so here it holds no entries.
+                        // This pass groups _slats, the thin ledges, the same way as the ground
+                        // pass.
                         foreach (Rectangle item in _slats)
                         {
                             _found = false;
@@ -1359,9 +1364,9 @@ namespace Soldier
                     _fadeIn.Update(gameTime.ElapsedGameTime.Milliseconds);
                     if (_fadeIn.Running)
                     {
-                        // Opacity drops by 0.25 divided by the frame time. Example: at 16 ms it
-                        // drops about 0.016 a frame. Shorter frames make it fall faster per frame.
-                        _flashOpac -= (.25f / gameTime.ElapsedGameTime.Milliseconds);
+                        // Opacity falls by 1 a second whatever the frame time: a 16 ms frame
+                        // removes 0.016.
+                        _flashOpac -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                         _fadeInSprite.Tint = new Color(255, 255, 255, _flashOpac);
                     }
 
@@ -1427,7 +1432,8 @@ namespace Soldier
                     {
                         _prompt.Position = new Vector2(_oldMan.Position.X, _oldMan.Position.Y - 50);
                         _prompt.Tint = Color.White;
-                        if (InputManager.Instance.CheckButtonState("Use", Game.PINDEX) == eKeyState.Pressed)
+                        // Level 0 has no medal, so it has no scroll to show.
+                        if (Game.CURRENT_LEVEL > 0 && InputManager.Instance.CheckButtonState("Use", Game.PINDEX) == eKeyState.Pressed)
                         {
                             _showingMedal = true;
                         }

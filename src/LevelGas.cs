@@ -89,7 +89,7 @@ namespace Soldier
 
                 if (particle is Gas)
                 {
-                    ((Gas)particle).SpriteIndex = ranGen.Next(_sprites.Count - 1);
+                    ((Gas)particle).SpriteIndex = ranGen.Next(_sprites.Count);
                 }
 
                 // Puffs spawn in the rectangle given at construction, not in spawnArea, which

@@ -148,6 +148,13 @@ namespace Soldier.Tests
         {
             int frame = 0;
             if (GameRun.Play(this, run => Start(run.Do(() => Guide.SimulateTrialMode = false), "tutorial")
+                // Level 0 has no medal: Use by the old man opens no scroll.
+                .Do(() => Peek<Kapow.Kapow2D.Animation>(Level("tutorial"), "_oldMan").Position = PlayerOf("tutorial").Position)
+                .Tap(Buttons.Y).Do(() => Assert.False(Peek<bool>(Level("tutorial"), "_showingMedal")))
+                .Do(() => Peek<Kapow.Kapow2D.Animation>(Level("tutorial"), "_oldMan").Position = Vector2.One * 1000000f)
+                // A restart while the first sign is open closes it.
+                .Steer(() => Buttons.DPadRight, () => Peek<bool>(Level("tutorial"), "_showing"), 60 * 10, "the first sign")
+                .Do(() => Level("tutorial").Reload()).Wait(2).Do(() => Assert.False(Peek<bool>(Level("tutorial"), "_showing")))
                 // A sign freezes the level until Y closes it.
                 .Steer(() => Peek<bool>(Level("tutorial"), "_showing") ? (frame++ % 8 < 3 ? Buttons.Y : 0) : Fight("tutorial", frame++),
                     () => EnemiesOf("tutorial").EnemyCount == 0, 60 * 60, "every enemy beaten")
@@ -182,6 +189,37 @@ namespace Soldier.Tests
             }
         }
 
+        /// <summary>
+        /// The player's shadow keeps its tint and lies on the nearest of two surfaces below; a
+        /// ledge loads as a surface, and a lone lowest tile sets the lowest collision.
+        /// </summary>
+        [Fact]
+        public void ShadowsLieOnTheNearestSurfaceAndLedgesLoadAsSurfaces()
+        {
+            Rectangle near = Rectangle.Empty;
+            if (GameRun.Play(this, run => Start(run.Do(() => { Game.SEENINTRO = true; Game.LEVEL_COMPLETE[0] = true; }), "kill_all", Buttons.DPadRight)
+                .Wait(100).Do(() =>
+                {
+                    Player player = PlayerOf("kill_all");
+                    player.DropShadow.Tint = Color.White;
+                    near = new Rectangle((int)player.Position.X, (int)player.Position.Y + 20, 400, 10);
+                    List<Rectangle> surfaces = Peek<List<Rectangle>>(Level("kill_all"), "_surfaces");
+                    surfaces.Add(near);
+                    surfaces.Add(new Rectangle(near.X, near.Y + 10, 400, 10));
+                }).Wait(2)))
+            {
+                Assert.Equal(Color.White, PlayerOf("kill_all").DropShadow.Tint);
+                Assert.Equal(near.Top - 13, PlayerOf("kill_all").DropShadow.Position.Y);
+                Kapow.Editor.EditorLevelData data = new Kapow.Editor.EditorLevelData();
+                data.SpriteData.Add(new Kapow.Editor.EditorSpriteData { SpriteSource = "rock_ledge_short", Position = new Vector2(5000, 3000) });
+                data.SpriteData.Add(new Kapow.Editor.EditorSpriteData { SpriteSource = "rock_grass1", Position = new Vector2(5000, 5000) });
+                List<Rectangle> loaded = (List<Rectangle>)typeof(GameLevel).GetMethod("LoadCollision", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Level("kill_all"), new object[] { data });
+                Assert.Contains(new Rectangle(5000, 2990, 141, 10), loaded);
+                Assert.Equal(4898, Peek<int>(Level("kill_all"), "lowestCol"));
+            }
+        }
+
         [Fact]
         public void CastleOneWonAfterTakingAHitMissesItsMedal()
         {
@@ -210,6 +248,9 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run => Load(run.Do(() => Game.LEVEL_COMPLETE[0] = true), "intro", Buttons.DPadRight)
                 .Wait(60).Do(() => Assert.True(Peek<Cue>(Level("intro"), "_levelMusic").IsPlaying))
+                // The ninja stands idle through his 5 s wait.
+                .Do(() => Assert.Same(Peek<object>(Peek<object>(Level("intro"), "_ninja"), "_idleAnim"),
+                    Peek<object>(Peek<object>(Level("intro"), "_ninja"), "_currentAnimation")))
                 .Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey("kill_all"), 60 * 10, "kill_all to load")))
             {
                 Assert.True(Game.SEENINTRO);

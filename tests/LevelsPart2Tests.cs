@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -109,9 +110,11 @@ namespace Soldier.Tests
         [Fact]
         public void SoldierUnlockedInFiresIsSavedAndPlays()
         {
+            Cue buyMusic = null;
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 4).Wait(90).Tap(Buttons.RightShoulder).Wait(30).Press(Buttons.DPadRight)
+                ToLevel(run, 4).Do(() => buyMusic = (Cue)GameRun.Field(GameRun.CurrentState(), "_buyMusic"))
+                    .Wait(90).Tap(Buttons.RightShoulder).Wait(30).Press(Buttons.DPadRight)
                     .Until(() => X > 5000).Hold(Buttons.A, 25)
                     .Until(() => P.OnGround && P.Position.Y < -1300).Until(() => X > 5270).Tap(Buttons.Y);
                 run.Release(Buttons.DPadRight)
@@ -120,7 +123,11 @@ namespace Soldier.Tests
                 Exit(LightTheFires(run), 4, false).Wait(60)
                     .Tap(Buttons.B).Wait(60).Tap(Buttons.A).Wait(30).Tap(Buttons.DPadRight).Tap(Buttons.A).Wait(10)
                     .Tap(Buttons.DPadLeft).Tap(Buttons.A)
-                    .Until(() => !Game.LEVELS["fires"].GetMeOut, 60 * 20, "fires again").Wait(5).Tap(Buttons.A);
+                    .Until(() => !Game.LEVELS["fires"].GetMeOut, 60 * 20, "fires again")
+                    // The second play session stopped the first one's buy music, which the audio
+                    // engine then no longer keeps among its cues.
+                    .Do(() => Assert.DoesNotContain(buyMusic, (List<Cue>)GameRun.Field(GameRun.Field(Kapow.AudioManager.Instance, "_engine"), "ActiveCues")))
+                    .Wait(5).Tap(Buttons.A);
                 run.Press(Buttons.DPadLeft).Until(() => X < 4700, 60 * 3, "the soldier to walk");
             }))
             {
@@ -131,12 +138,24 @@ namespace Soldier.Tests
             }
         }
 
+        /// <summary>A guard added and the level restarted: the medal waits for him.</summary>
         [Fact]
         public void FiveCagesSmashedWinTheLevelAndItsMedal()
         {
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 5).Press(Buttons.DPadRight);
+                Enemies.Enemy guard = null;
+                ToLevel(run, 5).Do(() =>
+                {
+                    guard = ((EnemyManager)Field("_enemyManager")).AddLightNinja(new Vector2(2200, 545), new Rectangle(2100, 575, 160, 25),
+                        new Rectangle(2100, 350, 160, 300), "guard", (Kapow.Kapow2D.PhysicsManager)Field("_physicsManager"));
+                    Game.LEVELS[Game.LEVELFILE].Reload();
+                }).Wait(3).Do(() =>
+                {
+                    Assert.True((bool)Field("medalLocked"));
+                    guard.Health = 0;
+                });
+                run.Press(Buttons.DPadRight);
                 foreach (int cage in new[] { 550, 850, 1150, 1450, 1750 })
                 {
                     run.Until(() => X > cage - 70).Tap(Buttons.X);

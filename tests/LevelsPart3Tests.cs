@@ -64,20 +64,40 @@ namespace Soldier.Tests
         {
             Fighter fighter = new Fighter(bossField, ladders);
             return ToLevel(run, level).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
-                .Wait(30).Tap(Buttons.A).Steer(fighter.Next, () => fighter.Boss.Health <= 0, maxFrames, "the boss to be beaten")
+                .Wait(30).Tap(Buttons.A).Do(() => ShadowOnTheNearerSurface(fighter.Boss)).Steer(fighter.Next, () => fighter.Boss.Health <= 0, maxFrames, "the boss to be beaten")
                 .Wait(100).Tap(Buttons.A).Until(() => Game.MEDAL_GOT[level - 1], 60, "the medal")
                 .Wait(10).Tap(Buttons.A).Until(() => Game.LEVEL_COMPLETE[level], 60, "the level's exit");
         }
 
         /// <summary>
-        /// Waits for the ending to load and then for the menu to come back, no sooner than the
-        /// scene's own length.
+        /// With two surfaces under the boss 10 apart, the nearer listed first, the boss's shadow
+        /// goes on the nearer one.
         /// </summary>
-        private static GameRun Ending(GameRun run, string key, string menu, int seconds)
+        private static void ShadowOnTheNearerSurface(Person boss)
+        {
+            GameLevel level = Game.LEVELS[Game.LEVELFILE];
+            List<Rectangle> surfaces = (List<Rectangle>)GameRun.Field(level, "_surfaces");
+            Rectangle near = new Rectangle((int)boss.Position.X, (int)boss.Position.Y + 20, 400, 10);
+            surfaces.Add(near);
+            surfaces.Add(new Rectangle(near.X, near.Y + 10, 400, 10));
+            level.GetType().GetMethod("_doBossShadow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(level, null);
+            surfaces.RemoveRange(surfaces.Count - 2, 2);
+            Assert.Equal(near.Top - 13, boss.DropShadow.Position.Y);
+        }
+
+        /// <summary>
+        /// Waits for the ending to load and then for the menu to come back, no sooner than the
+        /// scene's own length; the steps of meanwhile, if any, run while the ending plays.
+        /// </summary>
+        private static GameRun Ending(GameRun run, string key, string menu, int seconds, Action<GameRun> meanwhile = null)
         {
             int start = 0;
-            return run.Until(() => Game.LEVELS.ContainsKey(key), 60 * 10, "the ending").Do(() => start = run.Frames)
-                .Until(() => Screen() == menu, 60 * 40, "the menu")
+            run.Until(() => Game.LEVELS.ContainsKey(key), 60 * 10, "the ending").Do(() => start = run.Frames);
+            if (meanwhile != null)
+            {
+                meanwhile(run);
+            }
+            return run.Until(() => Screen() == menu, 60 * 40, "the menu")
                 .Do(() => Assert.True(run.Frames - start >= seconds * 60, "the ending was cut short"));
         }
 
@@ -258,6 +278,10 @@ namespace Soldier.Tests
                 Assert.True(Game.LEVEL_COMPLETE[9]);
                 Assert.True(Game.MEDAL_GOT[8]);
                 Assert.Equal(3, (int)GameRun.Field(GameRun.Field(Game.LEVELS["poison_boss"], "boss"), "_nextLocation"));
+                // Every one of the seven fog puffs is drawn.
+                IEnumerable<Gas> puffs = ((Array)GameRun.Field(Game.LEVELS["poison_boss"], "lg")).Cast<object>()
+                    .SelectMany(gas => (List<Kapow.Kapow2D.Particle>)GameRun.Field(gas, "activeParticles")).Cast<Gas>();
+                Assert.Equal(Enumerable.Range(0, 7), puffs.Select(puff => puff.SpriteIndex).Distinct().OrderBy(i => i));
             }
         }
 
@@ -277,9 +301,25 @@ namespace Soldier.Tests
         [Fact]
         public void SoldierEndingPlaysToItsEndThenTheMenuReturns()
         {
-            if (GameRun.Play(this, run => Ending(ToLevel(run.Do(() => Game.SHOWEND = true), 0, 1), "outro_soldier", "MAIN", 16), 60 * 40))
+            object oldGuy = null;
+            if (GameRun.Play(this, run => Ending(ToLevel(run.Do(() => Game.SHOWEND = true), 0, 1), "outro_soldier", "MAIN", 16, meanwhile =>
+            {
+                // The old guy's reaction to the kick stays on screen.
+                meanwhile.Do(() => oldGuy = GameRun.Field(Game.LEVELS["outro_soldier"], "_oldguy"))
+                    .Until(() => !((Timer)GameRun.Field(oldGuy, "_kickTimer")).Running, 60 * 10, "the kick").Wait(30)
+                    .Do(() => Assert.Same(GameRun.Field(oldGuy, "_specialAnim"), GameRun.Field(oldGuy, "_currentAnimation")))
+                    // From 10 s to 12 s the camera looks back up at the castle.
+                    .Until(() => ((Timer)GameRun.Field(Game.LEVELS["outro_soldier"], "_moveSpot")).Expired, 60 * 15, "10 s").Wait(5)
+                    .Do(() => Assert.InRange(((Kapow.Kapow2D.Camera2D)GameRun.Field(Game.LEVELS["outro_soldier"], "gameCam")).Position.Y + 360, 100, 300));
+            }), 60 * 40))
             {
                 AssertEnded("outro_soldier", "OutroSoldier");
+                // A replay starts the reaction and the kick from their first frames.
+                ((Person)oldGuy).Reset();
+                Assert.Equal(0f, ((Kapow.Kapow2D.Animation)GameRun.Field(oldGuy, "_specialAnim")).CurrentFrame);
+                Person soldier = (Person)GameRun.Field(Game.LEVELS["outro_soldier"], "_soldier");
+                soldier.Reset();
+                Assert.Equal(0f, ((Kapow.Kapow2D.Animation)GameRun.Field(soldier, "_kickAnim")).CurrentFrame);
             }
         }
 
@@ -289,6 +329,14 @@ namespace Soldier.Tests
             if (GameRun.Play(this, run => Ending(ToLevel(run.Do(() => Game.SHOWEND = true), 0, 2), "outro_viking", "MAIN", 16), 60 * 40))
             {
                 AssertEnded("outro_viking", "OutroViking");
+                // A replay starts the princess's kiss, the old guy's blush and the viking's threat
+                // from their first frames.
+                foreach (string actor in new[] { "_princess", "_oldguy", "_viking" })
+                {
+                    Person person = (Person)GameRun.Field(Game.LEVELS["outro_viking"], actor);
+                    person.Reset();
+                    Assert.Equal(0f, ((Kapow.Kapow2D.Animation)GameRun.Field(person, "_specialAnim")).CurrentFrame);
+                }
             }
         }
     }

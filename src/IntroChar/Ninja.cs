@@ -109,6 +109,11 @@ namespace Soldier.IntroChar
             {
                 _currentAnimation = _stare;
             }
+            else if (_startWait.Running)
+            {
+                // Stands idle until the start wait is over.
+                _currentAnimation = _idleAnim;
+            }
             else
             {
                 _currentAnimation = _runAnim;

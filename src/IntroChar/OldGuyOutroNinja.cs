@@ -60,6 +60,8 @@ namespace Soldier.IntroChar
         {
             base.Reset();
             _doBlush.Start();
+            // The blush does not loop, so it is rewound for the replay.
+            _specialAnim.CurrentFrame = 0;
         }
 
         public override void Update(float gameTime, ProjectilesManager _projectileManager)

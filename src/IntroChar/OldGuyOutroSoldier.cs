@@ -53,6 +53,8 @@ namespace Soldier.IntroChar
         {
             base.Reset();
             _kickTimer.Start();
+            // The reaction does not loop, so it is rewound for the replay.
+            _specialAnim.CurrentFrame = 0;
         }
 
         public override void Update(float gameTime, ProjectilesManager _projectileManager)
@@ -87,8 +89,9 @@ namespace Soldier.IntroChar
 
         protected override void _setAnimation(float gameTime)
         {
-            // Kept in step with the check in Update.
-            if (_kickTimer.Expired)
+            // Once the kick lands the timer is reset and stops running, so the reaction stays on
+            // from then until Reset starts the timer again.
+            if (!_kickTimer.Running)
             {
                 _currentAnimation = _specialAnim;
             }

@@ -104,6 +104,8 @@ namespace Soldier.IntroChar
             _lookTimer.Start();
             _kissTimer.Start();
             _turnTimer.Start();
+            // The kiss does not loop, so it is rewound for the replay.
+            _specialAnim.CurrentFrame = 0;
         }
 
         public override void Update(float gameTime, ProjectilesManager _projectileManager) {

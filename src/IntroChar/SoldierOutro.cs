@@ -43,6 +43,8 @@ namespace Soldier.IntroChar
             _cheerTimer.Start();
             _runTimer.Start();
             _kickTimer.Start();
+            // The kick does not loop, so it is rewound for the replay.
+            _kickAnim.CurrentFrame = 0;
         }
 
         public override void Init(string _filename)

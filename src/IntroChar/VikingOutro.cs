@@ -38,6 +38,8 @@ namespace Soldier.IntroChar
             _cryTimer.Start();
             _runTimer.Start();
             _threatenTimer.Start();
+            // The threat does not loop, so it is rewound for the replay.
+            _specialAnim.CurrentFrame = 0;
         }
 
         public override void Init(string _filename)

@@ -111,7 +111,7 @@ namespace Soldier.Levels
                 // Bounds shrink each side by 15 and shift left by half the width; e.g. Left 0,
                 // Width 200 gives X in (-85, 85).
                 if (boss.Position.X > r.Left-r.Width/2+15 && boss.Position.X < r.Right-r.Width/2-15 && //If the boss is within the surface X
-                    boss.Position.Y < r.Top - 15 && (r.Top - 15 - boss.Position.Y) < distance)//Y of surface
+                    boss.Position.Y < r.Top - 15 && (r.Top - boss.Position.Y) < distance)//Y of surface
                 {
                     distance = r.Top - boss.Position.Y;
 

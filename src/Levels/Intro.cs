@@ -384,10 +384,9 @@ namespace Soldier.Levels
             _fadeIn.Update(gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
-                // Opacity drops by .25 divided by the frame's milliseconds, so a 16 ms frame
-                // removes about 0.0156 per frame; the fade rate depends on frame time rather than
-                // being a fixed per-millisecond step.
-                _flashOpac -= .25f / gameTime.ElapsedGameTime.Milliseconds;
+                // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
+                // 0.016.
+                _flashOpac -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 _fadeInSprite.Tint = new Color(255, 255, 255, _flashOpac);
             }
 

@@ -110,7 +110,7 @@ namespace Soldier.Levels
                 if (boss.Position.X > r.Left - r.Width / 2 + 15
                     && boss.Position.X < r.Right - r.Width / 2 - 15
                     && boss.Position.Y < r.Top - 15
-                    && r.Top - 15 - boss.Position.Y < _closestY)
+                    && r.Top - boss.Position.Y < _closestY)
                 {
                     _closestY = r.Top - boss.Position.Y;
                     if (boss.FacingRight)

@@ -185,9 +185,9 @@ namespace Soldier.Levels
             _fadeIn.Update((float)gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
-                // The amount taken off shrinks as frame time grows: at 16 ms it is 0.25 / 16 ≈
-                // 0.0156 per frame.
-                _flashOpac -= (0.25f / (float)gameTime.ElapsedGameTime.Milliseconds);
+                // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
+                // 0.016.
+                _flashOpac -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 _fadeInSprite.Tint = new Color(255f, 255f, 255f, _flashOpac);
             }
 

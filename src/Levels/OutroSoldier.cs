@@ -172,10 +172,9 @@ namespace Soldier.Levels
             _fadeIn.Update((float)gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
-                // The fade step shrinks as frame time grows. Example: a 16 ms frame removes
-                // 0.25/16 ≈ 0.016 of opacity; 33 ms removes ≈ 0.0076. A zero-ms frame divides by
-                // zero.
-                _flashOpac -= 0.25f / gameTime.ElapsedGameTime.Milliseconds;
+                // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
+                // 0.016.
+                _flashOpac -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 _fadeInSprite.Tint = new Color(255, 255, 255, _flashOpac);
             }
             if (Game.MUSIC && _levelMusic.IsPaused)
@@ -210,13 +209,13 @@ namespace Soldier.Levels
                 {
                     gameCam.Follow(new Vector2(3800, 1300));
                 }
-                else if (_showCredit.Expired)
-                {
-                    gameCam.Follow(new Vector2(2400, 1300));
-                }
                 else if (_moveSpot.Expired)
                 {
                     gameCam.Follow(new Vector2(2500, 200));
+                }
+                else if (_showCredit.Expired)
+                {
+                    gameCam.Follow(new Vector2(2400, 1300));
                 }
 
                 if (_showHeart.Expired)

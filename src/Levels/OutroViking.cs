@@ -123,9 +123,9 @@ namespace Soldier.Levels
             _fadeIn.Update((float)gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
-                // The fade step is .25 divided by the frame time, so longer frames fade more
-                // slowly, e.g. 16 ms gives about 0.016 per frame.
-                _flashOpac -= .25f / gameTime.ElapsedGameTime.Milliseconds;
+                // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
+                // 0.016.
+                _flashOpac -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 _fadeInSprite.Tint = new Color(255, 255, 255, _flashOpac);
             }
 

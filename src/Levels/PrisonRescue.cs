@@ -64,6 +64,7 @@ namespace Soldier.Levels
             // Parks the prisoner far off-screen until a cage is broken, so Escape can run without
             // the prisoner being seen.
             _savedPrisoner.Position = Vector2.One * 1000000f;
+            _enemiesRemaining = _enemyManager.EnemyCount;
         }
 
         // Load the objects specific to this level.
@@ -100,7 +101,7 @@ namespace Soldier.Levels
         {
             // The medal unlocks once no enemies are left, unless the level has already been won.
             // _enemiesRemaining is read from the previous frame, because it is refreshed at the
-            // end of Update.
+            // end of Update, and by Load and Reload before the first frame.
             if(_enemiesRemaining <= 0 && !_levelWin)
             {
                 medalLocked = false;
@@ -117,8 +118,9 @@ namespace Soldier.Levels
                 _savedPrisoner.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
                 foreach (Cage c in _cages)
                 {
-                    // _objectiveLoc is cleared each frame and then takes the first broken cage's
-                    // position. A cage sitting at X = 0 is treated as unset.
+                    // _objectiveLoc is cleared each frame and then takes the position of the first
+                    // cage still whole (Broken reads true while a cage is whole). A cage sitting at
+                    // X = 0 is treated as unset.
                     if (c.Broken && _objectiveLoc.X == 0f)
                     {
                         _objectiveLoc = c.Position;
@@ -185,6 +187,7 @@ namespace Soldier.Levels
             }
             medalLocked = true;
             _savedPrisoner.Position = Vector2.One * 1000000f;
+            _enemiesRemaining = _enemyManager.EnemyCount;
         }
 
 

@@ -181,7 +181,7 @@ namespace Soldier.Levels
                 // horizontal bounds tested here.
                 if (_boss.Position.X > r.Left - r.Width / 2 + 15 && _boss.Position.X < r.Right - r.Width / 2 - 15 &&
                     _boss.Position.Y < r.Top - 15 &&
-                    r.Top - 15 - _boss.Position.Y < dist)
+                    r.Top - _boss.Position.Y < dist)
                 {
                     dist = r.Top - _boss.Position.Y;
                     if (_boss.FacingRight)

@@ -159,6 +159,9 @@ namespace Soldier.Levels
         public override void Reload()
         {
             base.Reload();
+            // A sign left open is closed too, or no sign could close it and the world would stay
+            // frozen.
+            _showing = false;
             foreach (TutSign ts in _signs)
             {
                 ts.Shown = false;

@@ -131,10 +131,10 @@ namespace Soldier.MenuThings
                     _currentBit++;
                 }
             }
-            else
+            else if (_startExpanansion.Running)
             {
                 // The title bar grows during the intro: after 1000 ms the scale is (1000 / 15) * 2
-                // ≈ 133 pixels tall.
+                // ≈ 133 pixels tall. It keeps that height once the timer is reset.
                 _levelTitleBG.Scale = new Vector2(1, (_startExpanansion.ElapsedTime / 15) * 2);
             }
 

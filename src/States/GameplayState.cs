@@ -45,7 +45,11 @@ namespace Soldier.States
             _firstEntry = true;
             _started = false;
             // The cue is started and paused at once so the buy screen can later resume it without
-            // loading it again.
+            // loading it again. The last entry's cue is stopped first, so that cues do not pile up.
+            if (_buyMusic != null)
+            {
+                _buyMusic.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
+            }
             _buyMusic = AudioManager.Instance.PlaySound("Music Bank", "song_ending");
             _buyMusic.Pause();
             // Returning Pause from Enter means During does its first real work on a later tick,
@@ -341,6 +345,7 @@ namespace Soldier.States
                 if (InputManager.Instance.CheckButtonState("Jump", Game.PINDEX) == eKeyState.Pressed && _loaded)
                 {
                     _started = true;
+                    _showDesc = false;
                 }
             }
             _firstEntry = false;

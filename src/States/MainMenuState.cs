@@ -26,9 +26,8 @@ namespace Soldier.States
                 return StateAction.Continue;
             }
 
-            // Milliseconds is only the millisecond part of the elapsed TimeSpan, so a frame of
-            // 1.02 s reads as 20.
-            gameMenu.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            // The whole elapsed time in milliseconds, so a frame of 1.02 s reads as 1020.
+            gameMenu.Update((float)gameTime.ElapsedGameTime.TotalMilliseconds);
             if (gameMenu.StartLevel)
             {
                 return StateAction.Continue;
