@@ -342,12 +342,12 @@ namespace Soldier
       }
       
 
-      // The fade step is divided by the frame time, so the change per frame shrinks as frames get
-      // longer. Opacity is never clamped to the 0 to 1 range here.
+      // Opacity changes by 1 a second whatever the frame time: a 16 ms frame changes it by 0.016.
+      // Opacity is never clamped to the 0 to 1 range here.
       if (_splashTimer.ElapsedTime < 1000f)
-        _splashOpacity += 0.255f / gameTime;
+        _splashOpacity += gameTime / 1000f;
       if (_splashTimer.ElapsedTime > 4000f)
-        _splashOpacity -= 0.255f / gameTime;
+        _splashOpacity -= gameTime / 1000f;
 
       //for skipping
       if (InputManager.Instance.CheckButtonState("Select", Game.PINDEX) == eKeyState.Pressed)
@@ -380,10 +380,10 @@ namespace Soldier
       _flashTimer.Update(gameTime);
       if (_flashTimer.Running)
       {
-        // Once opacity reaches zero the timer is stopped early, which ends the flash and unlocks
-        // input.
+        // Opacity falls by 1/256 a millisecond (0.0625 in a 16 ms frame). Once it reaches zero
+        // the timer is stopped early, which ends the flash and unlocks input.
         if (_flashOpacity > 0)
-          _flashOpacity -= 1f / gameTime;
+          _flashOpacity -= gameTime / 256f;
         else
           _flashTimer.Stop();
       }
