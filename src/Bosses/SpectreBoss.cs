@@ -467,13 +467,13 @@ namespace Soldier.Bosses
 
         private void _moveUp(float gameTime)
         {
-            if (_personBody.LinearVelocity.Y < 0)
+            if (_personBody.LinearVelocity.Y > 0)
             {
                 // Force is scaled by the frame time. Pushing against an opposing velocity uses
                 // half the force, and no force is added once the speed limit is reached.
                 _personBody.ApplyForce(new Vector2(0, (-500 * gameTime)));
             }
-            else if (_personBody.LinearVelocity.Y < _maxMoveSpeed)
+            else if (_personBody.LinearVelocity.Y > _maxMoveSpeed * -1)
             {
                 _personBody.ApplyForce(new Vector2(0, (-1000 * gameTime)));
             }

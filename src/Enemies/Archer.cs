@@ -273,7 +273,7 @@ namespace Soldier.Enemies
 
                     // Flee direction comes from the sprite facing, so it is set away from the
                     // player before the flee branch reads it.
-                    _flipSprite = false;
+                    _flipSprite = true;
                     return;
                 }
 
@@ -288,7 +288,7 @@ namespace Soldier.Enemies
                 else
                 {
                     _moveStop( gameTime );
-                    _flipSprite = true;
+                    _flipSprite = false;
                 }
             }
             else if ( Position.X > PlayerPosition.X )
@@ -297,7 +297,7 @@ namespace Soldier.Enemies
                 {
                     _fleeTimer.Start();
 
-                    _flipSprite = true;
+                    _flipSprite = false;
                     return;
                 }
 
@@ -312,7 +312,7 @@ namespace Soldier.Enemies
                 else
                 {
                     _moveStop( gameTime );
-                    _flipSprite = false;
+                    _flipSprite = true;
                 }
             }
             else

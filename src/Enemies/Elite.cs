@@ -124,11 +124,10 @@ namespace Soldier.Enemies
 
                         _waitTimer.Start();
 
-                        // && binds tighter than ||, so the jump checks (!_jumpTimer.Running,
-                        // _onGround) apply only to the player-on-the-right case, and playerNearY
-                        // only to the left case.
-                        if (playerNearY() && Position.X > PlayerPosition.X && Position.X < PlayerPosition.X + 200 ||
-                            Position.X < PlayerPosition.X && Position.X > PlayerPosition.X - 200 && !_jumpTimer.Running && _onGround)
+                        // A jump needs the player level and within 200 units on either side, the
+                        // enemy on the ground and no jump already running.
+                        if (playerNearY() && (Position.X > PlayerPosition.X && Position.X < PlayerPosition.X + 200 ||
+                            Position.X < PlayerPosition.X && Position.X > PlayerPosition.X - 200) && !_jumpTimer.Running && _onGround)
                         {
                             _jumpTimer.Start();
                         }
@@ -226,9 +225,8 @@ namespace Soldier.Enemies
                 {
                     if (_onGround)
                     {
-                        // As written this test is true for any velocity, so it never blocks the
-                        // slash.
-                        if (_personBody.LinearVelocity.X < 1 || _personBody.LinearVelocity.X > -1)
+                        // Only a standing enemy slashes.
+                        if (_personBody.LinearVelocity.X < 1 && _personBody.LinearVelocity.X > -1)
                         {
                             if (!_meleeTimer.Running)
                             {
@@ -601,8 +599,10 @@ namespace Soldier.Enemies
         public override void Reset()
         {
             base.Reset();
-            // Restores Elite health after the base reset.
+            // Restores Elite health after the base reset, and comes back visible.
             _health = 3;
+            _vanished = false;
+            _appearAgain.Reset();
         }
     }
 }

@@ -139,8 +139,7 @@ namespace Soldier.Enemies
 
             //Collision for smoke
             _smokeBody = BodyFactory.Instance.CreateRectangleBody(_phys.PhysicsSimulator, 100, 50, 0.1f);
-            // This geom is attached to _meleeBody while _smokeBody stays a separate body.
-            _smokeGeom = GeomFactory.Instance.CreateRectangleGeom(_phys.PhysicsSimulator, _meleeBody, 100, 50);
+            _smokeGeom = GeomFactory.Instance.CreateRectangleGeom(_phys.PhysicsSimulator, _smokeBody, 100, 50);
 
             _smokeGeom.CollisionResponseEnabled = false;
             _smokeBody.Enabled = false;
@@ -778,9 +777,9 @@ namespace Soldier.Enemies
             else
                 _runAnim.Speed = 600 - _personBody.LinearVelocity.X * -1 + 200;
 
-            // Damage from the 100 by 50 smoke box is on only from 400 to 500 ms of _smokeTimer.
-            // That timer's RunTime is 250.
-            if (_smokeTimer.ElapsedTime > 400 && _smokeTimer.ElapsedTime < 500)
+            // Damage from the 100 by 50 smoke box is on only from 100 to 200 ms of the 250 ms
+            // _smokeTimer.
+            if (_smokeTimer.ElapsedTime > 100 && _smokeTimer.ElapsedTime < 200)
                 _smokeBody.Enabled = true;
             else
                 _smokeBody.Enabled = false;
@@ -802,11 +801,10 @@ namespace Soldier.Enemies
                     {
                         _waitTimer.Start();
 
-                        // && binds tighter than ||, so the jump, grounded and same-side checks
-                        // apply only to the second side. When the player is within 200 units on
-                        // the first side, the jump always starts.
-                        if ((Position.X > PlayerPosition.X && Position.X < PlayerPosition.X + 200) ||
-                            (Position.X < PlayerPosition.X && Position.X > PlayerPosition.X - 200) && !_jumpTimer.Running && _onGround)
+                        // The player must be within 200 units on either side, and the boss on
+                        // the ground with no jump already running.
+                        if (((Position.X > PlayerPosition.X && Position.X < PlayerPosition.X + 200) ||
+                            (Position.X < PlayerPosition.X && Position.X > PlayerPosition.X - 200)) && !_jumpTimer.Running && _onGround)
                                 _jumpTimer.Start();
                     }
                 }

@@ -90,6 +90,7 @@ namespace Soldier.Enemies
             _attackWarningTimer.Update(gameTime);
             _waitTimer.Update(gameTime);
             _waitTimerCooldown.Update(gameTime);
+            _deflectCooldown.Update(gameTime);
         }
 
         protected override void OnSeparation(Geom g1, Geom g2)

@@ -207,11 +207,11 @@ namespace Soldier.Enemies
             {
                 if (_chargeRight)
                 {
-                    _moveLeft(gameTime);
+                    _moveRight(gameTime);
                 }
                 else
                 {
-                    _moveRight(gameTime);
+                    _moveLeft(gameTime);
                 }
             }
             base._move(gameTime);
@@ -221,10 +221,10 @@ namespace Soldier.Enemies
         {
             base.Update(gameTime, _projectileManager);
 
-            // A charge starts when the player is within ±150 px horizontally and ±50 px
+            // A living ghost charges when the player is within ±150 px horizontally and ±50 px
             // vertically. The !Expired check keeps it from restarting before the expiry handling
             // below runs.
-            if (Active && !_chargeTimer.Running && !_chargeTimer.Expired && !_chargeCooldown.Running 
+            if (Active && _health > 0 && !_chargeTimer.Running && !_chargeTimer.Expired && !_chargeCooldown.Running 
                 && Position.Y > PlayerPosition.Y - 50 && Position.Y < PlayerPosition.Y + 50 
                 && Position.X > PlayerPosition.X - 150 && Position.X < PlayerPosition.X + 150)
             {
@@ -319,11 +319,11 @@ namespace Soldier.Enemies
 
             if (Position.Y > PlayerPosition.Y - 300 && Position.Y < PlayerPosition.Y + 300)
             {
-                if (_personBody.LinearVelocity.Y < 0f)
+                if (_personBody.LinearVelocity.Y > 0f)
                 {
                     _personBody.ApplyForce(new Vector2(0.0f, -400f * gameTime));
                 }
-                else if (_personBody.LinearVelocity.Y < _maxMoveSpeed)
+                else if (_personBody.LinearVelocity.Y > _maxMoveSpeed * -1)
                 {
                     _personBody.ApplyForce(new Vector2(0.0f, -800.0f * gameTime));
 
@@ -333,11 +333,11 @@ namespace Soldier.Enemies
             {
 
 
-                if (_personBody.LinearVelocity.Y < 0f)
+                if (_personBody.LinearVelocity.Y > 0f)
                 {
                     _personBody.ApplyForce(new Vector2(0.0f, -500f * gameTime));
                 }
-                else if (_personBody.LinearVelocity.Y < _maxMoveSpeed)
+                else if (_personBody.LinearVelocity.Y > _maxMoveSpeed * -1)
                 {
                     _personBody.ApplyForce(new Vector2(0.0f, -1000f * gameTime));
 
@@ -345,11 +345,11 @@ namespace Soldier.Enemies
             }
             else
             {
-                if (_personBody.LinearVelocity.Y < 0f)
+                if (_personBody.LinearVelocity.Y > 0f)
                 {
                     _personBody.ApplyForce(new Vector2(0.0f, -500f * gameTime));
                 }
-                else if (_personBody.LinearVelocity.Y < _maxMoveSpeed)
+                else if (_personBody.LinearVelocity.Y > _maxMoveSpeed * -1)
                 {
                     _personBody.ApplyForce(new Vector2(0.0f, -1000f * gameTime));
 

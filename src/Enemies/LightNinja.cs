@@ -161,8 +161,8 @@ namespace Soldier.Enemies
                         // for the soldier it is 125 < Position.X - PlayerPosition.X < 250
                         if ((Position.X > PlayerPosition.X + 100 &&
                             Position.X < PlayerPosition.X + 300) ||
-                            (Position.X < PlayerPosition.X &&
-                            Position.X - 100 > PlayerPosition.X - 300))
+                            (Position.X < PlayerPosition.X - 100 &&
+                            Position.X > PlayerPosition.X - 300))
                         {
                             // Restart the cooldown so another jump check cannot fire until it
                             // expires again.
@@ -644,10 +644,11 @@ namespace Soldier.Enemies
         /// </summary>
         public override void Alert()
         {
-            // Any alert from the base class ends patrol mode for good, until Recreate sets it
+            // Being alerted by the base class ends patrol mode for good, until Recreate sets it
             // again.
             base.Alert();
-            _patrolMode = false;
+            if (Active)
+                _patrolMode = false;
         }
 
         /// <summary>

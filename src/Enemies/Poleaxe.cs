@@ -311,9 +311,8 @@ namespace Soldier.Enemies
         {
             base.OnCollision(g1, g2, contactList);
 
-            // && binds tighter than ||, so the health test applies only to the left-edge case;
-            // leaving past the right edge by 50 always knocks away.
-            if (Position.X > _bounds.Right + 50 || Position.X < _bounds.Left -50 && _health > 0)
+            // Leaving the zone by more than 50 on either side knocks a living enemy away.
+            if ((Position.X > _bounds.Right + 50 || Position.X < _bounds.Left -50) && _health > 0)
             {
                 _knockAway();
                 _health = 0;
@@ -576,9 +575,8 @@ namespace Soldier.Enemies
                _chargeTimer.Reset();
             }
 
-            // Narrow 10 ms windows depend on a frame landing in them; a long frame can skip the
-            // stop or the turn.
-            if (_chargeTimer.Running && _chargeTimer.ElapsedTime > 600 && _chargeTimer.ElapsedTime < 610)
+            // The charge stops on the one frame that passes 600 ms, whatever the frame length.
+            if (_chargeTimer.Running && _chargeTimer.ElapsedTime > 600 && _chargeTimer.ElapsedTime - gameTime <= 600)
             {
                 _moveStop(gameTime);
             }
@@ -594,8 +592,8 @@ namespace Soldier.Enemies
                 _personHitGeom.CollisionEnabled = true;
             }
 
-            // Around 790 to 805 ms the enemy turns round once and leaves the slash animation.
-            if (_chargeTimer.Running && _chargeTimer.ElapsedTime > 790 && _chargeTimer.ElapsedTime < 805)
+            // Past 790 ms the enemy turns round once and leaves the slash animation.
+            if (_chargeTimer.Running && _chargeTimer.ElapsedTime > 790 && !turned)
             {
                 if (_flipSprite)
                 {

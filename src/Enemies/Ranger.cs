@@ -183,9 +183,9 @@ namespace Soldier.Enemies
                         // Starting the flee timer only sets the flip here; the actual retreat
                         // happens on later frames in the fleeing branch.
                         this._fleeTimer.Start();
-                        // Facing is set away from the player (unflipped means facing right), and
+                        // Facing is set away from the player (flipped means facing left), and
                         // the fleeing branch moves according to this flag.
-                        this._flipSprite = false;
+                        this._flipSprite = true;
                         return;
                     }
                     else if (this.PlayerPosition.X - this.Position.X > 500f)
@@ -202,7 +202,7 @@ namespace Soldier.Enemies
                     this._moveStop(gameTime);
                     // Standing in the 400 to 500 band, the ranger turns to face the player so a
                     // throw goes the right way.
-                    this._flipSprite = true;
+                    this._flipSprite = false;
                     return;
                 }
                 else if (this.Position.X > this.PlayerPosition.X)
@@ -210,7 +210,7 @@ namespace Soldier.Enemies
                     if (this.Position.X - this.PlayerPosition.X < 250f)
                     {
                         this._fleeTimer.Start();
-                        this._flipSprite = true;
+                        this._flipSprite = false;
                         return;
                     }
                     else if (this.Position.X - this.PlayerPosition.X > 500f)
@@ -225,7 +225,7 @@ namespace Soldier.Enemies
                     }
 
                     this._moveStop(gameTime);
-                    this._flipSprite = false;
+                    this._flipSprite = true;
                     return;
                 }
                 else

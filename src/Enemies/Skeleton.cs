@@ -426,13 +426,13 @@ namespace Soldier.Enemies
         {
             if (Health > 0 && InCombatArea())
             {
-                // Within 100 on either side, a grounded skeleton starts the 500 ms warning, and
-                // the strike follows once the warning runs out.
+                // Within 100 on either side, a grounded, standing skeleton starts the 500 ms
+                // warning, and the strike follows once the warning runs out.
                 if ((PlayerPosition.X < Position.X && PlayerPosition.X > Position.X - 100) || (PlayerPosition.X > Position.X && PlayerPosition.X < Position.X + 100))
                 {
                     if (_onGround)
                     {
-                        if (_personBody.LinearVelocity.X < 1 || _personBody.LinearVelocity.X > -1)
+                        if (_personBody.LinearVelocity.X < 1 && _personBody.LinearVelocity.X > -1)
                         {
                             // The Expired check stops the warning from restarting before the
                             // strike below consumes it.

@@ -337,7 +337,7 @@ namespace Soldier.Enemies
 
         private void _moveUp(float gameTime)
         {
-            if (_personBody.LinearVelocity.Y < _maxMoveSpeed)
+            if (_personBody.LinearVelocity.Y > _maxMoveSpeed * -1)
                 _personBody.ApplyForce(new Vector2(0, -400 * gameTime));
         }
 

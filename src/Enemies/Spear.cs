@@ -286,7 +286,7 @@ namespace Soldier.Enemies
             base.OnCollision(g1,g2,contactList);
 
             // Leaving the zone by more than 50 knocks the enemy away and sets its health to 0.
-            if (Position.X > _bounds.Right + 50 || Position.X < _bounds.Left - 50 && _health > 0)
+            if ((Position.X > _bounds.Right + 50 || Position.X < _bounds.Left - 50) && _health > 0)
             {
                 _knockAway();
                 _health = 0;
