@@ -445,6 +445,8 @@ namespace Soldier.Enemies
         {
             _deathAnim.CurrentFrame = 0;
             _health = 1;
+            // Dead, the ghost fell under gravity; alive, it flies again.
+            _personBody.IgnoreGravity = true;
             DrawShadow = true;
             // Each call raises the shared ghost count. Neither Reset nor death lowers it.
             Game.ghostCount++;
