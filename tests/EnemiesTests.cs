@@ -129,6 +129,37 @@ namespace Soldier.Tests
             });
         }
 
+        /// <summary>
+        /// An elite and then a risen skeleton come at the player and wind up their blow only once
+        /// they stand still beside him, not while still running in: the speed is the one the
+        /// enemy had as the frame of its wind-up began.
+        /// </summary>
+        [Fact]
+        public void ElitesAndSkeletonsWindUpOnlyStandingStill()
+        {
+            Enemies.Enemy enemy = null;
+            float speed = 0;
+            Func<bool> windUp = () =>
+            {
+                bool started = Running(enemy, "_attackWarningTimer");
+                speed = started ? speed : BodyOf(enemy).LinearVelocity.X;
+                return started;
+            };
+            Action standing = () => Assert.InRange(speed, -1f, 1f);
+            GameRun.Play(this, run =>
+            {
+                ToRescue(run).Do(() =>
+                {
+                    enemy = Manager.AddElite(P.Position + new Vector2(300, -10), Rectangle.Empty, new Rectangle(0, 300, 2290, 400), "Elite", Physics);
+                }).Until(windUp, 60 * 5, "the elite's wind-up").Do(standing).Do(() =>
+                {
+                    enemy.Health = 0;
+                    enemy = Manager.AddSkeleton(P.Position + new Vector2(400, -10), Floor, "Skeleton", Physics);
+                    enemy = Manager.Enemies[Manager.Enemies.Count - 2];
+                }).Until(windUp, 60 * 8, "the skeleton's wind-up").Do(standing);
+            });
+        }
+
         /// <summary>An elite hidden when the level is reset comes back standing where it began.</summary>
         [Fact]
         public void AnEliteHiddenAtAResetComesBackVisible()
