@@ -27,9 +27,9 @@ namespace Soldier.Tests
         /// <summary>The whole floor of the rescue level, from x 0 to 2290 and up to 300 above it.</summary>
         private static readonly Rectangle Floor = new Rectangle(0, 300, 2290, 300);
 
-        private static Body BodyOf(Enemies.Enemy enemy)
+        private static Body BodyOf(Person person)
         {
-            return (Body)GameRun.Field(enemy, "_personBody");
+            return (Body)GameRun.Field(person, "_personBody");
         }
 
         private static bool Running(Enemies.Enemy enemy, string timer)
@@ -38,15 +38,32 @@ namespace Soldier.Tests
         }
 
         /// <summary>
-        /// Puts a ghost at an offset from the player, still and alerted, with its start point
-        /// (from which it may stray 600) there too.
+        /// Puts a flyer at an offset from the player, still (and alerted, if an enemy), with a
+        /// ghost's start point (from which it may stray 600) there too.
         /// </summary>
-        private static void Place(Enemies.Enemy ghost, Vector2 offset)
+        private static void Place(Person flyer, Vector2 offset)
         {
-            ghost.Position = P.Position + offset;
-            ghost.GetType().GetField("StartPos").SetValue(ghost, ghost.Position);
-            BodyOf(ghost).LinearVelocity = Vector2.Zero;
-            ghost.Active = true;
+            flyer.Position = P.Position + offset;
+            flyer.GetType().GetField("StartPos")?.SetValue(flyer, flyer.Position);
+            BodyOf(flyer).LinearVelocity = Vector2.Zero;
+            if (flyer is Enemies.Enemy enemy)
+            {
+                enemy.Active = true;
+            }
+        }
+
+        /// <summary>
+        /// A flyer 250 below the player climbs toward him for 20 frames, then 250 above him drops
+        /// for as long: it must reach the same speed both ways.
+        /// </summary>
+        private static GameRun ClimbThenDrop(GameRun run, Func<Person> flyer)
+        {
+            float climb = 0;
+            return run.Do(() => Place(flyer(), new Vector2(0, 250))).Wait(20).Do(() =>
+            {
+                climb = -BodyOf(flyer()).LinearVelocity.Y;
+                Place(flyer(), new Vector2(0, -250));
+            }).Wait(20).Do(() => Assert.InRange(climb, BodyOf(flyer()).LinearVelocity.Y * 0.9f, BodyOf(flyer()).LinearVelocity.Y * 1.1f));
         }
 
         /// <summary>Calls a method of an enemy type the game keeps to itself.</summary>
@@ -56,22 +73,40 @@ namespace Soldier.Tests
         }
 
         /// <summary>
-        /// From the splash to the rescue level (level 5, no guards of its own) with its card
-        /// skipped, the player standing at its start.
+        /// From the splash to a level, the ones before it complete, with its card skipped and the
+        /// player standing at its start.
         /// </summary>
-        private static GameRun ToRescue(GameRun run)
+        private static GameRun ToLevel(GameRun run, int level)
         {
             run.Do(() =>
             {
                 Guide.SimulateTrialMode = false;
-                Array.Fill(Game.LEVEL_COMPLETE, true, 0, 5);
+                Array.Fill(Game.LEVEL_COMPLETE, true, 0, level);
             }).ToMainMenu().Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < level; i++)
             {
-                run.Tap(Buttons.DPadRight);
+                run.Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);
             }
             return run.Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
                 .Wait(5).Tap(Buttons.A).Until(() => P.OnGround, 60, "the player on the floor");
+        }
+
+        /// <summary>The rescue level (level 5), which has no guards of its own.</summary>
+        private static GameRun ToRescue(GameRun run)
+        {
+            return ToLevel(run, 5);
+        }
+
+        /// <summary>
+        /// The spectre boss, woken by the player walking into its hall, climbs toward him as
+        /// fast as it drops.
+        /// </summary>
+        [Fact]
+        public void TheSpectreBossClimbsAsFastAsItDrops()
+        {
+            GameRun.Play(this, run => ClimbThenDrop(ToLevel(run, 12).Press(Buttons.DPadRight)
+                .Until(() => P.Position.X > 450, 60 * 10, "the hall").Release(Buttons.DPadRight).Wait(10),
+                () => (Person)GameRun.Field(Level, "_boss")));
         }
 
         /// <summary>
@@ -83,7 +118,6 @@ namespace Soldier.Tests
         public void GhostsChargeOnlyAliveClimbAsFastAsTheyDropAndArePushedBackAfterACharge()
         {
             Enemies.Enemy ghost = null;
-            float climb = 0;
             GameRun.Play(this, run =>
             {
                 ToRescue(run).Do(() =>
@@ -91,15 +125,7 @@ namespace Soldier.Tests
                     ghost = Manager.AddSkeleton(new Vector2(2100, 540), new Rectangle(1900, 300, 380, 300), "Skeleton", Physics);
                     Place(ghost, new Vector2(100, 0));
                 }).Wait(3).Do(() => Assert.False(Running(ghost, "_chargeTimer"), "a dead ghost charged"));
-                run.Do(() =>
-                {
-                    Call(ghost, "Setup");
-                    Place(ghost, new Vector2(0, 250));
-                }).Wait(20).Do(() =>
-                {
-                    climb = -BodyOf(ghost).LinearVelocity.Y;
-                    Place(ghost, new Vector2(0, -250));
-                }).Wait(20).Do(() => Assert.InRange(climb, BodyOf(ghost).LinearVelocity.Y * 0.9f, BodyOf(ghost).LinearVelocity.Y * 1.1f));
+                ClimbThenDrop(run.Do(() => Call(ghost, "Setup")), () => ghost);
                 run.Do(() => Place(ghost, new Vector2(140, 0))).Until(() => Running(ghost, "_chargeCooldown"), 60, "the charge to end").Wait(30)
                     .Do(() => Assert.True(BodyOf(ghost).LinearVelocity.X > 0, "the ghost kept going left"));
             });
