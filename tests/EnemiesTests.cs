@@ -186,6 +186,49 @@ namespace Soldier.Tests
             });
         }
 
+        /// <summary>
+        /// While the player swings away: an alerted grunt running at him from 250 to his left
+        /// (inside the 100 to 300 it jumps from) jumps; an elite held in the air 150 to his right,
+        /// its back-off cooldown over, starts no jump there.
+        /// </summary>
+        [Fact]
+        public void GruntsJumpFromTheirRangeAndElitesNotInMidAir()
+        {
+            Enemies.Enemy enemy = null;
+            bool jumped = false;
+            int frames = 0;
+            Func<Buttons> swing = () => frames % 10 < 3 ? Buttons.X : 0;
+            Func<float, bool, bool> hold = (x, inAir) =>
+            {
+                Body body = BodyOf(enemy);
+                body.Position = new Vector2(P.Position.X + x, inAir ? P.Position.Y : body.Position.Y);
+                body.LinearVelocity = inAir ? Vector2.Zero : body.LinearVelocity;
+                jumped |= Running(enemy, "_jumpTimer");
+                return ++frames % 90 == 0;
+            };
+            Action alert = () =>
+            {
+                ((Timer)GameRun.Field(enemy, "_waitTimerCooldown")).ElapsedTime = 1000;
+                enemy.Active = true;
+                enemy.PlayerPosition = P.Position;
+            };
+            GameRun.Play(this, run =>
+            {
+                ToRescue(run).Press(Buttons.DPadRight).Until(() => P.Position.X > 700).Release(Buttons.DPadRight).Do(() =>
+                {
+                    enemy = Manager.AddLightNinja(P.Position + new Vector2(-250, -10), Rectangle.Empty, Floor, "Light Ninja", Physics);
+                }).Until(() => (bool)GameRun.Field(enemy, "_onGround"), 60, "the grunt to land").Do(alert)
+                    .Steer(swing, () => hold(-250, false)).Do(() => Assert.True(jumped, "the grunt did not jump"));
+                run.Do(() =>
+                {
+                    enemy.Health = 0;
+                    enemy = Manager.AddElite(P.Position + new Vector2(150, 0), Rectangle.Empty, new Rectangle(0, 300, 2290, 400), "Elite", Physics);
+                    alert();
+                    jumped = false;
+                }).Steer(swing, () => hold(150, true)).Do(() => Assert.False(jumped, "the elite jumped in mid-air"));
+            });
+        }
+
         /// <summary>An elite hidden when the level is reset comes back standing where it began.</summary>
         [Fact]
         public void AnEliteHiddenAtAResetComesBackVisible()
@@ -196,6 +239,7 @@ namespace Soldier.Tests
                 ToRescue(run).Do(() =>
                 {
                     elite = Manager.AddElite(P.Position + new Vector2(600, -10), Rectangle.Empty, new Rectangle(0, 300, 2290, 400), "Elite", Physics);
+                    elite.PlayerPosition = P.Position;
                 }).Wait(30).Do(() => Call(elite, "_vanapp")).Wait(2).Do(() =>
                 {
                     Assert.True((bool)GameRun.Field(elite, "_vanished"));
