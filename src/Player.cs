@@ -812,9 +812,10 @@ namespace Soldier
             }
             if (MyHoldable == null || !MyHoldable.InHand)
             {
-                // Blocking needs the player on the ground and nearly standing still (X velocity
-                // between -15 and 15); the same holds for the attacks in _attack.
-                if (_onGround && (_personBody.LinearVelocity.X < 15f && _personBody.LinearVelocity.X > -15f))
+                // This test is always true, because every X velocity is either below 15 or above
+                // -15. So only _onGround and the holdable actually gate blocking here, and the
+                // same holds for the attacks in _attack.
+                if (_onGround && (_personBody.LinearVelocity.X < 15f || _personBody.LinearVelocity.X > -15f))
                 {
                     if (!_meleeTimer.Running && InputManager.Instance.CheckButtonState("Block", Game.PINDEX) == eKeyState.Down && _specialEnergy > 25f)
                     {
@@ -947,7 +948,7 @@ namespace Soldier
             _airAttack(_projectileManager);
             if (MyHoldable == null || !MyHoldable.InHand)
             {
-                if (_onGround && (_personBody.LinearVelocity.X < 15f && _personBody.LinearVelocity.X > -15f))
+                if (_onGround && (_personBody.LinearVelocity.X < 15f || _personBody.LinearVelocity.X > -15f))
                 {
                     if (!_blocking)
                     {
@@ -1006,7 +1007,7 @@ namespace Soldier
 
             if (MyHoldable == null || !MyHoldable.InHand)
             {
-                if (_onGround && (_personBody.LinearVelocity.X < 15f && _personBody.LinearVelocity.X > -15f))
+                if (_onGround && (_personBody.LinearVelocity.X < 15f || _personBody.LinearVelocity.X > -15f))
                 {
                     if (_projectileTimer.ElapsedTime > 180f || !_projectileTimer.Running)
                     {

@@ -4,7 +4,6 @@ using Kapow;
 using Kapow.Kapow2D;
 using FarseerGames.FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -72,23 +71,10 @@ namespace Soldier.Tests
             enemy.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(enemy, null);
         }
 
-        /// <summary>
-        /// From the splash to a level, the ones before it complete, with its card skipped and the
-        /// player standing at its start.
-        /// </summary>
+        /// <summary>From the splash to a level (GameRun.ToLevel), with the player standing at its start.</summary>
         private static GameRun ToLevel(GameRun run, int level)
         {
-            run.Do(() =>
-            {
-                Guide.SimulateTrialMode = false;
-                Array.Fill(Game.LEVEL_COMPLETE, true, 0, level);
-            }).ToMainMenu().Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
-            for (int i = 0; i < level; i++)
-            {
-                run.Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);
-            }
-            return run.Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
-                .Wait(5).Tap(Buttons.A).Until(() => P.OnGround, 60, "the player on the floor");
+            return run.ToLevel(level).Until(() => P.OnGround, 60, "the player on the floor");
         }
 
         /// <summary>The rescue level (level 5), which has no guards of its own.</summary>

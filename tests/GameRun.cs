@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Kapow;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Stubs.Pad;
 using Xunit;
@@ -160,6 +161,25 @@ namespace Soldier.Tests
         public GameRun ToMainMenu()
         {
             return Wait(330).Tap(Buttons.Start).Wait(40);
+        }
+
+        /// <summary>
+        /// From the splash, with the trial off and the levels before it marked complete: Start, the
+        /// Ninja, then level select moved on to the level, the level loaded and its card skipped.
+        /// </summary>
+        public GameRun ToLevel(int level)
+        {
+            Do(() =>
+            {
+                Guide.SimulateTrialMode = false;
+                Array.Fill(Soldier.Game.LEVEL_COMPLETE, true, 0, level);
+            }).ToMainMenu().Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
+            for (int i = 0; i < level; i++)
+            {
+                Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);
+            }
+            return Tap(Buttons.A).Until(() => Soldier.Game.LEVELS.ContainsKey(Soldier.Game.LEVELFILE), 60 * 20, "the level to load")
+                .Wait(5).Tap(Buttons.A);
         }
 
         /// <summary>Waits until the condition holds; the run fails after maxFrames frames.</summary>

@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -26,25 +24,6 @@ namespace Soldier.Tests
         private static Player P { get { return (Player)Field("PlayerOne"); } }
 
         private static float X { get { return P.Position.X; } }
-
-        /// <summary>
-        /// Splash, Start, the Ninja, then level select moved on to the level (the levels before it
-        /// marked complete), the level loaded and its card skipped.
-        /// </summary>
-        private static GameRun ToLevel(GameRun run, int level)
-        {
-            run.Do(() =>
-            {
-                Guide.SimulateTrialMode = false;
-                Array.Fill(Game.LEVEL_COMPLETE, true, 0, level);
-            }).ToMainMenu().Tap(Buttons.A).Wait(30).Tap(Buttons.A).Wait(10);
-            for (int i = 0; i < level; i++)
-            {
-                run.Tap(i < 7 ? Buttons.DPadRight : Buttons.DPadLeft);
-            }
-            return run.Tap(Buttons.A).Until(() => Game.LEVELS.ContainsKey(Game.LEVELFILE), 60 * 20, "the level to load")
-                .Wait(5).Tap(Buttons.A);
-        }
 
         /// <summary>
         /// Waits for the win, then Jump claims the medal (when earned) and Jump leaves the level.
@@ -77,7 +56,7 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 2).Press(Buttons.DPadRight).Until(() => X > 595).Tap(Buttons.Y)
+                run.ToLevel(2).Press(Buttons.DPadRight).Until(() => X > 595).Tap(Buttons.Y)
                     .Until(() => X > 3450).Tap(Buttons.A).Until(() => P.OnGround && X > 3750).Tap(Buttons.A)
                     .Until(() => P.OnGround && X > 4050).Tap(Buttons.A).Until(() => P.OnGround && X > 4460).Tap(Buttons.Y)
                     .Until(() => P.OnGround && P.Position.Y > 400, 60 * 5, "the bottom floor");
@@ -96,7 +75,7 @@ namespace Soldier.Tests
         [Fact]
         public void FiresLitWithUseWinTheLevelAndItsMedal()
         {
-            if (GameRun.Play(this, run => Exit(LightTheFires(ToLevel(run, 4)), 4, true)))
+            if (GameRun.Play(this, run => Exit(LightTheFires(run.ToLevel(4)), 4, true)))
             {
                 Assert.True(Game.MEDAL_GOT[3]);
                 Assert.False(Game.SOLDIER);
@@ -113,7 +92,7 @@ namespace Soldier.Tests
             Cue buyMusic = null;
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 4).Do(() => buyMusic = (Cue)GameRun.Field(GameRun.CurrentState(), "_buyMusic"))
+                run.ToLevel(4).Do(() => buyMusic = (Cue)GameRun.Field(GameRun.CurrentState(), "_buyMusic"))
                     .Wait(90).Tap(Buttons.RightShoulder).Wait(30).Press(Buttons.DPadRight)
                     .Until(() => X > 5000).Hold(Buttons.A, 25)
                     .Until(() => P.OnGround && P.Position.Y < -1300).Until(() => X > 5270).Tap(Buttons.Y);
@@ -145,7 +124,7 @@ namespace Soldier.Tests
             if (GameRun.Play(this, run =>
             {
                 Enemies.Enemy guard = null;
-                ToLevel(run, 5).Do(() =>
+                run.ToLevel(5).Do(() =>
                 {
                     guard = ((EnemyManager)Field("_enemyManager")).AddLightNinja(new Vector2(2200, 545), new Rectangle(2100, 575, 160, 25),
                         new Rectangle(2100, 350, 160, 300), "guard", (Kapow.Kapow2D.PhysicsManager)Field("_physicsManager"));
@@ -184,7 +163,7 @@ namespace Soldier.Tests
         [Fact]
         public void GoldThrownAndDroppedInTheDropZoneWinsTheLevelAndItsMedal()
         {
-            if (GameRun.Play(this, run => Exit(DeliverTheGold(ToLevel(run, 7)), 7, true)))
+            if (GameRun.Play(this, run => Exit(DeliverTheGold(run.ToLevel(7)), 7, true)))
             {
                 Assert.True(Game.MEDAL_GOT[6]);
                 Assert.False(Game.HELBEARD);
@@ -201,7 +180,7 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 7).Press(Buttons.DPadRight)
+                run.ToLevel(7).Press(Buttons.DPadRight)
                     .Until(() => P.Position.Y > 1600 && X > 2870, 60 * 15, "Helbeard's floor").Tap(Buttons.Y);
                 run.Release(Buttons.DPadRight)
                     .Until(() => Game.HELBEARD && (bool)Field("_showUnlock"), 10, "the unlock picture")
@@ -233,7 +212,7 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 8).Until(() => ((EnemyManager)Field("_enemyManager")).Enemies
+                run.ToLevel(8).Until(() => ((EnemyManager)Field("_enemyManager")).Enemies
                     .Any(enemy => enemy.Name == "Skeleton" && enemy.Position.X - X < 90), 60 * 5, "the skeletons")
                     .Tap(Buttons.X).Wait(10);
                 run.Press(Buttons.DPadDown).Wait(5).Tap(Buttons.A).Until(() => P.Hanging, 30, "the hang")
@@ -256,7 +235,7 @@ namespace Soldier.Tests
         {
             if (GameRun.Play(this, run =>
             {
-                ToLevel(run, 10).Press(Buttons.DPadRight).Until(() => X > 675).Tap(Buttons.Y)
+                run.ToLevel(10).Press(Buttons.DPadRight).Until(() => X > 675).Tap(Buttons.Y)
                     .Until(() => X > 1140).Tap(Buttons.A).Until(() => X > 1400);
                 run.Release(Buttons.DPadRight).Wait(30).Until(() =>
                 {

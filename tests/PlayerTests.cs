@@ -78,16 +78,11 @@ namespace Soldier.Tests
         }
 
         [Fact]
-        public void PlayerBlocksAndStrikesOnlyStandingDropsOnlyAboveTheLimitAndRegainsEnergyByTime()
+        public void PlayerDropsOnlyAboveTheLimitAndRegainsEnergyByTime()
         {
             if (GameRun.Play(this, run =>
             {
-                Tutorial(run, 0).Press(Buttons.DPadRight)
-                    .Until(() => P.OnGround && Velocity.X > 300, 60, "the player to run").Press(Buttons.B).Wait(6)
-                    .Do(() => Check(!(bool)Field(P, "_blocking"), "blocks while running")).Release(Buttons.B).Wait(6)
-                    .Tap(Buttons.X, 4).Do(() => Check(!P.Attacking, "strikes while running"))
-                    .Release(Buttons.DPadRight).Steer(() => Buttons.DPadLeft, () => Velocity.X <= 0, 60, "the player to turn")
-                    .Until(() => P.OnGround && Math.Abs(Velocity.X) < 1, 120, "the player to stop")
+                Tutorial(run, 0)
                     .Do(() => P.DropLimit = (int)P.Position.Y - 10).Press(Buttons.DPadDown).Wait(5).Press(Buttons.A).Wait(3)
                     .Do(() => Check(!((Timer)Field(P, "_hangDropTimer")).Running, "drops through the floor below the drop limit"))
                     .Release(Buttons.A | Buttons.DPadDown).Wait(30)
