@@ -962,13 +962,6 @@ namespace Soldier
                                     {
                                         _found = true;
                                         _processedSurfaces[_surfacesCounter].Add(_surface);
-                                        // lowestCol tracks the largest Bottom among all surfaces,
-                                        // here and where a surface starts a new group. It later
-                                        // sets the player's DropLimit, and it starts at 0.
-                                        if (_processedSurfaces[_surfacesCounter][_processedSurfaces[_surfacesCounter].Count - 1].Bottom > lowestCol)
-                                        {
-                                            lowestCol = _processedSurfaces[_surfacesCounter][_processedSurfaces[_surfacesCounter].Count - 1].Bottom;
-                                        }
                                     }
                                 }
                             }
@@ -978,10 +971,14 @@ namespace Soldier
                             {
                                 _processedSurfaces.Add(new List<Rectangle>());
                                 _processedSurfaces[_processedSurfaces.Count - 1].Add(_surface);
-                                if (_surface.Bottom > lowestCol)
-                                {
-                                    lowestCol = _surface.Bottom;
-                                }
+                            }
+
+                            // lowestCol tracks the largest Bottom among all surfaces, whether they
+                            // joined a group or started one. It later sets the player's DropLimit,
+                            // and it starts at 0.
+                            if (_surface.Bottom > lowestCol)
+                            {
+                                lowestCol = _surface.Bottom;
                             }
                         }
                     #endregion

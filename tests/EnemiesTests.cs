@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Kapow;
 using Kapow.Kapow2D;
 using FarseerGames.FarseerPhysics.Dynamics;
@@ -65,12 +64,6 @@ namespace Soldier.Tests
             }).Wait(20).Do(() => Assert.InRange(climb, BodyOf(flyer()).LinearVelocity.Y * 0.9f, BodyOf(flyer()).LinearVelocity.Y * 1.1f));
         }
 
-        /// <summary>Calls a method of an enemy type the game keeps to itself.</summary>
-        private static void Call(Enemies.Enemy enemy, string method)
-        {
-            enemy.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(enemy, null);
-        }
-
         /// <summary>From the splash to a level (GameRun.ToLevel), with the player standing at its start.</summary>
         private static GameRun ToLevel(GameRun run, int level)
         {
@@ -111,7 +104,7 @@ namespace Soldier.Tests
                     ghost = Manager.AddSkeleton(new Vector2(2100, 540), new Rectangle(1900, 300, 380, 300), "Skeleton", Physics);
                     Place(ghost, new Vector2(100, 0));
                 }).Wait(3).Do(() => Assert.False(Running(ghost, "_chargeTimer"), "a dead ghost charged"));
-                ClimbThenDrop(run.Do(() => Call(ghost, "Setup")), () => ghost);
+                ClimbThenDrop(run.Do(() => GameRun.Call(ghost, "Setup")), () => ghost);
                 run.Do(() => Place(ghost, new Vector2(140, 0))).Until(() => Running(ghost, "_chargeCooldown"), 60, "the charge to end").Wait(30)
                     .Do(() => Assert.True(BodyOf(ghost).LinearVelocity.X > 0, "the ghost kept going left"));
             });
@@ -226,7 +219,7 @@ namespace Soldier.Tests
                 {
                     elite = Manager.AddElite(P.Position + new Vector2(600, -10), Rectangle.Empty, new Rectangle(0, 300, 2290, 400), "Elite", Physics);
                     elite.PlayerPosition = P.Position;
-                }).Wait(30).Do(() => Call(elite, "_vanapp")).Wait(2).Do(() =>
+                }).Wait(30).Do(() => GameRun.Call(elite, "_vanapp")).Wait(2).Do(() =>
                 {
                     Assert.True((bool)GameRun.Field(elite, "_vanished"));
                     Manager.Reset();

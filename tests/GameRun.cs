@@ -135,6 +135,12 @@ namespace Soldier.Tests
             return null;
         }
 
+        /// <summary>Calls a method of one of the game's objects that the game keeps to itself.</summary>
+        public static object Call(object owner, string name, params object[] args)
+        {
+            return owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(owner, args);
+        }
+
         /// <summary>The state the game is running now (a menu or the play session).</summary>
         public static State CurrentState()
         {

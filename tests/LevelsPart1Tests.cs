@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Kapow;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -213,8 +212,7 @@ namespace Soldier.Tests
                 Kapow.Editor.EditorLevelData data = new Kapow.Editor.EditorLevelData();
                 data.SpriteData.Add(new Kapow.Editor.EditorSpriteData { SpriteSource = "rock_ledge_short", Position = new Vector2(5000, 3000) });
                 data.SpriteData.Add(new Kapow.Editor.EditorSpriteData { SpriteSource = "rock_grass1", Position = new Vector2(5000, 5000) });
-                List<Rectangle> loaded = (List<Rectangle>)typeof(GameLevel).GetMethod("LoadCollision", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(Level("kill_all"), new object[] { data });
+                List<Rectangle> loaded = (List<Rectangle>)GameRun.Call(Level("kill_all"), "LoadCollision", data);
                 Assert.Contains(new Rectangle(5000, 2990, 141, 10), loaded);
                 Assert.Equal(4898, Peek<int>(Level("kill_all"), "lowestCol"));
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Kapow;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -80,7 +79,7 @@ namespace Soldier.Tests
             Rectangle near = new Rectangle((int)boss.Position.X, (int)boss.Position.Y + 20, 400, 10);
             surfaces.Add(near);
             surfaces.Add(new Rectangle(near.X, near.Y + 10, 400, 10));
-            level.GetType().GetMethod("_doBossShadow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(level, null);
+            GameRun.Call(level, "_doBossShadow");
             surfaces.RemoveRange(surfaces.Count - 2, 2);
             Assert.Equal(near.Top - 13, boss.DropShadow.Position.Y);
         }

@@ -38,14 +38,9 @@ namespace Soldier.Tests
             get { return (ProjectilesManager)GameRun.Field(Level, "_projectileManager"); }
         }
 
-        private static object Field(object owner, string name)
-        {
-            return GameRun.Field(owner, name);
-        }
-
         private static Vector2 Velocity
         {
-            get { return ((Body)Field(P, "_personBody")).LinearVelocity; }
+            get { return ((Body)GameRun.Field(P, "_personBody")).LinearVelocity; }
         }
 
         private void Check(bool right, string what)
@@ -84,7 +79,7 @@ namespace Soldier.Tests
             {
                 Tutorial(run, 0)
                     .Do(() => P.DropLimit = (int)P.Position.Y - 10).Press(Buttons.DPadDown).Wait(5).Press(Buttons.A).Wait(3)
-                    .Do(() => Check(!((Timer)Field(P, "_hangDropTimer")).Running, "drops through the floor below the drop limit"))
+                    .Do(() => Check(!((Timer)GameRun.Field(P, "_hangDropTimer")).Running, "drops through the floor below the drop limit"))
                     .Release(Buttons.A | Buttons.DPadDown).Wait(30)
                     .Do(() =>
                     {
@@ -108,7 +103,7 @@ namespace Soldier.Tests
                 Tutorial(run, 1).Hold(Buttons.A, 14)
                     .Until(() => !P.OnGround && Math.Abs(Velocity.Y) < 400, 60, "the top of the jump").Tap(Buttons.X, 2)
                     .Until(() => Game.checkSoldierAerial, 5, "the aerial")
-                    .Until(() => Shots.Projectiles.Any(p => p.Active && p.GetType().Name == "Arrow" && (bool)Field(p, "Downward")),
+                    .Until(() => Shots.Projectiles.Any(p => p.Active && p.GetType().Name == "Arrow" && (bool)GameRun.Field(p, "Downward")),
                         15, "an aerial arrow within 15 frames");
             }))
             {
@@ -136,16 +131,16 @@ namespace Soldier.Tests
                     Projectile star = Pooled("Shuriken");
                     // The pool passes seconds.
                     star.Update(10.5f);
-                    Check(!((Timer)Field(star, "_forceTimer")).Running && !((Body)Field(star, "_body")).IgnoreGravity,
+                    Check(!((Timer)GameRun.Field(star, "_forceTimer")).Running && !((Body)GameRun.Field(star, "_body")).IgnoreGravity,
                         "the shuriken's force still runs after 10.5 s");
                     AddBalls(true);
                     Shots.AddFriendlyArrow(new Vector2(P.Position.X, P.Position.Y - 150), true, Vector2.Zero);
                 }).Wait(5).Do(() =>
                 {
-                    Check(((Sprite)Field(Pooled("Arrow"), "_sprite")).Rotation < 50f, "the flipped arrow does not tilt");
+                    Check(((Sprite)GameRun.Field(Pooled("Arrow"), "_sprite")).Rotation < 50f, "the flipped arrow does not tilt");
                     // Out of view, the balls went back to the pool.
                     AddBalls(false);
-                    PhysicsSimulator physics = ((PhysicsManager)Field(Level, "_physicsManager")).PhysicsSimulator;
+                    PhysicsSimulator physics = ((PhysicsManager)GameRun.Field(Level, "_physicsManager")).PhysicsSimulator;
                     door = new Vector2(P.Position.X + 300, P.Position.Y - 250);
                     Body block = BodyFactory.Instance.CreateRectangleBody(physics, 40f, 40f, 1f);
                     block.IsStatic = true;
@@ -155,13 +150,13 @@ namespace Soldier.Tests
                     blockGeom.CollidesWith = CollisionCategory.Cat4;
                     Shots.AddFriendlyArrow(door, false, Vector2.Zero);
                     arrow = Pooled("Arrow");
-                    standing = ((EnemyManager)Field(Level, "_enemyManager")).Enemies.First(e => (bool)Field(e, "_onGround"));
-                    standing.GetType().GetMethod("OnSeparation", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(standing, new object[] { null, null });
+                    standing = ((EnemyManager)GameRun.Field(Level, "_enemyManager")).Enemies.First(e => (bool)GameRun.Field(e, "_onGround"));
+                    GameRun.Call(standing, "OnSeparation", null, null);
                 }).Wait(5);
             }))
             {
                 Check(Vector2.Distance(arrow.Position, door) < 50f, "the arrow is not where it hit the door block");
-                Check((bool)Field(standing, "_onGround"), "the enemy back on the ground is not on the ground");
+                Check((bool)GameRun.Field(standing, "_onGround"), "the enemy back on the ground is not on the ground");
                 Assert.True(_wrong.Count == 0, string.Join("; ", _wrong));
             }
         }
@@ -178,7 +173,7 @@ namespace Soldier.Tests
             Shots.AddLightningBall(far, flip, Vector2.Zero);
             foreach (string ball in new[] { "Fire", "PoisonBall", "LightningBall" })
             {
-                Check(((Animation)Field(Pooled(ball), "_anim")).FlipHorizontal == flip, ball + (flip ? " flipped" : " reused unflipped") + " faces the wrong way");
+                Check(((Animation)GameRun.Field(Pooled(ball), "_anim")).FlipHorizontal == flip, ball + (flip ? " flipped" : " reused unflipped") + " faces the wrong way");
             }
         }
     }
