@@ -71,8 +71,8 @@ namespace Soldier.Enemies
             _projectileWarningTimer = new Timer("");
             _projectileWarningTimer.RunTime = 400f;
 
-            _personHitGeom.CollisionCategories = (CollisionCategory)2048;
-            _personHitGeom.CollidesWith = (CollisionCategory)16412;
+            _personHitGeom.CollisionCategories = CollisionCategory.Cat12;
+            _personHitGeom.CollidesWith = CollisionCategory.Cat3 | CollisionCategory.Cat4 | CollisionCategory.Cat5 | CollisionCategory.Cat15;
 
             // The charge lasts 800, and another can't start for 2000 after it begins. Flee is also
             // started by a charge and runs for 2000.
