@@ -48,7 +48,7 @@ namespace Soldier.Enemies
             _vanappTimer = _timerManager.AddTimer("van app", 500, false);
             // Its run time is set again in _vanapp each time the enemy vanishes, so this first
             // random value only matters until then.
-            _appearAgain = _timerManager.AddTimer("reapp", (float)(_ranGen.Next(3000) + 500), false);
+            _appearAgain = _timerManager.AddTimer("reapp", _ranGen.Next(3000) + 500, false);
             _meleeCoolOff = _timerManager.AddTimer("cooloff", 500, false);
 
             // The hit geometry is given its own category and collision mask here, replacing

@@ -401,11 +401,11 @@ namespace Soldier.Enemies
             if( _flipSprite )
                 _projectileManager.AddEnemyShuriken(
                     new Vector2(Position.X - 32, Position.Y + 20 ), _flipSprite, 
-                    new Vector2(1000, (float ) (_ranGen.Next( 40 ) - 35 ) )  );
+                    new Vector2(1000, _ranGen.Next( 40 ) - 35 )  );
             else
                 _projectileManager.AddEnemyShuriken(
                     new Vector2(Position.X + 22, Position.Y + 20), _flipSprite,
-                    new Vector2(1000, (float)(_ranGen.Next(40) - 35)));
+                    new Vector2(1000, _ranGen.Next(40) - 35));
         }
 
         /// <summary>

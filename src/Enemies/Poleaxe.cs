@@ -43,8 +43,8 @@ namespace Soldier.Enemies
 
             // Patrol ends sit on the left and right edges at the vertical middle of the patrol
             // rectangle.
-            _pointA = new Vector2((float)patrol.Left, (float)(patrol.Top + (patrol.Height / 2)));
-            _pointB = new Vector2((float)patrol.Right, (float)(patrol.Top + (patrol.Height / 2)));
+            _pointA = new Vector2(patrol.Left, patrol.Top + (patrol.Height / 2));
+            _pointB = new Vector2(patrol.Right, patrol.Top + (patrol.Height / 2));
             _bounds = zone;
 
             _projectileWarningTimer = new Timer("");
