@@ -17,7 +17,7 @@ namespace Soldier.Enemies
     class Ghost : Enemy
     {
         Timer _chargeTimer, _chargeCooldown;
-        bool _chargeRight = true;
+        bool _chargeLeft = true;
         public Vector2 StartPos;
 
         public Ghost(Vector2 position, string name, PhysicsManager _phys)
@@ -205,7 +205,7 @@ namespace Soldier.Enemies
             // During the cooldown the ghost is pushed back opposite to the direction it charged.
             if (_chargeCooldown.Running)
             {
-                if (_chargeRight)
+                if (_chargeLeft)
                 {
                     _moveRight(gameTime);
                 }
@@ -421,9 +421,9 @@ namespace Soldier.Enemies
         {
 
             _chargeTimer.Start();
-            // _flipSprite is true when the ghost faces left, so when _chargeRight is true the
+            // _flipSprite is true when the ghost faces left, so when _chargeLeft is true the
             // charge force pushes toward -X.
-            _chargeRight = _flipSprite;
+            _chargeLeft = _flipSprite;
             _swordSlashAnim.CurrentFrame = 0;
             AudioManager.Instance.PlaySound("PeopleSounds", "ghost_release", new Vector3(Position.X, Position.Y, 0.0f));
         }
@@ -431,7 +431,7 @@ namespace Soldier.Enemies
         private void _doCharge(float gameTime)
         {
             _meleeBody.Enabled = true;
-            if (_chargeRight)
+            if (_chargeLeft)
             {
                 _personBody.ApplyForce(new Vector2(-2000.0f * gameTime, 0.0f));
             }

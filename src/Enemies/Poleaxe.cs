@@ -24,7 +24,7 @@ namespace Soldier.Enemies
         private Timer _waitTime;
         private bool _patrolMode, _gotoA;
         private Timer _chargeTimer, _chargeCooldown;
-        private bool _chargeRight = true;
+        private bool _chargeLeft = true;
         private Timer _fleeTimer;
 
         private bool turned;
@@ -529,9 +529,9 @@ namespace Soldier.Enemies
             }
 
             _chargeTimer.Start();
-            // _chargeRight copies _flipSprite, so it is true when the player was on the left and
+            // _chargeLeft copies _flipSprite, so it is true when the player was on the left and
             // _doCharge pushes left in that case.
-            _chargeRight = _flipSprite;
+            _chargeLeft = _flipSprite;
             _jumpTimer.Start();
 
             _swordSlashAnim.CurrentFrame = 0;
@@ -552,7 +552,7 @@ namespace Soldier.Enemies
 
             if (Active)
             {
-                if (_chargeRight)
+                if (_chargeLeft)
                 {
                     // Force scales with frame time in ms; a 16 ms frame gives 4000 units.
                     _personBody.ApplyForce(new Vector2(-250 * gameTime, 0));

@@ -22,7 +22,7 @@ namespace Soldier.Enemies
     class Spear : GenericEnemy
     {
         #region Variables        
-        bool _chargeRight = true;
+        bool _chargeLeft = true;
 
         Vector2 _pointA,_pointB;
 
@@ -497,7 +497,7 @@ namespace Soldier.Enemies
 
             _chargeTimer.Start();
 
-            _chargeRight = _flipSprite;
+            _chargeLeft = _flipSprite;
 
             _swordSlashAnim.CurrentFrame = 0;
 
@@ -513,13 +513,13 @@ namespace Soldier.Enemies
         }
 
         /// <summary>
-        /// The force scales with the frame time. When _chargeRight is true, the push goes toward
+        /// The force scales with the frame time. When _chargeLeft is true, the push goes toward
         /// negative X.
         /// </summary>
         void _doCharge(float gameTime)
         {
             _meleeBody.Enabled = true;
-            if (_chargeRight)
+            if (_chargeLeft)
                 _personBody.ApplyForce(new Vector2(-2000f * gameTime, 0f));
             else
                 _personBody.ApplyForce(new Vector2(2000f * gameTime, 0f));
