@@ -219,7 +219,7 @@ namespace Soldier.Tests
                 {
                     elite = Manager.AddElite(P.Position + new Vector2(600, -10), Rectangle.Empty, new Rectangle(0, 300, 2290, 400), "Elite", Physics);
                     elite.PlayerPosition = P.Position;
-                }).Wait(30).Do(() => GameRun.Call(elite, "_vanapp")).Wait(2).Do(() =>
+                }).Wait(30).Do(() => GameRun.Call(elite, "_vanishOrAppear")).Wait(2).Do(() =>
                 {
                     Assert.True((bool)GameRun.Field(elite, "_vanished"));
                     Manager.Reset();

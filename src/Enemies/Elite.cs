@@ -18,7 +18,7 @@ namespace Soldier.Enemies
         private Animation _vanishAnim;
         private Animation _appearAnim;
 
-        private Timer _vanappTimer;
+        private Timer _vanishAppearTimer;
         private Timer _appearAgain;
         private Timer _meleeCoolOff;
 
@@ -45,8 +45,8 @@ namespace Soldier.Enemies
             _maxMoveSpeed = 700;
             _bounds = zone;
 
-            _vanappTimer = _timerManager.AddTimer("van app", 500, false);
-            // Its run time is set again in _vanapp each time the enemy vanishes, so this first
+            _vanishAppearTimer = _timerManager.AddTimer("van app", 500, false);
+            // Its run time is set again in _vanishOrAppear each time the enemy vanishes, so this first
             // random value only matters until then.
             _appearAgain = _timerManager.AddTimer("reapp", _ranGen.Next(3000) + 500, false);
             _meleeCoolOff = _timerManager.AddTimer("cooloff", 500, false);
@@ -84,7 +84,7 @@ namespace Soldier.Enemies
                 // stays hidden.
                 if (!_vanished && _health > 0)
                 {
-                    _vanapp();
+                    _vanishOrAppear();
                 }
 
                 Active = false;
@@ -96,7 +96,7 @@ namespace Soldier.Enemies
         {
             // Chasing only happens when no other state owns the body and the player is within a
             // band from 150 above to 50 below and about 1200 units to either side.
-            if (Active && !_vanappTimer.Running && !_vanished && !_stunned && !_meleeTimer.Running && !_projectileTimer.Running 
+            if (Active && !_vanishAppearTimer.Running && !_vanished && !_stunned && !_meleeTimer.Running && !_projectileTimer.Running 
                 && !_thrown && !_getUpTimer.Running && !_attackWarningTimer.Running
                 && _health > 0 && !PlayerDead && PlayerPosition.Y > Position.Y - 150 && PlayerPosition.Y < Position.Y + 50
                 && PlayerPosition.X + 25 > Position.X - 1200 && PlayerPosition.X - 25 < Position.X + 1200)
@@ -215,7 +215,7 @@ namespace Soldier.Enemies
         {
             // A swing is considered only when the player is within 50 units vertically and the
             // cooldown since the last slash has ended.
-            if (!_vanappTimer.Running && !_vanished && !_stunned && !PlayerDead && !_getUpTimer.Running && !_thrown 
+            if (!_vanishAppearTimer.Running && !_vanished && !_stunned && !PlayerDead && !_getUpTimer.Running && !_thrown 
                 && !_meleeTimer.Running && PlayerPosition.Y > Position.Y - 50 && PlayerPosition.Y < Position.Y + 50 && !_meleeCoolOff.Running)
             {
 
@@ -403,7 +403,7 @@ namespace Soldier.Enemies
         /// </summary>
         protected override void _setAnimation(float gameTime)
         {
-            if (_vanappTimer.Running)
+            if (_vanishAppearTimer.Running)
             {
                 if (_vanished)
                 {
@@ -455,15 +455,15 @@ namespace Soldier.Enemies
         /// Toggles between hidden and visible. A call while a transition is still animating is
         /// ignored, so a request can be dropped.
         /// </summary>
-        private void _vanapp()
+        private void _vanishOrAppear()
         {
-            if (!_vanappTimer.Running)
+            if (!_vanishAppearTimer.Running)
             {
                 if (_vanished)
                 {
                     _vanished = false;
 
-                    _vanappTimer.Start();
+                    _vanishAppearTimer.Start();
 
                     _appearAnim.CurrentFrame = 0;
 
@@ -487,7 +487,7 @@ namespace Soldier.Enemies
                     _personHitGeom.CollisionEnabled = false;
                     _vanished = true;
 
-                    _vanappTimer.Start();
+                    _vanishAppearTimer.Start();
 
                     _vanishAnim.CurrentFrame = 0;
                 }
@@ -518,7 +518,7 @@ namespace Soldier.Enemies
             // check is always false at this point.
             if (_vanished)
             {
-                if (!_vanished || !_vanappTimer.Running)
+                if (!_vanished || !_vanishAppearTimer.Running)
                 {
                     DrawShadow = false;
                 }
@@ -548,11 +548,11 @@ namespace Soldier.Enemies
                 if (_doVanish && _onGround && !_thrown)
                 {
                     _doVanish = false;
-                    _vanapp();
+                    _vanishOrAppear();
                 }
 
                 // When it falls more than 700 units behind the player, the enemy is placed 50 to
-                // 150 units to a random side. _vanished is set first so _vanapp takes the appear
+                // 150 units to a random side. _vanished is set first so _vanishOrAppear takes the appear
                 // branch, which also moves it to the player's height.
                 if (Position.X < PlayerPosition.X - 700 || Position.X > PlayerPosition.X + 700)
                 {
@@ -565,7 +565,7 @@ namespace Soldier.Enemies
                         _personBody.Position = new Vector2(_ranGen.Next((int)PlayerPosition.X + 50, (int)PlayerPosition.X + 150), _personBody.Position.Y);
                     }
                     _vanished = true;
-                    _vanapp();
+                    _vanishOrAppear();
                 }
             }
 
@@ -576,7 +576,7 @@ namespace Soldier.Enemies
                 if (Position.X > _bounds.Right || Position.X < _bounds.Left || Position.Y < _bounds.Top || Position.Y > _bounds.Bottom)
                 {
                     _doVanish = true;
-                    _vanapp();
+                    _vanishOrAppear();
                 }
             }
 
@@ -590,7 +590,7 @@ namespace Soldier.Enemies
         {
             // Drawn when visible, and while hidden only for as long as the vanish animation is
             // playing.
-            if (!_vanished || (_vanished && _vanappTimer.Running))
+            if (!_vanished || (_vanished && _vanishAppearTimer.Running))
             {
                 base.Draw(spriteBatch, drawPosition);
             }
