@@ -15,7 +15,7 @@ namespace Soldier.Enemies
         Animation _spawnAnim;
         Animation _attackWarningMelee;
 
-        Timer _spawnGhost, _dieing;
+        Timer _spawnGhost, _dying;
         Timer _spawning;
         Timer _waitTimer;
         Timer _attackWait;
@@ -65,7 +65,7 @@ namespace Soldier.Enemies
             _meleeGeom.CollidesWith = CollisionCategory.Cat3;
 
             _spawnGhost = _timerManager.AddTimer("Spawn Ghost", 1000, false);
-            _dieing = _timerManager.AddTimer("Death Timer", 1000, false);
+            _dying = _timerManager.AddTimer("Death Timer", 1000, false);
             _spawning = _timerManager.AddTimer("Spawn Timer", 1500, false);
             _waitTimer = _timerManager.AddTimer("Wait Timer", 1600, false);
             _attackWait = _timerManager.AddTimer("Wait Timer", 1000, false);
@@ -93,7 +93,7 @@ namespace Soldier.Enemies
 
             if (_health <= 0)
             {
-                _dieing.Start();
+                _dying.Start();
             }
 
             // Being outside its zone only sets NeedZone here, and the skeleton is not moved back.
