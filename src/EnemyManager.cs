@@ -241,7 +241,7 @@ namespace Soldier
             return _enemies[_enemies.Count - 1];
         }
 
-        public void Update( float gameTime, Rectangle b, List<Rectangle> _platforms, 
+        public void Update( float gameTime, Rectangle levelBounds, List<Rectangle> _platforms, 
             List<Projectile> _proj, Player thePlayer, Rectangle _cam, ProjectilesManager _projectileManager )
         {
             // Every enemy is forced to enabled before the check, so each one is always updated.
@@ -250,12 +250,12 @@ namespace Soldier
                 _enemies[i].Enabled = true;
 
                 if( _enemies[ i ].Enabled )
-                    EnemyUpdate( gameTime, i, b, _platforms, _proj, thePlayer, _projectileManager);
+                    EnemyUpdate( gameTime, i, levelBounds, _platforms, _proj, thePlayer, _projectileManager);
             }
         }
 
         private void EnemyUpdate(float gameTime, int i, 
-            Rectangle b, 
+            Rectangle levelBounds, 
             List<Rectangle> _platforms,
             List<Projectile> _proj,
             Player thePlayer, 
@@ -264,7 +264,7 @@ namespace Soldier
             // i need to be able to delete old ones BUT I also need to not have to keep making new ones so lets have
             // a Add method that searches for old ones and makes new ones if it cant find any. Then these ones can be recycled.
 
-            if (_enemies[i].OutBounds( b ))
+            if (_enemies[i].OutBounds( levelBounds ))
                 _enemies[i].Health = 0;
 
             _enemies[i].Update( gameTime, _projectileManager);
