@@ -234,9 +234,7 @@ namespace Soldier
             }
 
 
-            Enemies.Skull sk;
-            sk = new Enemies.Skull( position, name, zone, _phys );
-            _enemies.Add( sk );
+            _enemies.Add( new Enemies.Skull( position, name, zone, _phys ) );
             _setOrder();
             return _enemies[_enemies.Count - 1];
         }
