@@ -30,7 +30,7 @@ namespace Soldier
         protected Animation _swordSlashAnim;
         protected Animation _deathAnim;
         protected Animation _climbAnim;
-        protected Animation f;
+        protected Animation _stunAnim;
         protected Animation _thrownAnim;
         protected Animation _getUpAnim;
 

@@ -617,14 +617,14 @@ namespace Soldier
             _getUpAnim.Center();
 
 
-            f = new Kapow.Kapow2D.Animation();
-            f.TheTexture = AssetManager.Instance.GetTexture(_filename);
-            f.addFrame(new Rectangle(00, 1125, 150, 125));
-            f.addFrame(new Rectangle(150, 1125, 150, 125));
-            f.addFrame(new Rectangle(300, 1125, 150, 125));
-            f.Speed = 700f;
-            f.Loop = false;
-            f.Center();
+            _stunAnim = new Animation();
+            _stunAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
+            _stunAnim.addFrame(new Rectangle(00, 1125, 150, 125));
+            _stunAnim.addFrame(new Rectangle(150, 1125, 150, 125));
+            _stunAnim.addFrame(new Rectangle(300, 1125, 150, 125));
+            _stunAnim.Speed = 700f;
+            _stunAnim.Loop = false;
+            _stunAnim.Center();
 
             _carryGold = new Animation();
             _carryGold.TheTexture = AssetManager.Instance.GetTexture(_filename);

@@ -173,14 +173,14 @@ namespace Soldier.Bosses
             _summonAnim.Speed = 1000;
             _summonAnim.Center();
 
-            f = new Animation();
-            f.TheTexture = AssetManager.Instance.GetTexture(_filename);
-            f.Loop = false;
-            f.addFrame(new Rectangle(1000, 1250, 250, 250));
-            f.addFrame(new Rectangle(1250, 1250, 250, 250));
-            f.addFrame(new Rectangle(1500, 1250, 250, 250));
-            f.addFrame(new Rectangle(1750, 1250, 250, 250));
-            f.Center();
+            _stunAnim = new Animation();
+            _stunAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
+            _stunAnim.Loop = false;
+            _stunAnim.addFrame(new Rectangle(1000, 1250, 250, 250));
+            _stunAnim.addFrame(new Rectangle(1250, 1250, 250, 250));
+            _stunAnim.addFrame(new Rectangle(1500, 1250, 250, 250));
+            _stunAnim.addFrame(new Rectangle(1750, 1250, 250, 250));
+            _stunAnim.Center();
 
             _tauntAnim = new Animation();
             _tauntAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
@@ -251,7 +251,7 @@ namespace Soldier.Bosses
         {
             if (_stunTimer.Running)
             {
-                _currentAnimation = f;
+                _currentAnimation = _stunAnim;
             }
             else if(_chargeTimer.Running)
             {
@@ -300,7 +300,7 @@ namespace Soldier.Bosses
                 Game.SHOWHITLOC = Position;
                 _stunTimer.Start();
                 AudioManager.Instance.PlaySound("PeopleSounds", "demon_hiss", new Vector3(_personBody.Position.X, _personBody.Position.Y, 0));
-                f.CurrentFrame = 0;
+                _stunAnim.CurrentFrame = 0;
                 _health--;
 
                 
