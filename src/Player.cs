@@ -42,7 +42,7 @@ namespace Soldier
         protected Animation _chargeSwordAnim;
         protected Animation _chargeReadyAnim;
         protected Animation _blockAnimation;
-        protected Animation _smallKockAnimation;
+        protected Animation _smallKnockAnimation;
         protected Animation _sidleAnim;
         protected Animation _sidleIdleAnim;
         protected Animation _carryGold;
@@ -681,12 +681,12 @@ namespace Soldier
             _blockAnimation.Loop = false;
             _blockAnimation.Center();
 
-            _smallKockAnimation = new Animation();
-            _smallKockAnimation.TheTexture = AssetManager.Instance.GetTexture(_filename);
-            _smallKockAnimation.addFrame(new Rectangle(1350, 625, 150, 125));
-            _smallKockAnimation.Speed = 300f;
-            _smallKockAnimation.Loop = false;
-            _smallKockAnimation.Center();
+            _smallKnockAnimation = new Animation();
+            _smallKnockAnimation.TheTexture = AssetManager.Instance.GetTexture(_filename);
+            _smallKnockAnimation.addFrame(new Rectangle(1350, 625, 150, 125));
+            _smallKnockAnimation.Speed = 300f;
+            _smallKnockAnimation.Loop = false;
+            _smallKnockAnimation.Center();
 
             _chargeSwordAnim = new Animation();
             _chargeSwordAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
@@ -1176,7 +1176,7 @@ namespace Soldier
                     }
                     else if (_smallKnockTimer.Running)
                     {
-                        _currentAnimation = _smallKockAnimation;
+                        _currentAnimation = _smallKnockAnimation;
                     }
                     else if (_blocking)
                     {
