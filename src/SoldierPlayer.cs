@@ -13,9 +13,9 @@ namespace Soldier
     {
         // used to add arrows up buring the times of the arrow strife
         Timer _fireArrow;
-        bool _doneAriel;
-        Animation _arielAnim;
-        Timer _arielAttackTimer;
+        bool _doneAerial;
+        Animation _aerialAnim;
+        Timer _aerialAttackTimer;
         // fire arial arrows (adder bow)
         public SoldierPlayer(PhysicsManager _phys)
             :
@@ -26,7 +26,7 @@ namespace Soldier
 
             // very small. used as a cooldown of hitting space
             _fireArrow = _timerManager.AddTimer("", 360);
-            _arielAttackTimer = _timerManager.AddTimer("", 450);
+            _aerialAttackTimer = _timerManager.AddTimer("", 450);
         }
         // animation initialization
         protected override void InitAnimations(string _filename)
@@ -50,26 +50,26 @@ namespace Soldier
             _chargeSwordAnim.Center();
 
             // ARIEL!
-            _arielAnim = new Animation();
-            _arielAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
-            _arielAnim.addFrame(new Rectangle(600, 875, 150, 125));
-            _arielAnim.addFrame(new Rectangle(750, 875, 150, 125));
-            _arielAnim.addFrame(new Rectangle(900, 875, 150, 125));
-            _arielAnim.addFrame(new Rectangle(1050, 875, 150, 125));
-            _arielAnim.addFrame(new Rectangle(1200, 875, 150, 125));
-            _arielAnim.addFrame(new Rectangle(1350, 875, 150, 125));
-            _arielAnim.Speed = 600;
-            _arielAnim.Loop = false;
-            _arielAnim.Center();
+            _aerialAnim = new Animation();
+            _aerialAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
+            _aerialAnim.addFrame(new Rectangle(600, 875, 150, 125));
+            _aerialAnim.addFrame(new Rectangle(750, 875, 150, 125));
+            _aerialAnim.addFrame(new Rectangle(900, 875, 150, 125));
+            _aerialAnim.addFrame(new Rectangle(1050, 875, 150, 125));
+            _aerialAnim.addFrame(new Rectangle(1200, 875, 150, 125));
+            _aerialAnim.addFrame(new Rectangle(1350, 875, 150, 125));
+            _aerialAnim.Speed = 600;
+            _aerialAnim.Loop = false;
+            _aerialAnim.Center();
         }
         // animation setter
         protected override void _setAnimation(float gameTime)
         {
             base._setAnimation(gameTime);
             // used for arials on the fly;
-            if (_arielAttackTimer.Running && !Hanging)
+            if (_aerialAttackTimer.Running && !Hanging)
             {
-                _currentAnimation = _arielAnim;
+                _currentAnimation = _aerialAnim;
             }
             // Flip is applied after the override, so the aerial animation faces the right way too.
             _currentAnimation.FlipHorizontal = _flipSprite;
@@ -102,7 +102,7 @@ namespace Soldier
                 _fireArrow.Reset();
 
                 // down arrows in arial mode
-                if (_arielAttackTimer.Running)
+                if (_aerialAttackTimer.Running)
                 {
                     // left
                     if (_flipSprite)
@@ -138,7 +138,7 @@ namespace Soldier
                     }
                 }
             }
-            if (_arielAttackTimer.Running)
+            if (_aerialAttackTimer.Running)
             {
                 // Gravity is switched off only while the aerial timer runs. This method never
                 // turns it back on, so restoring it is left to other code.
@@ -146,9 +146,9 @@ namespace Soldier
             }
             else
             {
-                // _doneAriel stays true for the whole barrage and clears only once the timer
+                // _doneAerial stays true for the whole barrage and clears only once the timer
                 // stops, so one jump gives at most one aerial attack.
-                _doneAriel = false;     // allow another arial attack
+                _doneAerial = false;     // allow another arial attack
             }
            
         }
@@ -160,7 +160,7 @@ namespace Soldier
         {
             // Walking input is ignored during the barrage, so the soldier hovers where the attack
             // started.
-            if (!_arielAttackTimer.Running)
+            if (!_aerialAttackTimer.Running)
             {
                 base._move(gameTime);       // can't update walking action if ariel attack....DUH!!
             }
@@ -187,15 +187,15 @@ namespace Soldier
                 // All of these must hold: airborne, not jumping, climbing or hanging, no barrage
                 // running or already used, vertical speed between -500 and 500, melee just
                 // pressed, more than 50 energy, not thrown, not blocking.
-                if (!_onGround && !_jumpTimer.Running && !_climbUpTimer.Running && !_hangDropTimer.Running && !this.Hanging && !_arielAttackTimer.Running && !_doneAriel
+                if (!_onGround && !_jumpTimer.Running && !_climbUpTimer.Running && !_hangDropTimer.Running && !this.Hanging && !_aerialAttackTimer.Running && !_doneAerial
                  && _personBody.LinearVelocity.Y > -500 && _personBody.LinearVelocity.Y < 500 && InputManager.Instance.CheckButtonState("Melee", Game.PINDEX) == eKeyState.Pressed && _specialEnergy > 50 && !_thrown
                  && _blocking == false)
                 {
-                    _doneAriel = true;
+                    _doneAerial = true;
                     _meleeBlocked = false;
 
-                    _arielAnim.CurrentFrame = 0;
-                    _arielAttackTimer.Start();
+                    _aerialAnim.CurrentFrame = 0;
+                    _aerialAttackTimer.Start();
                     // Velocity is zeroed with gravity off, so the soldier hangs in place while
                     // firing.
                     _personBody.LinearVelocity = Vector2.Zero;
