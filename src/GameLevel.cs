@@ -394,7 +394,7 @@ namespace Soldier
             #endregion
 
             //Set up the projectile manager 
-                _projectileManager.Initilize(gameCam, _physicsManager);
+                _projectileManager.Initialize(gameCam, _physicsManager);
             
             //Setup the camera
                 gameCam.ScrollRegion = new Vector2(30, 30);

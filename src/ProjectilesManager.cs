@@ -24,7 +24,7 @@ namespace Soldier
         /// ball, lightning, fire ball, fire and poison ball. Every one goes on the last camera
         /// layer, so the camera needs at least one layer first.
         /// </summary>
-        public void Initilize(Camera2D Camera, PhysicsManager _phys)
+        public void Initialize(Camera2D Camera, PhysicsManager _phys)
         {
             _activeProjectiles = new List<Projectile>();
             _inactiveProjectiles = new List<Projectile>();
