@@ -262,9 +262,8 @@ namespace Soldier
                     {
                         p.FlipDirection();
                     }
-                    PoisonBall pb = (PoisonBall)p;
-                    _activeProjectiles.Add(pb);
-                    _inactiveProjectiles.Remove(pb);
+                    _activeProjectiles.Add(p);
+                    _inactiveProjectiles.Remove(p);
 
                     return;
                 }
@@ -288,9 +287,8 @@ namespace Soldier
                     {
                         p.FlipDirection();
                     }
-                    LightningBall b = (LightningBall)p;
-                    _activeProjectiles.Add(b);
-                    _inactiveProjectiles.Remove(b);
+                    _activeProjectiles.Add(p);
+                    _inactiveProjectiles.Remove(p);
 
                     return;
                 }
@@ -314,9 +312,8 @@ namespace Soldier
                     {
                         p.FlipDirection();
                     }
-                    Lightning l = (Lightning)p;
-                    _activeProjectiles.Add(l);
-                    _inactiveProjectiles.Remove(l);
+                    _activeProjectiles.Add(p);
+                    _inactiveProjectiles.Remove(p);
 
                     return;
                 }
@@ -340,9 +337,8 @@ namespace Soldier
                     {
                         p.FlipDirection();
                     }
-                    FireBall f = (FireBall)p;
-                    _activeProjectiles.Add(f);
-                    _inactiveProjectiles.Remove(f);
+                    _activeProjectiles.Add(p);
+                    _inactiveProjectiles.Remove(p);
 
                     return;
                 }
@@ -366,9 +362,8 @@ namespace Soldier
                     {
                         p.FlipDirection();
                     }
-                    Fire f = (Fire)p;
-                    _activeProjectiles.Add(f);
-                    _inactiveProjectiles.Remove(f);
+                    _activeProjectiles.Add(p);
+                    _inactiveProjectiles.Remove(p);
 
                     return;
                 }
