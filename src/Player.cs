@@ -298,10 +298,10 @@ namespace Soldier
                 // block with no effect.
                 if (_blocking && _hitDirectionLeft == _flipSprite)
                 {
-                    // These raw values are the category bits of shuriken, melee and hammer hits. A
+                    // These are the categories of shuriken, melee and hammer hits. A
                     // block costs 50 energy, so energy can go below zero. Blocking itself needs
                     // more than 25 energy.
-                    if ((int)g2.CollisionCategories == 8192 || (int)g2.CollisionCategories == 16384 ||(int)g2.CollisionCategories==262144)
+                    if (g2.CollisionCategories == CollisionCategory.Cat14 || g2.CollisionCategories == CollisionCategory.Cat15 ||g2.CollisionCategories==CollisionCategory.Cat19)
                     {
                         _specialEnergy -= 50f;
                         AudioManager.Instance.PlaySound("WeaponSounds", "block",
@@ -328,7 +328,7 @@ namespace Soldier
                         // Both projectile branches zero the knockback when the projectile moves
                         // the same way the player faces. That means a hit from behind still costs
                         // health but does not push the player.
-                        if ((int)g2.CollisionCategories == 8192)
+                        if (g2.CollisionCategories == CollisionCategory.Cat14)
                         {//shuriken hit
                             _health -= 1;
                             _knockAwayVeloc = 5000;
@@ -368,7 +368,7 @@ namespace Soldier
                             Game.SHOWHITLOC = Position;
                             AudioManager.Instance.PlaySound("PeopleSounds", "projectile_hit",new Vector3(Position.X,Position.Y,0));
                         }
-                        if ((int)g2.CollisionCategories == 2097152)
+                        if (g2.CollisionCategories == CollisionCategory.Cat22)
                         {//spear hit
                             _knockAwayVeloc = 5000;
                             if (g2.Body.LinearVelocity.X > 0)
@@ -410,13 +410,13 @@ namespace Soldier
                         // A plain melee hit only knocks the player away and costs no health. Only
                         // the hammer category takes a point. Both are ignored while a jump is
                         // running.
-                        if ((int)g2.CollisionCategories == 16384 ||(int)g2.CollisionCategories==262144)
+                        if (g2.CollisionCategories == CollisionCategory.Cat15 ||g2.CollisionCategories==CollisionCategory.Cat19)
                         {//melee hit
                             if (!_jumpTimer.Running)
                             {
                                 AudioManager.Instance.PlaySound("PeopleSounds", "hit1", new Vector3(Position.X, Position.Y, 0));
 
-                                if ((int)g2.CollisionCategories == 262144)//took damage from hammer
+                                if (g2.CollisionCategories == CollisionCategory.Cat19)//took damage from hammer
                                 {
                                     _health -= 1;
                                 }

@@ -10,7 +10,7 @@ using Kapow;
 namespace Soldier.Projectiles
 {
     /// <summary>
-    /// Boss projectile: a 40 by 40 body with no gravity that goes inactive on hitting category 4 or
+    /// Boss projectile: a 40 by 40 body with no gravity that goes inactive on hitting Cat3 or
     /// after 1 s of life.
     /// </summary>
     class PoisonBall : Projectile
@@ -46,8 +46,8 @@ namespace Soldier.Projectiles
             _geom.CollisionEnabled = false;
             _geom.CollisionResponseEnabled = false;
             // Own category bit, so other geoms can filter it out.
-            _geom.CollisionCategories = (FarseerGames.FarseerPhysics.CollisionCategory)(1 << 21);
-            _geom.CollidesWith = (FarseerGames.FarseerPhysics.CollisionCategory)4;
+            _geom.CollisionCategories = FarseerGames.FarseerPhysics.CollisionCategory.Cat22;
+            _geom.CollidesWith = FarseerGames.FarseerPhysics.CollisionCategory.Cat3;
             _body.LinearDragCoefficient = 0.1f;
             _body.Mass = 0.1f;
             _forceTimer = new Timer("");
@@ -61,9 +61,9 @@ namespace Soldier.Projectiles
 
         protected override bool OnCollision(Geom g1, Geom g2, ContactList contactList)
         {
-            // Only geoms in exactly category 4 stop the ball; a geom carrying more flags fails
+            // Only geoms in exactly Cat3 stop the ball; a geom carrying more flags fails
             // this equality test.
-            if (g2.CollisionCategories == (FarseerGames.FarseerPhysics.CollisionCategory)4)
+            if (g2.CollisionCategories == FarseerGames.FarseerPhysics.CollisionCategory.Cat3)
             {
                 Active = false;
                 _body.IsStatic = true;

@@ -50,19 +50,19 @@ namespace Soldier.Projectiles
         }
 
         /// <summary>
-        /// Hitting category 0x4000 plays the deflect sound before parking; hitting 0x10000 leaves
+        /// Hitting category Cat15 plays the deflect sound before parking; hitting Cat17 leaves
         /// the projectile flying; anything else parks it silently.
         /// </summary>
         protected virtual bool OnCollision(Geom g1, Geom g2, ContactList contactList)
         {
-            if ((int)g2.CollisionCategories == 0x4000)
+            if (g2.CollisionCategories == CollisionCategory.Cat15)
             {
                 Kapow.AudioManager.Instance.PlaySound("WeaponSounds", "deflect", new Vector3(Position.X, Position.Y, 0));
                 Active = false;
                 _body.IsStatic = true;
                 _geom.CollisionEnabled = false;
             }
-            else if ((int)g2.CollisionCategories != 0x10000)
+            else if (g2.CollisionCategories != CollisionCategory.Cat17)
             {
                 Active = false;
                 _body.IsStatic = true;

@@ -67,10 +67,10 @@ namespace Soldier.Projectiles
                 return true;
             }
 
-            // A deflect (0x4000) on a non-friendly shuriken reverses it at twice the horizontal
+            // A deflect (Cat15) on a non-friendly shuriken reverses it at twice the horizontal
             // speed, gives it a random vertical force in the range -250 to 249, doubles the force
             // and marks it friendly and lethal. For example, a velocity X of -800 becomes 1600.
-            if ((int)g2.CollisionCategories == 0x4000 && !Friendly)
+            if (g2.CollisionCategories == FarseerGames.FarseerPhysics.CollisionCategory.Cat15 && !Friendly)
             {
                 Kapow.AudioManager.Instance.PlaySound("WeaponSounds", "deflect", new Vector3(Position.X, Position.Y, 0));
                 _body.LinearVelocity = new Vector2(_body.LinearVelocity.X * -2, _body.LinearVelocity.Y);
@@ -90,14 +90,14 @@ namespace Soldier.Projectiles
                 _body.Position = new Vector2(float.MinValue, float.MinValue);
             }
 
-            // Contacts other than Cat1 or 0x1000 use the base rules for deflecting and parking.
-            if (g2.CollisionCategories != FarseerGames.FarseerPhysics.CollisionCategory.Cat1 && (int)g2.CollisionCategories != 0x1000)
+            // Contacts other than Cat1 or Cat13 use the base rules for deflecting and parking.
+            if (g2.CollisionCategories != FarseerGames.FarseerPhysics.CollisionCategory.Cat1 && g2.CollisionCategories != FarseerGames.FarseerPhysics.CollisionCategory.Cat13)
                 return base.OnCollision(g1, g2, contactList);
 
-            // A hostile shuriken hitting 0x1000 breaks; hitting Cat1 only moves it away (handled
+            // A hostile shuriken hitting Cat13 breaks; hitting Cat1 only moves it away (handled
             // above) and leaves it active.
             if ((g2.CollisionCategories == FarseerGames.FarseerPhysics.CollisionCategory.Cat2) || 
-                ((int)g2.CollisionCategories == 0x1000 && !Friendly))
+                (g2.CollisionCategories == FarseerGames.FarseerPhysics.CollisionCategory.Cat13 && !Friendly))
             {
                 _body.Position = new Vector2(float.MinValue, float.MinValue);
                 _forceTimer.Stop();
