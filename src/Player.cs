@@ -1102,7 +1102,7 @@ namespace Soldier
                         // Idle cycles through base, start and end animations. Each phase lasts a
                         // random time: 0 to 1500 ms for the first wait, 2000 to 5000 ms before the
                         // start pose, and 300 to 2000 ms for the later phases.
-                        _idleTimer.RunTime = (float)_ranGen.Next(300, 2000);
+                        _idleTimer.RunTime = _ranGen.Next(300, 2000);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                         _idleAnimStart = false;
@@ -1115,7 +1115,7 @@ namespace Soldier
                     _currentAnimation = _idleEnd;
                     if (_idleTimer.Expired)
                     {
-                        _idleTimer.RunTime = (float)_ranGen.Next(300, 2000);
+                        _idleTimer.RunTime = _ranGen.Next(300, 2000);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                         _idleAnimStart = false;
@@ -1127,13 +1127,13 @@ namespace Soldier
                     _currentAnimation = _idleAnim;
                     if (!_idleTimer.Running && !_idleTimer.Expired)
                     {
-                        _idleTimer.RunTime = (float)_ranGen.Next(1500);
+                        _idleTimer.RunTime = _ranGen.Next(1500);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                     }
                     if (_idleTimer.Expired)
                     {
-                        _idleTimer.RunTime = (float)_ranGen.Next(2000, 5000);
+                        _idleTimer.RunTime = _ranGen.Next(2000, 5000);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                         _idleAnimStart = true;

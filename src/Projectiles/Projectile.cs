@@ -81,13 +81,13 @@ namespace Soldier.Projectiles
         /// </summary>
         public virtual void Offscreen(Rectangle screen)
         {
-            if (((this._geom.Position.X + this._geom.AABB.Width) < (float)screen.Left) || ((this._geom.Position.X - this._geom.AABB.Width) > (float)screen.Right))
+            if (((this._geom.Position.X + this._geom.AABB.Width) < screen.Left) || ((this._geom.Position.X - this._geom.AABB.Width) > screen.Right))
             {
                 this.Active = false;
                 this._geom.CollisionEnabled = false;
             }
 
-            if ((this._geom.Position.Y < (float)screen.Top) || (this._geom.Position.Y > (float)screen.Bottom))
+            if ((this._geom.Position.Y < screen.Top) || (this._geom.Position.Y > screen.Bottom))
             {
                 this.Active = false;
                 this._geom.CollisionEnabled = false;
