@@ -152,9 +152,9 @@ namespace Soldier
             _health = 5;
         }
 
-        public bool OutBounds(Rectangle _b)
+        public bool OutBounds(Rectangle _bounds)
         {
-            return Position.X < _b.Left || Position.X > _b.Right || Position.Y < _b.Top || Position.Y > _b.Bottom;
+            return Position.X < _bounds.Left || Position.X > _bounds.Right || Position.Y < _bounds.Top || Position.Y > _bounds.Bottom;
         }
 
         protected virtual bool OnCollision(Geom g1, Geom g2, ContactList contactList)
