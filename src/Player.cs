@@ -42,7 +42,7 @@ namespace Soldier
         protected Animation _chargeSwordAnim;
         protected Animation _chargeReadyAnim;
         protected Animation _blockAnimation;
-        protected Animation _smallKockAnimation;
+        protected Animation _smallKnockAnimation;
         protected Animation _sidleAnim;
         protected Animation _sidleIdleAnim;
         protected Animation _carryGold;
@@ -298,10 +298,10 @@ namespace Soldier
                 // block with no effect.
                 if (_blocking && _hitDirectionLeft == _flipSprite)
                 {
-                    // These raw values are the category bits of shuriken, melee and hammer hits. A
+                    // These are the categories of shuriken, melee and hammer hits. A
                     // block costs 50 energy, so energy can go below zero. Blocking itself needs
                     // more than 25 energy.
-                    if ((int)g2.CollisionCategories == 8192 || (int)g2.CollisionCategories == 16384 ||(int)g2.CollisionCategories==262144)
+                    if (g2.CollisionCategories == CollisionCategory.Cat14 || g2.CollisionCategories == CollisionCategory.Cat15 ||g2.CollisionCategories==CollisionCategory.Cat19)
                     {
                         _specialEnergy -= 50f;
                         AudioManager.Instance.PlaySound("WeaponSounds", "block",
@@ -328,7 +328,7 @@ namespace Soldier
                         // Both projectile branches zero the knockback when the projectile moves
                         // the same way the player faces. That means a hit from behind still costs
                         // health but does not push the player.
-                        if ((int)g2.CollisionCategories == 8192)
+                        if (g2.CollisionCategories == CollisionCategory.Cat14)
                         {//shuriken hit
                             _health -= 1;
                             _knockAwayVeloc = 5000;
@@ -368,7 +368,7 @@ namespace Soldier
                             Game.SHOWHITLOC = Position;
                             AudioManager.Instance.PlaySound("PeopleSounds", "projectile_hit",new Vector3(Position.X,Position.Y,0));
                         }
-                        if ((int)g2.CollisionCategories == 2097152)
+                        if (g2.CollisionCategories == CollisionCategory.Cat22)
                         {//spear hit
                             _knockAwayVeloc = 5000;
                             if (g2.Body.LinearVelocity.X > 0)
@@ -410,13 +410,13 @@ namespace Soldier
                         // A plain melee hit only knocks the player away and costs no health. Only
                         // the hammer category takes a point. Both are ignored while a jump is
                         // running.
-                        if ((int)g2.CollisionCategories == 16384 ||(int)g2.CollisionCategories==262144)
+                        if (g2.CollisionCategories == CollisionCategory.Cat15 ||g2.CollisionCategories==CollisionCategory.Cat19)
                         {//melee hit
                             if (!_jumpTimer.Running)
                             {
                                 AudioManager.Instance.PlaySound("PeopleSounds", "hit1", new Vector3(Position.X, Position.Y, 0));
 
-                                if ((int)g2.CollisionCategories == 262144)//took damage from hammer
+                                if (g2.CollisionCategories == CollisionCategory.Cat19)//took damage from hammer
                                 {
                                     _health -= 1;
                                 }
@@ -617,14 +617,14 @@ namespace Soldier
             _getUpAnim.Center();
 
 
-            f = new Kapow.Kapow2D.Animation();
-            f.TheTexture = AssetManager.Instance.GetTexture(_filename);
-            f.addFrame(new Rectangle(00, 1125, 150, 125));
-            f.addFrame(new Rectangle(150, 1125, 150, 125));
-            f.addFrame(new Rectangle(300, 1125, 150, 125));
-            f.Speed = 700f;
-            f.Loop = false;
-            f.Center();
+            _stunAnim = new Animation();
+            _stunAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
+            _stunAnim.addFrame(new Rectangle(00, 1125, 150, 125));
+            _stunAnim.addFrame(new Rectangle(150, 1125, 150, 125));
+            _stunAnim.addFrame(new Rectangle(300, 1125, 150, 125));
+            _stunAnim.Speed = 700f;
+            _stunAnim.Loop = false;
+            _stunAnim.Center();
 
             _carryGold = new Animation();
             _carryGold.TheTexture = AssetManager.Instance.GetTexture(_filename);
@@ -681,12 +681,12 @@ namespace Soldier
             _blockAnimation.Loop = false;
             _blockAnimation.Center();
 
-            _smallKockAnimation = new Animation();
-            _smallKockAnimation.TheTexture = AssetManager.Instance.GetTexture(_filename);
-            _smallKockAnimation.addFrame(new Rectangle(1350, 625, 150, 125));
-            _smallKockAnimation.Speed = 300f;
-            _smallKockAnimation.Loop = false;
-            _smallKockAnimation.Center();
+            _smallKnockAnimation = new Animation();
+            _smallKnockAnimation.TheTexture = AssetManager.Instance.GetTexture(_filename);
+            _smallKnockAnimation.addFrame(new Rectangle(1350, 625, 150, 125));
+            _smallKnockAnimation.Speed = 300f;
+            _smallKnockAnimation.Loop = false;
+            _smallKnockAnimation.Center();
 
             _chargeSwordAnim = new Animation();
             _chargeSwordAnim.TheTexture = AssetManager.Instance.GetTexture(_filename);
@@ -1102,7 +1102,7 @@ namespace Soldier
                         // Idle cycles through base, start and end animations. Each phase lasts a
                         // random time: 0 to 1500 ms for the first wait, 2000 to 5000 ms before the
                         // start pose, and 300 to 2000 ms for the later phases.
-                        _idleTimer.RunTime = (float)_ranGen.Next(300, 2000);
+                        _idleTimer.RunTime = _ranGen.Next(300, 2000);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                         _idleAnimStart = false;
@@ -1115,7 +1115,7 @@ namespace Soldier
                     _currentAnimation = _idleEnd;
                     if (_idleTimer.Expired)
                     {
-                        _idleTimer.RunTime = (float)_ranGen.Next(300, 2000);
+                        _idleTimer.RunTime = _ranGen.Next(300, 2000);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                         _idleAnimStart = false;
@@ -1127,13 +1127,13 @@ namespace Soldier
                     _currentAnimation = _idleAnim;
                     if (!_idleTimer.Running && !_idleTimer.Expired)
                     {
-                        _idleTimer.RunTime = (float)_ranGen.Next(1500);
+                        _idleTimer.RunTime = _ranGen.Next(1500);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                     }
                     if (_idleTimer.Expired)
                     {
-                        _idleTimer.RunTime = (float)_ranGen.Next(2000, 5000);
+                        _idleTimer.RunTime = _ranGen.Next(2000, 5000);
                         _idleTimer.Reset();
                         _idleTimer.Start();
                         _idleAnimStart = true;
@@ -1176,7 +1176,7 @@ namespace Soldier
                     }
                     else if (_smallKnockTimer.Running)
                     {
-                        _currentAnimation = _smallKockAnimation;
+                        _currentAnimation = _smallKnockAnimation;
                     }
                     else if (_blocking)
                     {
