@@ -278,7 +278,7 @@ namespace Soldier.Tests
                 Assert.True(Game.MEDAL_GOT[8]);
                 Assert.Equal(3, (int)GameRun.Field(GameRun.Field(Game.LEVELS["poison_boss"], "boss"), "_nextLocation"));
                 // Every one of the seven fog puffs is drawn.
-                IEnumerable<Gas> puffs = ((Array)GameRun.Field(Game.LEVELS["poison_boss"], "lg")).Cast<object>()
+                IEnumerable<Gas> puffs = ((Array)GameRun.Field(Game.LEVELS["poison_boss"], "gasBands")).Cast<object>()
                     .SelectMany(gas => (List<Kapow.Kapow2D.Particle>)GameRun.Field(gas, "activeParticles")).Cast<Gas>();
                 Assert.Equal(Enumerable.Range(0, 7), puffs.Select(puff => puff.SpriteIndex).Distinct().OrderBy(i => i));
             }

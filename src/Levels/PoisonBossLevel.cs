@@ -14,11 +14,11 @@ namespace Soldier.Levels
     class PoisonBossLevel : GameLevel
     {
         PoisonBoss boss;
-        LevelGas[] lg;
+        LevelGas[] gasBands;
         Rectangle[] damageZones;
         Timer _damageTimer;
         Timer _immune;
-        int lastThing;
+        int lastLocation;
 
         public PoisonBossLevel()
         {
@@ -50,32 +50,32 @@ namespace Soldier.Levels
             gameCam.Layers.Add(new CameraLayer("fogBackLayer", new Vector2(1, 1), false));
             gameCam.Layers[gameCam.Layers.Count - 1].TheBlendState = BlendState.AlphaBlend;
 
-            lg = new LevelGas[4];
+            gasBands = new LevelGas[4];
             damageZones = new Rectangle[4];
 
-            lg[0] = new LevelGas(2, "gas", new Rectangle(-290, 500, 1600, 50), new Vector2(-200, 400), 50, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
-            gameCam.Layers[gameCam.Layers.Count - 1].Add(lg[0]);
+            gasBands[0] = new LevelGas(2, "gas", new Rectangle(-290, 500, 1600, 50), new Vector2(-200, 400), 50, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
+            gameCam.Layers[gameCam.Layers.Count - 1].Add(gasBands[0]);
             // Each damage zone has to match its gas emitter's rectangle, or the gas the player
             // sees and the area that hurts will not line up.
             damageZones[0] = new Rectangle(-290, 500, 1600, 50);
             
-            lg[1] = new LevelGas(2, "gas", new Rectangle(-500, 200, 750, 50), new Vector2(-200, 400), 20, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
-            gameCam.Layers[gameCam.Layers.Count - 1].Add(lg[1]);
+            gasBands[1] = new LevelGas(2, "gas", new Rectangle(-500, 200, 750, 50), new Vector2(-200, 400), 20, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
+            gameCam.Layers[gameCam.Layers.Count - 1].Add(gasBands[1]);
             damageZones[1] = new Rectangle(-500, 200, 750, 50);
             
-            lg[2] = new LevelGas(2, "gas", new Rectangle(800, -60, 700, 50), new Vector2(-200, 400), 20, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
-            gameCam.Layers[gameCam.Layers.Count - 1].Add(lg[2]);
+            gasBands[2] = new LevelGas(2, "gas", new Rectangle(800, -60, 700, 50), new Vector2(-200, 400), 20, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
+            gameCam.Layers[gameCam.Layers.Count - 1].Add(gasBands[2]);
             damageZones[2] = new Rectangle(800, -60, 700, 50);
             
-            lg[3] = new LevelGas(2, "gas", new Rectangle(0, -200, 700, 50), new Vector2(-200, 400), 20, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
-            gameCam.Layers[gameCam.Layers.Count - 1].Add(lg[3]);
+            gasBands[3] = new LevelGas(2, "gas", new Rectangle(0, -200, 700, 50), new Vector2(-200, 400), 20, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0), new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
+            gameCam.Layers[gameCam.Layers.Count - 1].Add(gasBands[3]);
             damageZones[3] = new Rectangle(0, -200, 700, 50);
             
             // Damage can happen at most once every 2.5 seconds while the player stands in gas.
             _damageTimer = new Timer("", 2500f, false);
             _damageTimer.Start();
 
-            lastThing = boss._nextLocation;
+            lastLocation = boss._nextLocation;
             AssetManager.Instance.AddFont("Content/Art/Fonts/HUDFontL", "HUDFontL");
         }
 
@@ -102,7 +102,7 @@ namespace Soldier.Levels
             {
                 // The damage cooldown restarts whenever the boss moves, so the new gas band does
                 // not hurt at once.
-                if (lastThing != boss._nextLocation)
+                if (lastLocation != boss._nextLocation)
                 {
                     _damageTimer.Start();
                 }
@@ -117,7 +117,7 @@ namespace Soldier.Levels
                 {
                     // Gas runs at double speed, because the elapsed milliseconds are divided by
                     // 500 rather than 1000.
-                    lg[i].Update(gameTime.ElapsedGameTime.Milliseconds / 500f);
+                    gasBands[i].Update(gameTime.ElapsedGameTime.Milliseconds / 500f);
                     if (PlayerOne.Position.X > damageZones[i].Left && PlayerOne.Position.X < damageZones[i].Right &&
                         PlayerOne.Position.Y > damageZones[i].Top && PlayerOne.Position.Y < damageZones[i].Bottom &&
                         _damageTimer.Expired && !boss.Immune.Running)
@@ -141,7 +141,7 @@ namespace Soldier.Levels
                 }
                 // Saved last, so the check at the top of the next update sees a change of location
                 // only once.
-                lastThing = boss._nextLocation;
+                lastLocation = boss._nextLocation;
             }
         }
 
@@ -189,7 +189,7 @@ namespace Soldier.Levels
             boss.Reset();
             for (int i = 0; i < 4; i++)
             {
-                lg[i].MyReset();
+                gasBands[i].MyReset();
             }
             
             boss.CanAttack = false;
