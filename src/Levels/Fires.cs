@@ -26,7 +26,7 @@ namespace Soldier.Levels
         /// Counts fires not yet lit, so zero fires placed counts as zero remaining and wins on the
         /// first update.
         /// </summary>
-        int FiresRemaing
+        int FiresRemaining
         {
             get
             {
@@ -144,7 +144,7 @@ namespace Soldier.Levels
                 }
 
                 // Counted after the loop so a fire lit this frame counts at once.
-                if (FiresRemaing <= 0)
+                if (FiresRemaining <= 0)
                 {
                     _levelWin = true;
                 }
@@ -184,7 +184,7 @@ namespace Soldier.Levels
             _sb.Begin();
 
             // Drawn in screen space after the level, so the counter sits over the scene.
-            _sb.DrawString(AssetManager.Instance.GetFont("HUDFont"), "Fires Remaining: " + FiresRemaing, new Vector2(1000, 50), Color.White);
+            _sb.DrawString(AssetManager.Instance.GetFont("HUDFont"), "Fires Remaining: " + FiresRemaining, new Vector2(1000, 50), Color.White);
 
             if (_showUnlock == true)
             {
