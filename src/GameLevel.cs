@@ -31,8 +31,8 @@ namespace Soldier
                 protected int _enemyCount = 0;
             //Sprites
                 protected Sprite
-                    _heartFull, _heartEmpty, _knife, _shurikin,
-                    _gameOverScreen, _pauseScreen, _levWin,
+                    _heartFull, _heartEmpty, _knife, _shuriken,
+                    _gameOverScreen, _pauseScreen, _levelWinScreen,
                     _exitArrow, _energyMeterBG, _energyMeter, _compass;
             //Characters
                 protected
@@ -319,8 +319,8 @@ namespace Soldier
                 _pauseScreen.Center();
                 _gameOverScreen = new Sprite("game_over");
                 _gameOverScreen.Center();
-                _levWin = new Sprite("level_complete");
-                _levWin.Center();
+                _levelWinScreen = new Sprite("level_complete");
+                _levelWinScreen.Center();
 
             //Start up the timer
                 _gameOverTimer = new Timer("");
@@ -422,9 +422,9 @@ namespace Soldier
                         _knife.Position = Vector2.Zero;
                         _knife.Origin = new Vector2(23, 15);
 
-                        _shurikin = new Sprite("hud_art", new Rectangle(0, 30, 31, 30));
-                        _shurikin.Position = Vector2.Zero;
-                        _shurikin.Origin = new Vector2(15, 15);
+                        _shuriken = new Sprite("hud_art", new Rectangle(0, 30, 31, 30));
+                        _shuriken.Position = Vector2.Zero;
+                        _shuriken.Origin = new Vector2(15, 15);
 
                         _energyMeterBG = new Sprite("energy_bar", new Rectangle(0, 0, 167, 20));
                         _energyMeter = new Sprite("energy_bar", new Rectangle(0, 20, 167, 20));
@@ -1781,7 +1781,7 @@ namespace Soldier
                     }
                     else
                     {
-                        _levWin.Draw(_sb, new Vector2(640, 360));
+                        _levelWinScreen.Draw(_sb, new Vector2(640, 360));
                     }
                 }
 
