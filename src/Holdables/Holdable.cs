@@ -60,9 +60,9 @@ namespace Soldier.Holdables
         /// Resets the object to StartPos with no velocity once its body leaves the given rectangle.
         /// StartPos must be set beforehand or it returns to the origin.
         /// </summary>
-        public void OutOfBounds(Rectangle _b)
+        public void OutOfBounds(Rectangle _bounds)
         {
-            if (Position.X < _b.Left || Position.X > _b.Right || Position.Y < _b.Top || Position.Y > _b.Bottom)
+            if (Position.X < _bounds.Left || Position.X > _bounds.Right || Position.Y < _bounds.Top || Position.Y > _bounds.Bottom)
             {
                 _body.LinearVelocity = Vector2.Zero;
                 _body.Position = StartPos;
