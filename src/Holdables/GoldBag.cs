@@ -47,11 +47,11 @@ namespace Soldier.Holdables
             {
                 // Negative Y is upward here, so the impulse sends the bag forward and up; flip
                 // mirrors only the horizontal part.
-                _body.ApplyImpulse(new Vector2(4000, -5_000));
+                _body.ApplyImpulse(new Vector2(4000, -5000));
             }
             else
             {
-                _body.ApplyImpulse(new Vector2(-4000, -5_000));
+                _body.ApplyImpulse(new Vector2(-4000, -5000));
             }
             // Throw does not set _canNoise, so a sideways throw lands silently unless an earlier
             // drop left the flag set.
@@ -62,7 +62,7 @@ namespace Soldier.Holdables
         {
             base.Drop();
             _body.ApplyTorque(9000f);
-            _body.ApplyImpulse(new Vector2(0, -5_000));
+            _body.ApplyImpulse(new Vector2(0, -5000));
             InHand = false;
             _canNoise = true;
         }
@@ -72,7 +72,7 @@ namespace Soldier.Holdables
             base.ThrowUp();
             _body.ApplyTorque(9000f);
             // Twice the upward impulse of Drop, with no horizontal part.
-            _body.ApplyImpulse(new Vector2(0, -10_000));
+            _body.ApplyImpulse(new Vector2(0, -10000));
             InHand = false;
             _canNoise = true;
         }
