@@ -25,10 +25,10 @@ namespace  Soldier.Levels
 
             // The emitter area is the camera bounds grown by 1280x720, so fog covers the edges as
             // the camera scrolls.
-            _levelFog = new Level_Fog(20, "fog", new Rectangle((int)(gameCam.Bounds.X), (int)(gameCam.Bounds.Y), (int)(gameCam.Bounds.Width + 1280), (int)(gameCam.Bounds.Height + 720)), gameCam.Position, 60, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0)
+            _levelFog = new Level_Fog(20, "fog", new Rectangle(gameCam.Bounds.X, gameCam.Bounds.Y, gameCam.Bounds.Width + 1280, gameCam.Bounds.Height + 720), gameCam.Position, 60, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0)
                 , new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
 
-            _levelFogBack = new Level_Fog(20, "fog", new Rectangle((int)(gameCam.Bounds.X), (int)(gameCam.Bounds.Y), (int)(gameCam.Bounds.Width + 1280), (int)(gameCam.Bounds.Height + 720)), gameCam.Position, 60, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0)
+            _levelFogBack = new Level_Fog(20, "fog", new Rectangle(gameCam.Bounds.X, gameCam.Bounds.Y, gameCam.Bounds.Width + 1280, gameCam.Bounds.Height + 720), gameCam.Position, 60, new Sprite(), new RangedFloat(30000, 60000), new RangedVector2(new Vector2(-15, 0), new Vector2(15, 0)), new RangedVector2(Vector2.Zero, Vector2.Zero), new RangedInt(0, 0)
                 , new RangedInt(0, 0), new RangedFloat(1, 1), new RangedFloat(1, 1), new RangedFloat(0, 0), 0);
 
             _levelFog.init();
