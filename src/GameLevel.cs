@@ -694,7 +694,7 @@ namespace Soldier
                                 PlayerOne.DropShadow.Position = new Vector2(PlayerOne.Position.X, _surface.Top - 13);
                             }
                             PlayerOne.DropShadow.Scale = Vector2.One * (1 - _shadowDist / 1000);
-                            PlayerOne.DropShadow.Tint = new Color((int)PlayerOne.DropShadow.Tint.R, (int)PlayerOne.DropShadow.Tint.G, (int)PlayerOne.DropShadow.Tint.B) * 1;
+                            PlayerOne.DropShadow.Tint = new Color(PlayerOne.DropShadow.Tint.R, PlayerOne.DropShadow.Tint.G, PlayerOne.DropShadow.Tint.B);
                         }
                     }
 
@@ -724,7 +724,7 @@ namespace Soldier
                                             _enemy.DropShadow.Position = new Vector2(_enemy.Position.X, _surface.Top - 13);
                                         }
                                         _enemy.DropShadow.Scale = Vector2.One * (1 - _shadowDist / 1000);
-                                        _enemy.DropShadow.Tint = new Color((int)_enemy.DropShadow.Tint.R, (int)_enemy.DropShadow.Tint.G, (int)_enemy.DropShadow.Tint.B) * 1;
+                                        _enemy.DropShadow.Tint = new Color(_enemy.DropShadow.Tint.R, _enemy.DropShadow.Tint.G, _enemy.DropShadow.Tint.B);
                                         }
                                 }
                         }
@@ -1774,10 +1774,10 @@ namespace Soldier
                     if (!medalLocked && Game.CURRENT_LEVEL > 0 && !Game.MEDAL_GOT[Game.CURRENT_LEVEL - 1])
                     {
                         _scrollBG.Draw(_sb, new Vector2(640, 360));
-                        _medalUnlock.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 90)));
-                        _headerTextEnd.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + 120)));
+                        _medalUnlock.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 90));
+                        _headerTextEnd.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + 120));
 
-                        _medalImg.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 130)));
+                        _medalImg.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 130));
                     }
                     else
                     {
@@ -1788,9 +1788,9 @@ namespace Soldier
                 if (_showingMedal)
                 {
                     _scrollBG.Draw(_sb, new Vector2(640, 360));
-                    _headerTextStart.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + 120)));
-                    _medalName.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 110)));
-                    _medalDesc.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 150)));
+                    _headerTextStart.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + 120));
+                    _medalName.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 110));
+                    _medalDesc.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 150));
 
                 }
             
