@@ -52,7 +52,7 @@ namespace Soldier.Traps
             // The initial area is 60 by 50, but Update replaces it with 80 by 80 while the axe can
             // hurt.
             this.DamageArea = new Rectangle((int)position.X - 30, (int)position.Y + 30, 60, 50);
-            this.DamageThing = new DrawableSquare(new Vector2((float)this.DamageArea.X, (float)this.DamageArea.Y), new Vector2(80, 80));
+            this.DamageThing = new DrawableSquare(new Vector2(this.DamageArea.X, this.DamageArea.Y), new Vector2(80, 80));
             this.DamageThing.Tint = Color.Green;
             // Frame indices above 13 would go past the end of this array.
             this._bodyPos = new Vector2[14];
@@ -117,7 +117,7 @@ namespace Soldier.Traps
                 this.CanHurt = false;
                 this.DamageThing.Tint = new Color(0, 0, 0, 0);
             }
-            this.DamageThing.Position = new Vector2((float)this.DamageArea.X, (float)this.DamageArea.Y);
+            this.DamageThing.Position = new Vector2(this.DamageArea.X, this.DamageArea.Y);
         }
     }
 }
