@@ -69,7 +69,7 @@ namespace Soldier
                 // Start each puff at a random point between 10% and 90% of its lifetime so a
                 // pre-filled cloud doesn't fade out all at once; a 5000 ms lifetime gives 500 to
                 // 4500.
-                p.TimeSinceStart = (float)ranGen.Next((int)(p.Lifetime/ 10f), (int)(p.Lifetime - (p.Lifetime/ 10f)));
+                p.TimeSinceStart = ranGen.Next((int)(p.Lifetime/ 10f), (int)(p.Lifetime - (p.Lifetime/ 10f)));
             }
         }
         public void UpdatePosition(Vector2 newPos)
@@ -94,9 +94,9 @@ namespace Soldier
 
                 // Puffs spawn in the rectangle given at construction, not in spawnArea, which
                 // UpdatePosition moves. Draw shifts them by position instead.
-                particle.Initialize(new Vector2((float)ranGen.Next(staticSpawnArea.Left, staticSpawnArea.Right), (float)ranGen.Next(staticSpawnArea.Top, staticSpawnArea.Bottom)),
+                particle.Initialize(new Vector2(ranGen.Next(staticSpawnArea.Left, staticSpawnArea.Right), ranGen.Next(staticSpawnArea.Top, staticSpawnArea.Bottom)),
                     particleStartVelocity.RandomValue(), particleAcceleration.RandomValue(), particleLifeTime.RandomValue(), particleStartScale.RandomValue(),
-                    particleRotationSpeed, (float)particleStartOpacity.RandomValue(), particleStartRotation.RandomValue());
+                    particleRotationSpeed, particleStartOpacity.RandomValue(), particleStartRotation.RandomValue());
             
                 // LastValue refers to the values just drawn for this particle, so these reads must
                 // come after Initialize and after the end-scale draw.

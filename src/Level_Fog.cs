@@ -72,7 +72,7 @@ namespace Soldier
                 p.Opacity = 255;
                 // Example: with a 10000 ms lifetime, the start time falls between 1000 and 9000
                 // ms.
-                p.TimeSinceStart = (float)ranGen.Next((int)(p.Lifetime / 10f), (int)(p.Lifetime - (p.Lifetime / 10f)));
+                p.TimeSinceStart = ranGen.Next((int)(p.Lifetime / 10f), (int)(p.Lifetime - (p.Lifetime / 10f)));
             }
         }
 
@@ -103,7 +103,7 @@ namespace Soldier
 
             // Initialize the particle.
 
-            Vector2 position = new Vector2((float)ranGen.Next(staticSpawnArea.Left, staticSpawnArea.Right), (float)ranGen.Next(staticSpawnArea.Top, staticSpawnArea.Bottom));
+            Vector2 position = new Vector2(ranGen.Next(staticSpawnArea.Left, staticSpawnArea.Right), ranGen.Next(staticSpawnArea.Top, staticSpawnArea.Bottom));
             newParticle.Initialize(position,
                 particleStartVelocity.RandomValue(),
                 particleAcceleration.RandomValue(),
