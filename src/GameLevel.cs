@@ -1810,18 +1810,16 @@ namespace Soldier
 
         #region Comparers
             /// <summary>
-            /// Sort order for surface merging: ascending X, then ascending Y as a tie-break. The
-            /// parameter names are swapped but both comparisons use b against a, so the order is
-            /// still ascending.
+            /// Sort order for surface merging: ascending X, then ascending Y as a tie-break.
             /// </summary>
-            private static int CompareByPosition(Rectangle b, Rectangle a)
+            private static int CompareByPosition(Rectangle a, Rectangle b)
             {
                 //Sorts by X axis Value
-                int _compare = b.X.CompareTo(a.X);
+                int _compare = a.X.CompareTo(b.X);
                 if (_compare != 0) return _compare;
 
                 //Sorts by y axis value
-                return b.Y.CompareTo(a.Y);
+                return a.Y.CompareTo(b.Y);
             }
         #endregion
     }
