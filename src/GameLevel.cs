@@ -31,8 +31,8 @@ namespace Soldier
                 protected int _enemyCount = 0;
             //Sprites
                 protected Sprite
-                    _heartFull, _heartEmpty, _knife, _shurikin,
-                    _gameOverScreen, _pauseScreen, _levWin,
+                    _heartFull, _heartEmpty, _knife, _shuriken,
+                    _gameOverScreen, _pauseScreen, _levelWinScreen,
                     _exitArrow, _energyMeterBG, _energyMeter, _compass;
             //Characters
                 protected
@@ -319,8 +319,8 @@ namespace Soldier
                 _pauseScreen.Center();
                 _gameOverScreen = new Sprite("game_over");
                 _gameOverScreen.Center();
-                _levWin = new Sprite("level_complete");
-                _levWin.Center();
+                _levelWinScreen = new Sprite("level_complete");
+                _levelWinScreen.Center();
 
             //Start up the timer
                 _gameOverTimer = new Timer("");
@@ -422,9 +422,9 @@ namespace Soldier
                         _knife.Position = Vector2.Zero;
                         _knife.Origin = new Vector2(23, 15);
 
-                        _shurikin = new Sprite("hud_art", new Rectangle(0, 30, 31, 30));
-                        _shurikin.Position = Vector2.Zero;
-                        _shurikin.Origin = new Vector2(15, 15);
+                        _shuriken = new Sprite("hud_art", new Rectangle(0, 30, 31, 30));
+                        _shuriken.Position = Vector2.Zero;
+                        _shuriken.Origin = new Vector2(15, 15);
 
                         _energyMeterBG = new Sprite("energy_bar", new Rectangle(0, 0, 167, 20));
                         _energyMeter = new Sprite("energy_bar", new Rectangle(0, 20, 167, 20));
@@ -694,7 +694,7 @@ namespace Soldier
                                 PlayerOne.DropShadow.Position = new Vector2(PlayerOne.Position.X, _surface.Top - 13);
                             }
                             PlayerOne.DropShadow.Scale = Vector2.One * (1 - _shadowDist / 1000);
-                            PlayerOne.DropShadow.Tint = new Color((int)PlayerOne.DropShadow.Tint.R, (int)PlayerOne.DropShadow.Tint.G, (int)PlayerOne.DropShadow.Tint.B) * 1;
+                            PlayerOne.DropShadow.Tint = new Color(PlayerOne.DropShadow.Tint.R, PlayerOne.DropShadow.Tint.G, PlayerOne.DropShadow.Tint.B);
                         }
                     }
 
@@ -724,7 +724,7 @@ namespace Soldier
                                             _enemy.DropShadow.Position = new Vector2(_enemy.Position.X, _surface.Top - 13);
                                         }
                                         _enemy.DropShadow.Scale = Vector2.One * (1 - _shadowDist / 1000);
-                                        _enemy.DropShadow.Tint = new Color((int)_enemy.DropShadow.Tint.R, (int)_enemy.DropShadow.Tint.G, (int)_enemy.DropShadow.Tint.B) * 1;
+                                        _enemy.DropShadow.Tint = new Color(_enemy.DropShadow.Tint.R, _enemy.DropShadow.Tint.G, _enemy.DropShadow.Tint.B);
                                         }
                                 }
                         }
@@ -1774,23 +1774,23 @@ namespace Soldier
                     if (!medalLocked && Game.CURRENT_LEVEL > 0 && !Game.MEDAL_GOT[Game.CURRENT_LEVEL - 1])
                     {
                         _scrollBG.Draw(_sb, new Vector2(640, 360));
-                        _medalUnlock.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 90)));
-                        _headerTextEnd.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + 120)));
+                        _medalUnlock.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 90));
+                        _headerTextEnd.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + 120));
 
-                        _medalImg.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 130)));
+                        _medalImg.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 130));
                     }
                     else
                     {
-                        _levWin.Draw(_sb, new Vector2(640, 360));
+                        _levelWinScreen.Draw(_sb, new Vector2(640, 360));
                     }
                 }
 
                 if (_showingMedal)
                 {
                     _scrollBG.Draw(_sb, new Vector2(640, 360));
-                    _headerTextStart.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + 120)));
-                    _medalName.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 110)));
-                    _medalDesc.Draw(_sb, new Vector2(640, (int)(360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 150)));
+                    _headerTextStart.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + 120));
+                    _medalName.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + 110));
+                    _medalDesc.Draw(_sb, new Vector2(640, 360 - (_scrollBG.Source.Height / 2) + _headerTextStart.Source.Height + _medalName.Source.Height + 150));
 
                 }
             
@@ -1810,18 +1810,16 @@ namespace Soldier
 
         #region Comparers
             /// <summary>
-            /// Sort order for surface merging: ascending X, then ascending Y as a tie-break. The
-            /// parameter names are swapped but both comparisons use b against a, so the order is
-            /// still ascending.
+            /// Sort order for surface merging: ascending X, then ascending Y as a tie-break.
             /// </summary>
-            private static int CompareByPosition(Rectangle b, Rectangle a)
+            private static int CompareByPosition(Rectangle a, Rectangle b)
             {
                 //Sorts by X axis Value
-                int _compare = b.X.CompareTo(a.X);
+                int _compare = a.X.CompareTo(b.X);
                 if (_compare != 0) return _compare;
 
                 //Sorts by y axis value
-                return b.Y.CompareTo(a.Y);
+                return a.Y.CompareTo(b.Y);
             }
         #endregion
     }
