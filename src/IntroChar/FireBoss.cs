@@ -14,7 +14,7 @@ namespace Soldier.IntroChar
     /// </summary>
     class FireBoss : NPC
     {
-        private Timer _startWwait;
+        private Timer _startWait;
 
         public FireBoss(PhysicsManager _phys)
             :
@@ -23,15 +23,15 @@ namespace Soldier.IntroChar
             // Added through the timer manager with the last argument false, so it does not repeat;
             // 11000 against the princess's 8000 means this figure starts running three units
             // later.
-            _startWwait = _timerManager.AddTimer("", 11000.0f, false);
-            _startWwait.Start();
+            _startWait = _timerManager.AddTimer("", 11000.0f, false);
+            _startWait.Start();
         }
 
         public override void Reset()
         {
             base.Reset();
             // Restarting here puts the figure back into its idle wait whenever the scene is reset.
-            _startWwait.Start();
+            _startWait.Start();
         }
 
         public override void Init(string _filename)
@@ -70,7 +70,7 @@ namespace Soldier.IntroChar
             base.Update(gameTime, _projectileManager);
 
             // Get out if we're to wait around
-            if (_startWwait.Running)
+            if (_startWait.Running)
                 return;
 
             // Only reached once the wait is over; the base update still runs while waiting.
@@ -95,7 +95,7 @@ namespace Soldier.IntroChar
         protected override void _setAnimation(float gameTime)
         {
             // set the animation
-            if( _startWwait.Running) //idle while waiting
+            if( _startWait.Running) //idle while waiting
             {
                 _currentAnimation = _idleAnim;
             }

@@ -16,7 +16,7 @@ namespace Soldier.IntroChar
     /// </summary>
     class OldGuy : NPC
     {
-        private Timer _startWwait;
+        private Timer _startWait;
         private Timer _runAcross;
         private Timer _doBow;
 
@@ -25,12 +25,12 @@ namespace Soldier.IntroChar
         {
             // All three timers start at once, so 4000, 7000 and 10000 are offsets from spawn, not
             // chained durations. Changing one shifts only its own cue.
-            _startWwait = _timerManager.AddTimer( "", 4000, false );
+            _startWait = _timerManager.AddTimer( "", 4000, false );
             _runAcross = _timerManager.AddTimer( "", 7000, false );
             _doBow = _timerManager.AddTimer( "", 10000, false );
 
             _runAcross.Start();
-            _startWwait.Start();
+            _startWait.Start();
             _doBow.Start();
         }
 
@@ -41,7 +41,7 @@ namespace Soldier.IntroChar
         {
             base.Reset();
             _runAcross.Start();
-            _startWwait.Start();
+            _startWait.Start();
             _doBow.Start();
         }
 
@@ -101,7 +101,7 @@ namespace Soldier.IntroChar
             base.Update( gameTime, _projectileManager );
 
             // During the opening wait the character stands still. No force is applied.
-            if( _startWwait.Running )
+            if( _startWait.Running )
                 return;
 
             // Force is only pushed while the run window is open. After it closes the body coasts
@@ -132,7 +132,7 @@ namespace Soldier.IntroChar
         /// </summary>
         protected override void _setAnimation( float gameTime )
         {
-            if( _startWwait.Running ){
+            if( _startWait.Running ){
                 return;
             }
             if( _runAcross.Running ){

@@ -108,13 +108,13 @@ namespace Soldier.IntroChar
 
     class LightningBoss : NPC
     {
-        Kapow.Timer _startWwait;
+        Kapow.Timer _startWait;
         public LightningBoss(PhysicsManager _phys)
             : base(_phys)
         {
             // The run starts only once this 11000 ms timer stops running.
-            _startWwait = _timerManager.AddTimer("", 11000, false);
-            _startWwait.Start();
+            _startWait = _timerManager.AddTimer("", 11000, false);
+            _startWait.Start();
         }
 
         public override void Reset()
@@ -122,7 +122,7 @@ namespace Soldier.IntroChar
             base.Reset();
             // Restarting the wait puts the character back to idling for the full delay after a
             // reset.
-            _startWwait.Start();
+            _startWait.Start();
         }
 
         public override void Init(string _filename)
@@ -160,7 +160,7 @@ namespace Soldier.IntroChar
         {
             base.Update(gameTime, _projectileManager);
             // Returning early keeps the character still until the wait ends.
-            if (_startWwait.Running)
+            if (_startWait.Running)
                 return;
             _moveRight(gameTime);
         }
@@ -182,7 +182,7 @@ namespace Soldier.IntroChar
         {
             // Matches the Update check, so the run animation starts on the same frame as the
             // movement.
-            if (_startWwait.Running)
+            if (_startWait.Running)
             {
                 _currentAnimation = _idleAnim;
                 return;

@@ -9,20 +9,20 @@ namespace Soldier.IntroChar
     /// </summary>
     class PoisonBoss : NPC
     {
-        Timer _startWwait;
+        Timer _startWait;
 
         public PoisonBoss(PhysicsManager _phys) : base(_phys)
         {
             // Wait is 11000 in the timer's units; Reset restarts it so the villain idles again
             // after a level reload.
-            _startWwait = _timerManager.AddTimer("", 11000, false);
-            _startWwait.Start();
+            _startWait = _timerManager.AddTimer("", 11000, false);
+            _startWait.Start();
         }
 
         public override void Reset()
         {
             base.Reset();
-            _startWwait.Start();
+            _startWait.Start();
         }
 
         public override void Init(string _filename)
@@ -60,7 +60,7 @@ namespace Soldier.IntroChar
             // Base update runs first so timers and physics advance even while waiting.
             base.Update(gameTime, _projectileManager);
 
-            if (_startWwait.Running == true)
+            if (_startWait.Running == true)
             {
                 return;
             }
@@ -90,7 +90,7 @@ namespace Soldier.IntroChar
         /// </summary>
         protected override void _setAnimation(float gameTime)
         {
-            if (_startWwait.Running == true)
+            if (_startWait.Running == true)
             {
                 _currentAnimation = _idleAnim;
             }
