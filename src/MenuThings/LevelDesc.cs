@@ -22,7 +22,7 @@ namespace Soldier.MenuThings
         Dictionary<string, Sprite> _chars;
         List<List<string>> _writeList;
         int _currentBit;
-        Timer _swooshAway, _swooshIn, _startExpanansion, _missionTitleSwooshIn;
+        Timer _swooshAway, _swooshIn, _startExpansion, _missionTitleSwooshIn;
         Sprite _speechBubble;
         DrawableSquare _levelTitleBG;
         Sprite _levelBG;
@@ -57,7 +57,7 @@ namespace Soldier.MenuThings
             _levelTitleBG.Tint = Color.Black;
             _swooshAway = new Timer("", 250, false);
             _swooshIn = new Timer("", 250, false);
-            _startExpanansion = new Timer("", 1000, false);
+            _startExpansion = new Timer("", 1000, false);
             _missionTitleSwooshIn = new Timer("", 200, false);
 
             // Add buttons
@@ -106,12 +106,12 @@ namespace Soldier.MenuThings
 
         public void Update(GameTime gt)
         {
-            _startExpanansion.Update((float)gt.ElapsedGameTime.TotalMilliseconds);
+            _startExpansion.Update((float)gt.ElapsedGameTime.TotalMilliseconds);
             _missionTitleSwooshIn.Update((float)gt.ElapsedGameTime.TotalMilliseconds);
 
             // Dialogue input and the portrait timers run only after the intro bar and the title
             // slide have both finished.
-            if(!_startExpanansion.Running && !_missionTitleSwooshIn.Running)
+            if(!_startExpansion.Running && !_missionTitleSwooshIn.Running)
             {
                 _swooshAway.Update((float)gt.ElapsedGameTime.TotalMilliseconds);
                 _swooshIn.Update((float)gt.ElapsedGameTime.TotalMilliseconds);
@@ -131,17 +131,17 @@ namespace Soldier.MenuThings
                     _currentBit++;
                 }
             }
-            else if (_startExpanansion.Running)
+            else if (_startExpansion.Running)
             {
                 // The title bar grows during the intro: after 1000 ms the scale is (1000 / 15) * 2
                 // ≈ 133 pixels tall. It keeps that height once the timer is reset.
-                _levelTitleBG.Scale = new Vector2(1, (_startExpanansion.ElapsedTime / 15) * 2);
+                _levelTitleBG.Scale = new Vector2(1, (_startExpansion.ElapsedTime / 15) * 2);
             }
 
             // The title slide starts only after the bar has finished growing.
-            if(_startExpanansion.Expired)
+            if(_startExpansion.Expired)
             {
-                _startExpanansion.Reset();
+                _startExpansion.Reset();
                 _missionTitleSwooshIn.Start();
             }
 
@@ -157,7 +157,7 @@ namespace Soldier.MenuThings
             // when the screen is actually shown.
             if(_first)
             {
-                _startExpanansion.Start();
+                _startExpansion.Start();
                 _swooshIn.Start();
                 _first = false;
             }
@@ -173,7 +173,7 @@ namespace Soldier.MenuThings
                 sb.DrawString(AssetManager.Instance.GetFont("HUDFontL"), _levelTitle, new Vector2(_missionTitleSwooshIn.ElapsedTime * 2, 100), Color.White);
             }
 
-            if (!_startExpanansion.Running && !_missionTitleSwooshIn.Running && _currentBit < _dList.Count)
+            if (!_startExpansion.Running && !_missionTitleSwooshIn.Running && _currentBit < _dList.Count)
             {
                 sb.DrawString(AssetManager.Instance.GetFont("HUDFontL"), _levelTitle, new Vector2(400, 100), Color.White);
 

@@ -14,7 +14,7 @@ namespace Soldier.MenuThings
     /// </summary>
     class LevelText
     {
-        Timer _startExpanansion;
+        Timer _startExpansion;
         Timer _missionTitleSwooshIn;
         Sprite _oldGuy;
         Sprite _text;
@@ -36,7 +36,7 @@ namespace Soldier.MenuThings
             _levelTitleBG = new DrawableSquare(Vector2.Zero, new Vector2(1280, 1));
             _levelTitleBG.Tint = Color.Black;
 
-            _startExpanansion = new Timer("", 1000, false);
+            _startExpansion = new Timer("", 1000, false);
             _missionTitleSwooshIn = new Timer("", 200, false);
 
             InputManager.Instance.AssignGamePadButton("Next", Buttons.A, Game.PINDEX);
@@ -60,7 +60,7 @@ namespace Soldier.MenuThings
         }
         public void Update(GameTime gt)
         {
-            _startExpanansion.Update((float)gt.ElapsedGameTime.Milliseconds);
+            _startExpansion.Update((float)gt.ElapsedGameTime.Milliseconds);
             _missionTitleSwooshIn.Update((float)gt.ElapsedGameTime.Milliseconds);
 
             // Checked on Down, not Pressed, so holding A skips at once, even if the same press was
@@ -71,7 +71,7 @@ namespace Soldier.MenuThings
             }
             // Bar height is elapsed ms / 15 * 2. Example: at 1000 ms that is about 133 px, from a
             // 1 px base.
-            _levelTitleBG.Scale = new Vector2(1, _startExpanansion.ElapsedTime / 15 * 2);
+            _levelTitleBG.Scale = new Vector2(1, _startExpansion.ElapsedTime / 15 * 2);
         }
         public void Draw(SpriteBatch sb)
         {
@@ -79,7 +79,7 @@ namespace Soldier.MenuThings
             // while unseen.
             if (_first)
             {
-                _startExpanansion.Start();
+                _startExpansion.Start();
                 _first = false;
             }
             sb.Begin();
@@ -93,7 +93,7 @@ namespace Soldier.MenuThings
                 sb.DrawString(AssetManager.Instance.GetFont("HUDFontL"), _levelTitle, new Vector2(_missionTitleSwooshIn.ElapsedTime * 2, 70), Color.White);
 
             }
-            if (!_startExpanansion.Running && !_missionTitleSwooshIn.Running)
+            if (!_startExpansion.Running && !_missionTitleSwooshIn.Running)
             {
                 sb.DrawString(AssetManager.Instance.GetFont("HUDFontL"), _levelTitle, new Vector2(400, 70), Color.White);
 
