@@ -182,7 +182,7 @@ namespace Soldier.Levels
 
         public override void Update(GameTime gameTime)
         {
-            _fadeIn.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _fadeIn.Update(gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
                 // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
@@ -196,26 +196,26 @@ namespace Soldier.Levels
                 _levelMusic.Resume();
             }
 
-            _displaySpeech.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _displaySpeech.Update(gameTime.ElapsedGameTime.Milliseconds);
             // A bubble freezes the scene for 1000 ms, which also holds back _endIntro, so each
             // bubble makes the scene that much longer.
             if (!_displaySpeech.Running)
             {
-                _physicsManager.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _physicsManager.Update(gameTime.ElapsedGameTime.Milliseconds);
                 AudioManager.Instance.AudioBounds = new Rectangle((int)gameCam.Position.X, (int)gameCam.Position.Y, (int)gameCam.WindowWidth, (int)gameCam.WindowHeight);
 
                 _princess.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
                 _oldguy.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
                 _ninja.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
 
-                _moveSpot.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _endIntro.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _twin.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _thero.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _tno.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _showCredit.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _showThanks.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _showHeart.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _moveSpot.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _endIntro.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _twin.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _thero.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _tno.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _showCredit.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _showThanks.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _showHeart.Update(gameTime.ElapsedGameTime.Milliseconds);
 
                 // The later shot wins: thanks at 14000 ms, then credits at 8000 ms; the checks run
                 // from longest timer to shortest.
@@ -293,7 +293,7 @@ namespace Soldier.Levels
             }
 
             // Outside the pause check, so the heart keeps animating during a bubble pause.
-            _kissHeart.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _kissHeart.Update(gameTime.ElapsedGameTime.Milliseconds);
         }
     }
 }

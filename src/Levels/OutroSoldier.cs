@@ -169,7 +169,7 @@ namespace Soldier.Levels
         // one of many updates. 
         public override void Update(GameTime gameTime)
         {
-            _fadeIn.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _fadeIn.Update(gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
                 // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
@@ -182,12 +182,12 @@ namespace Soldier.Levels
                 _levelMusic.Resume();
             }
 
-            _displaySpeech.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _displaySpeech.Update(gameTime.ElapsedGameTime.Milliseconds);
 
             if (!_displaySpeech.Running)
             {
                 // Physics and actors take frame time in milliseconds.
-                _physicsManager.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _physicsManager.Update(gameTime.ElapsedGameTime.Milliseconds);
 
                 AudioManager.Instance.AudioBounds = new Rectangle((int)gameCam.Position.X, (int)gameCam.Position.Y, (int)gameCam.WindowWidth, (int)gameCam.WindowHeight);
 
@@ -195,15 +195,15 @@ namespace Soldier.Levels
                 _oldguy.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
                 _soldier.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
 
-                _moveSpot.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _endIntro.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _showCredit.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _showThanks.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _moveSpot.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _endIntro.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _showCredit.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _showThanks.Update(gameTime.ElapsedGameTime.Milliseconds);
 
-                _twin.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _thero.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _twin.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _thero.Update(gameTime.ElapsedGameTime.Milliseconds);
 
-                _showHeart.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _showHeart.Update(gameTime.ElapsedGameTime.Milliseconds);
 
                 if (_showThanks.Expired)
                 {
@@ -265,7 +265,7 @@ namespace Soldier.Levels
             }
 
             // The heart keeps animating even during speech pauses.
-            _kissHeart.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _kissHeart.Update(gameTime.ElapsedGameTime.Milliseconds);
         }
     }
 }

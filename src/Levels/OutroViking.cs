@@ -120,7 +120,7 @@ namespace Soldier.Levels
 
         public override void Update(GameTime gameTime)
         {
-            _fadeIn.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _fadeIn.Update(gameTime.ElapsedGameTime.Milliseconds);
             if (_fadeIn.Running)
             {
                 // Opacity falls by 1 a second whatever the frame time: a 16 ms frame removes
@@ -138,15 +138,15 @@ namespace Soldier.Levels
             // bubble timers still tick below so the chain continues.
             if (!_displaySpeech.Running)
             {
-                _physicsManager.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _physicsManager.Update(gameTime.ElapsedGameTime.Milliseconds);
                 AudioManager.Instance.AudioBounds = new Rectangle((int)gameCam.Position.X, (int)gameCam.Position.Y, (int)gameCam.WindowWidth, (int)gameCam.WindowHeight);
 
                 _princess.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
                 _oldguy.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
                 _viking.Update(gameTime.ElapsedGameTime.Milliseconds, _projectileManager);
 
-                _moveSpot.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _endIntro.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _moveSpot.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _endIntro.Update(gameTime.ElapsedGameTime.Milliseconds);
                 if (_moveSpot.Expired)
                 {
                     gameCam.Follow(new Vector2(2500, 200));
@@ -187,8 +187,8 @@ namespace Soldier.Levels
                     _agh.Position = Vector2.One * 9999;
                 }
 
-                _showCredit.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-                _showThanks.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+                _showCredit.Update(gameTime.ElapsedGameTime.Milliseconds);
+                _showThanks.Update(gameTime.ElapsedGameTime.Milliseconds);
 
                 // The thank-you shot at 12 s takes priority over the credits shot at 6 s, because
                 // both timers are expired by then.
@@ -208,10 +208,10 @@ namespace Soldier.Levels
 
             // These timers update outside the freeze so that _displaySpeech can run out and
             // release it.
-            _tagh.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-            _tgold.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-            _tno.Update((float)gameTime.ElapsedGameTime.Milliseconds);
-            _displaySpeech.Update((float)gameTime.ElapsedGameTime.Milliseconds);
+            _tagh.Update(gameTime.ElapsedGameTime.Milliseconds);
+            _tgold.Update(gameTime.ElapsedGameTime.Milliseconds);
+            _tno.Update(gameTime.ElapsedGameTime.Milliseconds);
+            _displaySpeech.Update(gameTime.ElapsedGameTime.Milliseconds);
         }
     }
 }

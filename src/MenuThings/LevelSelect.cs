@@ -196,7 +196,7 @@ namespace Soldier.MenuThings
             this._scroll.Draw(sb, new Vector2(640, 68));
             // The name is centred around x 640, about 22 pixels per character. Length / 2 is
             // integer division, so "TUTORIAL" (8) starts at 640 - 88 = 552.
-            sb.DrawString(AssetManager.Instance.GetFont("HUDFontMis"), levelnames[CurrentLevel], new Vector2((float)(640 - (levelnames[CurrentLevel].Length / 2 * 22) + textOffset[CurrentLevel]), 50), Color.Black);
+            sb.DrawString(AssetManager.Instance.GetFont("HUDFontMis"), levelnames[CurrentLevel], new Vector2(640 - (levelnames[CurrentLevel].Length / 2 * 22) + textOffset[CurrentLevel], 50), Color.Black);
         }
     }
 }

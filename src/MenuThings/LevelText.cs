@@ -60,8 +60,8 @@ namespace Soldier.MenuThings
         }
         public void Update(GameTime gt)
         {
-            _startExpansion.Update((float)gt.ElapsedGameTime.Milliseconds);
-            _missionTitleSwooshIn.Update((float)gt.ElapsedGameTime.Milliseconds);
+            _startExpansion.Update(gt.ElapsedGameTime.Milliseconds);
+            _missionTitleSwooshIn.Update(gt.ElapsedGameTime.Milliseconds);
 
             // Checked on Down, not Pressed, so holding A skips at once, even if the same press was
             // carried over from the previous screen.
