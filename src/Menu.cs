@@ -177,10 +177,10 @@ namespace Soldier
       _mainMenuItems = new List<Sprite>();
       // The order of this list is the order of the Select switch cases in _updateMainMenu:
       // character select, medals, options, exit. Reordering it changes what each entry does.
-      Sprite temp = new Sprite("new_menu", new Rectangle(1286, 1, 186, 79)); _mainMenuItems.Add(temp);
-      temp = new Sprite("new_menu", new Rectangle(1287, 82, 316, 80)); _mainMenuItems.Add(temp);
-      temp = new Sprite("new_menu", new Rectangle(1284, 163, 320, 79)); _mainMenuItems.Add(temp);
-      temp = new Sprite("new_menu", new Rectangle(1283, 243, 178, 76)); _mainMenuItems.Add(temp); 
+      _mainMenuItems.Add(new Sprite("new_menu", new Rectangle(1286, 1, 186, 79)));
+      _mainMenuItems.Add(new Sprite("new_menu", new Rectangle(1287, 82, 316, 80)));
+      _mainMenuItems.Add(new Sprite("new_menu", new Rectangle(1284, 163, 320, 79)));
+      _mainMenuItems.Add(new Sprite("new_menu", new Rectangle(1283, 243, 178, 76)));
       
       _ninja = new Sprite("char_select", new Rectangle(40, 35, 410, 520));
       _ninDesc = new Sprite("char_select", new Rectangle(522, 53, 617, 517));
