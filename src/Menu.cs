@@ -219,7 +219,7 @@ namespace Soldier
       Game.SKIPMENU = false;
       _levSelect = new LevelSelect();
 
-      #region Popogression Stuffs
+      #region Progression Stuffs
       AssetManager.Instance.AddTexture("Content/Art/Menu Art/medal_sheet", "medal_sheet");
       // There are 12 medals laid out as 2 rows of 6 cells, each 180x180 on the sheet. Index = x +
       // y * 6, so for example row 1, column 2 is index 8. This indexing must match Game.MEDAL_GOT
